@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Blood : Currency
+{
+	static Blood()
+	{
+		currencyName = "Blood";
+	}
+}

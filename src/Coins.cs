@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Coins : Currency
+{
+	static Coins()
+	{
+		currencyName = "Coins";
+	}
+}

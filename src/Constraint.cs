@@ -1,0 +1,6 @@
+public class Constraint
+{
+	public ConstraintType Type;
+	public int ConstraintParamInt;
+	public string ConstraintParamString;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+[RequireComponent(typeof(WaterBase))]
+[ExecuteInEditMode]
+public class GerstnerDisplace : Displace
+{
+}

@@ -1,0 +1,3 @@
+public class RunningGameController : vp_FPController
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TestCreditsMenu : MonoBehaviour
+{
+    private void Start()
+    {
+        Menu.ShowCreditsMenu();
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using RSG;
+using GameSparks.Api.Requests;
+using GameSparks.Api.Responses;
+
+public class TestDialog : MonoBehaviour 
+{
+	
+	void Start () 
+	{
+        
+        gameObject.AddComponent<GameAccount>();
+
+        if (GameAccount.Available)
+		{
+		}
+		else
+		{
+			GameAccount.OnReady += ()=>
+            {
+            };
+		}
+	}
+
+    private static System.Action kg;
+
+}

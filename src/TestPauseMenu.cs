@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TestPauseMenu : MonoBehaviour
+{
+    private void Start()
+    {
+        Menu.ShowPausedMenu();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TestStartMenu : MonoBehaviour
+{
+    private void Start()
+    {
+        Menu.ShowStartMenu();
+    }
+}
