@@ -8,9 +8,9 @@ public class BoostCabinTutorial : MonoBehaviour
 		{
 			child.gameObject.SetActive(false);
 		}
-		for (int i = 0; i < DeadZone.GameData.GameData.LuckyCharms.Length; i++)
+		for (int i = 0; i < GameData.LuckyCharms.Length; i++)
 		{
-			DeadZone.GameData.Item charm = DeadZone.GameData.GameData.GetItem(DeadZone.GameData.GameData.LuckyCharms[i]);
+			Item charm = GameData.GetItem(GameData.LuckyCharms[i]);
 			if(!charm.Locked) {
 				transform.GetChild(i).gameObject.SetActive(true);
 				break;

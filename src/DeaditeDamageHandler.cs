@@ -44,7 +44,7 @@ public class DeaditeDamageHandler : vp_DamageHandler
 
             vp_Timer.In(2f, delegate
             {
-                this.damageProvider.enabled = false;
+                this.damageProvider.enabled = true;
             }, timerHandle);
 
             GetComponent<Deadite>().Hit();

@@ -26,7 +26,7 @@ public class FollowTarget : UFPSBehaviour
         trackTargets = true;
     }
 
-    protected virtual void OnStop_CountDown()
+    protected virtual void OnStop_Countdown()
     {
         trackTargets = true;
     }

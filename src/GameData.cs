@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine.Assertions;
-using ArabicSupport;
 
 public class GameData {
 	public static Action<int> OnBloodChanged;

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using I2.Loc;
 using GameSparks.Api.Responses;
-using Prime31;
 
 public class Menu : WindowBase
 {

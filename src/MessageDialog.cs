@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DordaBex;
 
 public class MessageDialog : WindowBase
 {

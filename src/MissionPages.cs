@@ -1,8 +1,3 @@
-using DeadZone;
-using DeadZone.Commands;
-using DeadZone.GameData;
-using DeadZone.UI;
-using DeadZone.Utils;
 using I2.Loc;
 using System;
 using UnityEngine;
@@ -198,15 +193,15 @@ public class MissionPages : MonoBehaviour
 				var transaction = GameData.GetRewardTransaction("OnDebugSkip", new [] { current.Reward }, set.Set);
 				if (!current.Missions[0].Accomplished)
 				{
-					transaction.ObjectiveCompleteStatus(set.Set, 1, true);
+					transaction.ObjectiveCompleteStatus(set.Set, 1, true, set.TotalTime);
 				}
 				if (!current.Missions[1].Accomplished)
 				{
-					transaction.ObjectiveCompleteStatus(set.Set, 2, true);
+					transaction.ObjectiveCompleteStatus(set.Set, 2, true, set.TotalTime);
 				}
 				if (!current.Missions[2].Accomplished)
 				{
-					transaction.ObjectiveCompleteStatus(set.Set, 3, true);
+					transaction.ObjectiveCompleteStatus(set.Set, 3, true, set.TotalTime);
 				}
 
 				transaction.Execute(false, (bool success) =>

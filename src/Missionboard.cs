@@ -1,5 +1,3 @@
-using DeadZone;
-using DeadZone.Menus;
 using UnityEngine;
 using UnityEngine.UI;
 

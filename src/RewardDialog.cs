@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Item = ShopDefinition.ShopItemDefinition;
-
 public class RewardDialog : WindowBase
 {
 	public Text Slogan;

@@ -1,4 +1,3 @@
-using DeadZone;
 using UnityEngine;
 using UnityEngine.UI;
 

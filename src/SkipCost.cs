@@ -1,4 +1,3 @@
-using DeadZone;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

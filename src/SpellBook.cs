@@ -1,8 +1,3 @@
-using DeadZone;
-using DeadZone.Commands;
-using DeadZone.GameData;
-using DeadZone.Menus;
-using DeadZone.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

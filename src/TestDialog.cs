@@ -1,5 +1,4 @@
 using UnityEngine;
-using RSG;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 

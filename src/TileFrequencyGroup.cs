@@ -43,6 +43,6 @@ public class TileFrequencyGroup
 		}
 
 		Debug.LogError("impossible random distribution when picking random tile");
-		return tileFrequency.Count-1;
+		return randomTiles[randomTiles.Count-1];
 	}
 }

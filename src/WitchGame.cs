@@ -250,7 +250,7 @@ public class WitchGame : GameImplementation, GameInterface
         WeaponPickup.RangeOnly = false;
 
         PoolManager.PrintStats();
-        PoolManager.Cleanup();
+        PoolManager.Cleanup(true);
         Resources.UnloadUnusedAssets();
     }
 

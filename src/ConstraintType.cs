@@ -1,0 +1,11 @@
+public enum ConstraintType
+{
+	Weapon,
+	WeaponStreak,
+	WeaponTypes,
+	NoKillStreak,
+	NoReviveStreak,
+	NoDamageStreak,
+	WithinTime,
+	WithinDistance
+}

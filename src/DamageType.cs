@@ -1,0 +1,4 @@
+public enum DamageType
+{
+	Deadite, Hands, Trauma, Tree, Vine, Witch, Melee, KandarianBlast, FBombBlast
+}

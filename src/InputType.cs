@@ -1,0 +1,4 @@
+public enum InputType
+{
+	TiltControls, TouchPad = 1
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class InternetAvailability : MonoBehaviour
+{
+	public enum Status
+	{
+		Verifiying, Unavailable, Error, PortalDetected, Connected
+	}
+
+	public static InternetAvailability Instance { get; private set; }
+
+	public Status status = Status.Verifiying;
+
+	public event Action<Status> availabilityChanged;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void Start()
+	{
+		StartCoroutine(check());
+	}
+
+	IEnumerator check()
+	{
+		yield return null;
+		status = Application.internetReachability == NetworkReachability.NotReachable ? Status.Unavailable : Status.Connected;
+		if (availabilityChanged != null)
+			availabilityChanged(status);
+	}
+}

@@ -1,0 +1,4 @@
+public enum ItemType
+{
+	CurrencyPack, Weapon, Upgrade, LuckyCharm, Transient, FeaturePack
+}

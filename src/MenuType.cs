@@ -1,0 +1,4 @@
+public enum MenuType
+{
+	Start, Setup, Settings, Paused, Credits
+}

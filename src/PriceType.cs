@@ -1,0 +1,4 @@
+public enum PriceType
+{
+	Blood, Tokens, Money, PaymentAd, SampleAd
+}

@@ -1,0 +1,4 @@
+public enum RewardType
+{
+	Blood, Tokens, Unlock, GiftItem, UpgradeLevel, MysteryBag, Wallpaper, Random, MultipleChoice
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class TemplateTile
+{
+	public int X;
+	public int Y;
+	public int PrefabIndex;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Tile
+{
+	public InfiniteTile Prefab;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class TileFrequency
+{
+	public int PrefabIndex;
+	public float Frequency;
+}

@@ -1,0 +1,4 @@
+public enum WaterType
+{
+	None, Water, Blood
+}

@@ -1,0 +1,26 @@
+// The game's test scenes: the windows of the main scene and the test component, started by its name (`-- ShopTest`).
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class TestScenes
+{
+	public static string Register(string name)
+	{
+		Type type = typeof(GameLoop).Assembly.GetType(name);
+		if (type == null || !name.Contains("Test") || !typeof(MonoBehaviour).IsAssignableFrom(type))
+		{
+			return null;
+		}
+		Engine.RegisterScene(name, () =>
+		{
+			Make.Add<EventSystem>("EventSystem");
+			Rig.Build();
+			Windows.Build();
+			Shop.Build();
+			Book.Build();
+			Make.Fill(Make.Go(name).AddComponent(type), null);
+		});
+		return name;
+	}
+}

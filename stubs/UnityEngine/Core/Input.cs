@@ -1,0 +1,83 @@
+// Engine stand-in: keys, buttons, axes, touches and device sensors, set by the start.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public class Gyroscope
+	{
+		public bool enabled;
+		public float updateInterval = 0.1f;
+		public Quaternion attitude = Quaternion.identity;
+		public Vector3 gravity = new Vector3(0, -1, 0), rotationRate, rotationRateUnbiased, userAcceleration;
+	}
+
+	public static class Input
+	{
+		internal static HashSet<string> pending = new HashSet<string>(), down = new HashSet<string>(), held = new HashSet<string>(), up = new HashSet<string>();
+		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
+		public static Vector3 mousePosition, acceleration = new Vector3(0, 0, -1);
+		public static Touch[] touches = new Touch[0];
+		public static Gyroscope gyro = new Gyroscope();
+		public static DeviceOrientation deviceOrientation = DeviceOrientation.Portrait;
+		public static bool multiTouchEnabled = true, compensateSensors = true;
+
+		internal static void BeginFrame()
+		{
+			held.ExceptWith(up);
+			down = pending;
+			held.UnionWith(down);
+			pending = new HashSet<string>();
+		}
+		internal static void EndFrame()
+		{
+			up = down;
+			down = new HashSet<string>();
+		}
+
+		public static int touchCount { get { return touches.Length; } }
+		public static Touch GetTouch(int index) { return touches[index]; }
+		public static bool anyKey { get { return held.Count > 0; } }
+		public static bool anyKeyDown { get { return down.Count > 0; } }
+		public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains(key.ToString()); }
+		public static bool GetButton(string name) { return held.Contains(name); }
+		public static bool GetButtonDown(string name) { return down.Contains(name); }
+		public static bool GetButtonUp(string name) { return up.Contains(name); }
+		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
+		public static float GetAxisRaw(string name) { return GetAxis(name); }
+	}
+
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+		Exclaim = 33, DoubleQuote = 34, Hash = 35, Dollar = 36, Ampersand = 38, Quote = 39, LeftParen = 40, RightParen = 41, Asterisk = 42, Plus = 43, Comma = 44, Minus = 45, Period = 46, Slash = 47,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		Colon = 58, Semicolon = 59, Less = 60, Equals = 61, Greater = 62, Question = 63, At = 64, LeftBracket = 91, Backslash = 92, RightBracket = 93, Caret = 94, Underscore = 95, BackQuote = 96,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Delete = 127,
+		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+		KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, F13, F14, F15,
+		Numlock = 300, CapsLock, ScrollLock, RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+		RightCommand = 309, LeftCommand = 310, LeftWindows = 311, RightWindows = 312, AltGr = 313, Help = 315, Print = 316, SysReq = 317, Break = 318, Menu = 319,
+		Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
+	}
+}

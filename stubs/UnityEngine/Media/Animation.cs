@@ -1,0 +1,227 @@
+// Engine stand-in: Animator and legacy Animation keep parameters and the current state; nothing is animated.
+using System.Collections.Generic;
+using System.IO.Hashing;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class RuntimeAnimatorController : Object
+	{
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string name;
+		internal float start;
+		internal float speed;
+
+		public int shortNameHash { get { return Animator.StringToHash(name.Substring(name.LastIndexOf('.') + 1)); } }
+		public int fullPathHash { get { return Animator.StringToHash(name); } }
+		public float normalizedTime { get { return (Time.time - start) * speed; } }
+		public float length { get { return 1f; } }
+
+		public bool IsName(string n)
+		{
+			return n == name || n == name.Substring(name.LastIndexOf('.') + 1);
+		}
+	}
+
+	public class Animator : Behaviour
+	{
+		static Dictionary<int, string> names = new Dictionary<int, string>();
+		public RuntimeAnimatorController runtimeAnimatorController;
+		public bool applyRootMotion;
+		public bool keepAnimatorControllerStateOnDisable;
+		public Vector3 RootVelocity;
+		public Vector3 deltaPosition;
+		public Quaternion deltaRotation = Quaternion.identity;
+		float animSpeed = 1f;
+		string state = "Base Layer.Entry";
+		float stateStart;
+		Dictionary<int, object> parameters = new Dictionary<int, object>();
+
+		public static int StringToHash(string name)
+		{
+			int h = (int)Crc32.HashToUInt32(Encoding.UTF8.GetBytes(name));
+			names[h] = name;
+			return h;
+		}
+
+		public float speed
+		{
+			get { return animSpeed; }
+			set
+			{
+				stateStart = Time.time - GetCurrentAnimatorStateInfo(0).normalizedTime / (value == 0f ? 1f : value);
+				animSpeed = value;
+			}
+		}
+
+		public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
+		public void SetTrigger(int id) { parameters[id] = true; }
+		public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
+		public void ResetTrigger(int id) { parameters[id] = false; }
+		public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
+		public void SetBool(int id, bool value) { parameters[id] = value; }
+		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+		public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && (bool)v; }
+		public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
+		public void SetFloat(int id, float value) { parameters[id] = value; }
+		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+		public float GetFloat(int id) { object v; return parameters.TryGetValue(id, out v) ? (float)v : 0f; }
+		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
+		public void SetInteger(int id, int value) { parameters[id] = value; }
+		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+		public int GetInteger(int id) { object v; return parameters.TryGetValue(id, out v) ? (int)v : 0; }
+
+		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+		{
+			state = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
+			stateStart = Time.time - normalizedTime / (animSpeed == 0f ? 1f : animSpeed);
+		}
+
+		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
+		{
+			string n;
+			Play(names.TryGetValue(stateNameHash, out n) ? n : stateNameHash.ToString(), layer, normalizedTime);
+		}
+
+		public void CrossFade(string stateName, float transitionDuration, int layer = -1)
+		{
+			Play(stateName, layer);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			return new AnimatorStateInfo { name = state, start = stateStart, speed = animSpeed };
+		}
+
+		public void Rebind()
+		{
+			parameters.Clear();
+		}
+
+		internal static void Step()
+		{
+			foreach (Animator a in Object.FindObjectsOfType<Animator>())
+			{
+				if (!a.enabled || !a.gameObject.activeInHierarchy)
+					continue;
+				a.deltaPosition = a.transform.rotation * a.RootVelocity * (a.animSpeed * Time.deltaTime);
+				Physics.Send(a.gameObject, "OnAnimatorMove", null);
+			}
+		}
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length = 1f;
+	}
+
+	public class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float speed = 1f;
+		internal bool playing;
+		internal float start;
+
+		public float length { get { return clip != null ? clip.length : 1f; } }
+		public float time
+		{
+			get { return playing ? (Time.time - start) * speed : 0f; }
+			set { start = Time.time - value / (speed == 0f ? 1f : speed); }
+		}
+		public float normalizedTime
+		{
+			get { return time / length; }
+			set { time = value * length; }
+		}
+		internal bool Running { get { return playing && time < length; } }
+	}
+
+	public class Animation : Behaviour
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!states.TryGetValue(name, out s))
+					states[name] = s = new AnimationState { name = name, clip = clip != null && clip.name == name ? clip : null };
+				return s;
+			}
+		}
+
+		public void AddClip(AnimationClip c, string newName)
+		{
+			this[newName].clip = c;
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (AnimationState s in states.Values)
+					if (s.Running)
+						return true;
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name)
+		{
+			return states.ContainsKey(name) && states[name].Running;
+		}
+
+		public bool Play()
+		{
+			return clip != null && Play(clip.name);
+		}
+
+		public bool Play(string animation)
+		{
+			AnimationState s = this[animation];
+			Stop();
+			s.playing = true;
+			s.start = Time.time;
+			return true;
+		}
+
+		public void CrossFade(string animation, float fadeLength = 0.3f)
+		{
+			Play(animation);
+		}
+
+		public void Stop()
+		{
+			foreach (AnimationState s in states.Values)
+				s.playing = false;
+		}
+
+		public void Stop(string name)
+		{
+			this[name].playing = false;
+		}
+
+		public void Rewind()
+		{
+			foreach (AnimationState s in states.Values)
+				s.time = 0f;
+		}
+
+		public void Sample()
+		{
+		}
+	}
+}
