@@ -8,6 +8,7 @@ public static class Book
 	{
 		Make.Window<SpellBook>("SpellBook", (book, window) =>
 		{
+			book.CanClose = true;
 			book.gameObject.AddComponent<AudioSource>();
 			book.Narration = new[] { new AudioClip { length = 1 } };
 			book.Missions = missions(window).gameObject;

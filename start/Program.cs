@@ -89,6 +89,7 @@ public static class Program
 				}
 				var data = new PointerEventData(EventSystem.current);
 				ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+				Frames(FrameStep);
 				if (words[0] == "drag")
 				{
 					data.delta = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
@@ -132,7 +133,7 @@ public static class Program
 
 	static bool IsTappable(GameObject go)
 	{
-		if (!go.activeInHierarchy || (go.GetComponent<IPointerClickHandler>() == null && go.GetComponent<IPointerDownHandler>() == null))
+		if (!go.activeInHierarchy || !go.GetComponents<MonoBehaviour>().Any(b => b.enabled && (b is IPointerClickHandler || b is IPointerDownHandler)))
 		{
 			return false;
 		}
@@ -154,6 +155,10 @@ public static class Program
 	static void PrintScreen()
 	{
 		Console.WriteLine("state: " + GameLoop.CurrentState + "  blood: " + GameData.Blood + "  tokens: " + GameData.Tokens);
+		if (GameObject.FindGameObjectWithTag("Tutorials") != null && Tutorials.Active())
+		{
+			Console.WriteLine("tutorial: " + Tutorials.LastTutorial);
+		}
 		var windows = OpenWindows();
 		foreach (WindowBase window in windows)
 		{

@@ -16,7 +16,7 @@ public static class Scenes
 		Modes.Register();
 		Engine.RegisterResource("GameSparksSettings", () => ScriptableObject.CreateInstance<GameSparksSettings>());
 		Engine.RegisterResource("IAPManager", () => Make.Add<IAPManager>("IAPManager").gameObject);
-		Engine.RegisterResource("SpriteCollector", () => Make.Add<SpriteCollector>("SpriteCollector").gameObject);
+		Engine.RegisterResource("SpriteCollector", () => Make.Filled<SpriteCollector>("SpriteCollector").gameObject);
 		foreach (string death in new[] { "Deadite", "Hands", "Trauma", "VTree", "Vine", "Abombination" })
 		{
 			Engine.RegisterResource("DeathIllustrations/DeathBy" + death, () => new Texture2D(1, 1));

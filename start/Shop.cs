@@ -72,6 +72,7 @@ public static class Shop
 		page.CategoryContainer.gameObject.AddComponent<ToggleGroup>();
 		var scroll = Make.Add<ScrollRect>("ScrollRect", t);
 		page.ItemContainer = scroll.content = Make.Add<RectTransform>("ItemContainer", scroll.transform);
+		page.Unused = Make.Go("Unused", t, false).transform;
 		page.CategoryButtonPrefab = Make.Prefab("Shop/CategoryButton", categoryButton);
 		page.CurrencyPackPrefab = ItemPrefab(ItemType.CurrencyPack);
 		page.WeaponPrefab = ItemPrefab(ItemType.Weapon);

@@ -19,7 +19,12 @@ public static class TestScenes
 			Windows.Build();
 			Shop.Build();
 			Book.Build();
-			Make.Fill(Make.Go(name).AddComponent(type), null);
+			Component test = Make.Go(name).AddComponent(type);
+			if (test is TestShopItems)
+			{
+				Shop.Test((TestShopItems)test);
+			}
+			Make.Fill(test, null);
 		});
 		return name;
 	}

@@ -117,8 +117,8 @@ public static class Windows
 			crosshair.EnemyColour = Color.red;
 			var targethair = Make.Add<Image>("TargetHair", w).gameObject.AddComponent<Targethair>();
 			targethair.TargetColour = Color.green;
-			targethair.OffTargetColour = Color.yellow;
-			targethair.HiddenTargetColour = Color.grey;
+			targethair.OffTargetColour = Color.cyan;
+			targethair.HiddenTargetColour = Color.gray;
 			targethair.NoTargetColour = Color.clear;
 			var spell = Make.Add<Spell>("Spellbook", w);
 			spell.PauseButton = Make.Go("PauseButton", w);
@@ -140,12 +140,13 @@ public static class Windows
 			images(health.Dividers, "Divider", "Divider", "Divider", "Divider", "Divider", "Divider", "Divider", "Divider");
 			health.Healthy = Color.green;
 			health.Bad = Color.red;
-			health.Empty = Color.grey;
+			health.Empty = Color.gray;
 			var weapon = Make.Add<WeaponIndicator>("WeaponIndicator", w);
 			images(Make.Go("Weapons", weapon.transform).transform, Enum.GetNames(typeof(HeroWeapon)));
 			images(Make.Go("Images", Make.Go("Ammo", weapon.transform).transform).transform, "Nails", "Bullets", "Shells");
 			weapon.AmmoLabel = Make.Text("AmmoLabel", weapon.transform);
 			Make.Add<Text>("HintLabel", w).gameObject.AddComponent<HintLabel>();
+			Make.Filled<FacebookDeadite>("FacebookDeadite", w);
 			Make.Add<SwipePad>("SwipePad", w);
 			var input = Make.Add<UFPSInputManager>("UFPSInputManager", hud.transform);
 			input.gameObject.AddComponent<UFPSTiltInput>();
@@ -177,12 +178,14 @@ public static class Windows
 			dialog.CanDismiss = true;
 			dialog.ItemId = "TR_REVIVE";
 			dialog.ShopItemPrefab = Shop.ItemPrefab(ItemType.Transient).gameObject;
+			Make.Go("Button2", w, false);
 		});
 		window<SampleDialog>("SampleDialog", (dialog, w) =>
 		{
 			dialog.CanDismiss = true;
 			dialog.ShopItemPrefab = Shop.ItemPrefab(ItemType.Weapon).gameObject;
 			dialog.Button1 = Make.Add<Button>("Sample", w);
+			Make.Go("Button2", w, false);
 		});
 		window<RewardDialog>("RewardDialog", (dialog, w) =>
 		{

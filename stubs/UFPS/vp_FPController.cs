@@ -51,11 +51,9 @@ public class vp_FPController : vp_Component
 		m_CharacterController.Move(motion * Delta);
 	}
 
+	// the CharacterController already stops at what it hits; subclasses react to hits here
 	protected virtual void OnControllerColliderHit(ControllerColliderHit hit)
 	{
-		Rigidbody body = hit.rigidbody;
-		if (body != null && !body.isKinematic)
-			body.AddForceAtPosition(hit.moveDirection * m_MotorThrottle.magnitude, hit.point);
 	}
 
 	public void AddForce(Vector3 force)
