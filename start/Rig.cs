@@ -24,7 +24,7 @@ public static class Rig
 		player.AddComponent<PlayerJumpSound>().JumpAudio = Audio("Jump");
 		player.AddComponent<MegaShapeFollow>().enabled = false;
 		var fbomb = Make.Add<FBombEffect>("FBombEffect", player.transform);
-		fbomb.Prefab = Make.Prefab("Rig/FBomb", () => ShockWave("FBomb", DamageType.FBombBlast)).transform;
+		fbomb.Prefab = Make.Prefab("Rig/FBomb", () => shockWave("FBomb", DamageType.FBombBlast)).transform;
 		fbomb.enabled = false;
 		var rabbitsFoot = Make.Add<Animator>("RabbitsFootEffect", player.transform).gameObject.AddComponent<RabbitsFootEffect>();
 		rabbitsFoot.enabled = false;
@@ -62,7 +62,7 @@ public static class Rig
 		else if (index == 9)
 		{
 			var blade = weapon.AddComponent<KandarianDaggerWeapon>();
-			blade.ShockWavePrefab = Make.Prefab("Rig/KandarianShockWave", () => ShockWave("KandarianShockWave", DamageType.KandarianBlast));
+			blade.ShockWavePrefab = Make.Prefab("Rig/KandarianShockWave", () => shockWave("KandarianShockWave", DamageType.KandarianBlast));
 			blade.AttackAudio = Audio("KandarianAttack");
 		}
 		else
@@ -77,7 +77,7 @@ public static class Rig
 	}
 
 	// a shock wave prefab: a ring mesh under the root that grows over its lifetime and kills what it reaches
-	public static GameObject ShockWave(string name, DamageType damage)
+	static GameObject shockWave(string name, DamageType damage)
 	{
 		GameObject root = Make.Go(name);
 		var wave = Make.Add<ShockWaveAnimator>("ShockWave", root.transform);

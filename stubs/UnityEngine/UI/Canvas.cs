@@ -3,6 +3,7 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
+	[RequireComponent(typeof(RectTransform))]
 	public class Canvas : Behaviour
 	{
 		public int sortingOrder;

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	[RequireComponent(typeof(CanvasRenderer))]
+	[RequireComponent(typeof(CanvasRenderer), typeof(RectTransform))]
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -36,6 +38,44 @@ static class World
 		for (int i = 0; i < frames && !until(); i++)
 		{
 			Engine.Frame();
+		}
+	}
+
+	// loads the player again from the server; fresh signs a new player in on a new server store first
+	public static void Reload(bool fresh)
+	{
+		GameAccount account = Account;
+		GameData old = GameAccount.Data;
+		if (fresh)
+		{
+			Environment.SetEnvironmentVariable("GAMESPARKS_STORE", Path.Combine(Application.persistentDataPath, Guid.NewGuid().ToString("N") + ".json"));
+		}
+		typeof(GameAccount).GetMethod(fresh ? "startGameSparksLogin" : "updateAccount", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(account, fresh ? null : new object[] { false });
+		Run(() => GameAccount.Data != old);
+		Run(() => false, 5);
+	}
+
+	// starts what reports through a callback and runs frames until it has
+	public static bool? Done(Action<Action<bool>> start)
+	{
+		bool? result = null;
+		start(r => result = r);
+		Run(() => result != null);
+		return result;
+	}
+
+	// runs body with these mission sets in the MissionManager, then puts the player's back
+	public static void WithMissions(Action body, params MissionSet[] sets)
+	{
+		var saved = Enumerable.Range(0, MissionManager.MissionSetCount).Select(MissionManager.GetMissionSet).ToList();
+		MissionManager.Populate(sets.ToList());
+		try
+		{
+			body();
+		}
+		finally
+		{
+			MissionManager.Populate(saved);
 		}
 	}
 
