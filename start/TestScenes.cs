@@ -24,6 +24,10 @@ public static class TestScenes
 			{
 				Shop.Test((TestShopItems)test);
 			}
+			if (test is TestMenu)
+			{
+				((TestMenu)test).window = GameObject.FindGameObjectWithTag("CreditsMenu").GetComponent<WindowBase>();
+			}
 			Make.Fill(test, null);
 		});
 		return name;

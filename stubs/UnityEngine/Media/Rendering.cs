@@ -107,7 +107,7 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public Vector3[] positions = new Vector3[0];
+		public Vector3[] positions = new Vector3[2];
 		public float startWidth, endWidth;
 		public Color startColor, endColor;
 

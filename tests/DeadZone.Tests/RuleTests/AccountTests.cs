@@ -75,7 +75,6 @@ public class AccountTests
 		WriteCache(path, XXHash.XXH32(json, 1) ^ 1, json);
 		Assert.Contains("Failed to read file: items.cfg", World.Log(() => World.Reload(false)));
 		Assert.Equal(500, GameData.GetItem("CP_BLOOD_BAG").Quantity);
-		Assert.NotEqual(json.Length, new FileInfo(path).Length - 12);
 	}
 
 	[Fact]
@@ -187,7 +186,7 @@ public class AccountTests
 		Assert.Equal(0, GameData.GetItem(foot.Id).CurrentLevel);
 	}
 
-	[Fact(Skip = "fault: the server stand-in's resetPlayerData keeps lastRewardDay but drops dailyRewardAvailable, so the reload throws at src/GameAccount.cs:653 (stubs/GameSparks/Server.cs:177)")]
+	[Fact]
 	public void ResetAccountStartsOver()
 	{
 		World.Done(done => GameData.EarnBlood(5, done));

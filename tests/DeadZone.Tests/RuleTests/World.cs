@@ -16,6 +16,7 @@ static class World
 		Directory.CreateDirectory(folder);
 		Environment.SetEnvironmentVariable("DEADZONE_DATA", folder);
 		Environment.SetEnvironmentVariable("GAMESPARKS_STORE", Path.Combine(folder, "store.json"));
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(folder, true);
 	}
 
 	public static GameAccount Account

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class EngineTests
+public class WindowsAndPoolTests
 {
 	[Fact]
 	public void GameLoopRunsValidTransitionsAndRefusesInvalidOnes()

@@ -1,0 +1,82 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class HubJobTests
+{
+	[Fact]
+	public void SettingsSaveControlsSoundAndLanguageAndOpenHelpAndCredits()
+	{
+		string data = Play.NewFolder();
+		string output = Play.Run(Scripts.Cabin + "; tap Settings; wait 1; tap TiltControlSelector; tap MusicButton; tap AudioButton; tap HelpButton; tap LanguageSelector; wait 1; screen; tap Spanish; wait 1; tap CreditsButton; wait 1; screen; tap BackButton; tap BackButton; wait 1; tap SpellBook; wait 2; screen", data);
+		Assert.Contains("UserId=\"Version: 1.0 - UserId: ", output);
+		Assert.Contains("English French Spanish German Italian", output);
+		Assert.Contains("[Log] OpenURL: https://help.example/deadzone", output);
+		Assert.Contains("Switched to language: Spanish", output);
+		Assert.Contains("window CreditsMenu:", output);
+		Assert.Contains("MissionIndicator=\"Misión 1\"", Scripts.Last(output));
+		string prefs = File.ReadAllText(Path.Combine(data, "PlayerPrefs"));
+		foreach (string pref in new[] { "\"MusicEnabled\":\"i0\"", "\"SFXEnabled\":\"i0\"", "\"InputType\":\"i0\"", "\"I2 Language\":\"sSpanish\"" })
+		{
+			Assert.Contains(pref, prefs);
+		}
+	}
+
+	[Fact]
+	public void TutorialsShowOnceAndSaveTheirFlags()
+	{
+		string data = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["WP_NAILGUN"]["Locked"] = 0; p["blood"] = 1000; });
+		string output = Play.Run(Scripts.Cabin + "; screen; tap StoreSign; wait 2; screen; tap Buy_WP_NAILGUN; wait 2; screen; tap ContinueButton; wait 2; screen", data);
+		Assert.Contains("tutorial: 2", output);
+		Assert.Contains("tutorial: 3", output);
+		Assert.Contains("tutorial: 4", output);
+		Assert.Contains("tutorial: 5", Scripts.Last(output));
+		Assert.Contains("\"NailgunTutorial1Done\":\"i1\"", File.ReadAllText(Path.Combine(data, "PlayerPrefs")));
+		string again = Play.Run("tap PlayButton; wait 3; key Fire1; wait 6; screen", data);
+		Assert.DoesNotContain("tutorial: 2", again);
+	}
+
+	[Fact]
+	public void QuittingAndStartingAgainBringsBackTheAccountAndSettings()
+	{
+		string data = Play.NewFolder();
+		string first = Play.Run(Scripts.Run + "; tap CabinButton; wait 3; key Escape; wait 3; tap ShopButton; wait 2; tap AddBloodButton; wait 1; tap Buy_CP_BLOOD_BAG; wait 2; key Escape; wait 1; key Escape; wait 1; tap Settings; wait 1; tap LanguageSelector; wait 1; tap Spanish; wait 1; screen", data);
+		Match posted = Regex.Match(first, @"PostResults: d:(\d+) t:\d+ ek:\d+ bek:\d+ bc:(\d+)");
+		Assert.True(posted.Success, "results posted");
+		string account = "blood: " + (600 + int.Parse(posted.Groups[2].Value)) + "  tokens: 0";
+		Assert.Contains(account, Scripts.Last(first));
+		string again = Play.Run("screen; tap PlayButton; wait 3; key Fire1; wait 6; screen; tap SpellBook; wait 3; screen", data);
+		Assert.Contains("state: TitleScreen  " + account, again);
+		Assert.Contains("state: Cabin  " + account, again);
+		Assert.Contains("MissionIndicator=\"Misión 1\"  TotalDistance=\"" + posted.Groups[1].Value + " m\"", again);
+	}
+
+	[Fact]
+	public void DialogsOpenAnswerAndClose()
+	{
+		string output = Play.Run(Scripts.Cabin + "; key O; wait 2; screen; tap CloseButton; wait 2; tap ShopButton; wait 2; tap AddTokensButton; wait 1; tap Buy_CP_TOKENS_SMALL; wait 2; screen; tap Ok; wait 2; screen");
+		Assert.Contains("window SpecialOfferDialog:", output);
+		Assert.Matches("WeaponText=\"(Revolver|Boomstick|Chainsaw)\"  MessageText=\"Special offer: the ", output);
+		Assert.Contains("SpecialOffer:Dismissed:", output);
+		Assert.Contains("window MessageDialog:", output);
+		Assert.DoesNotContain("MessageDialog", Scripts.Last(output));
+		Assert.Contains("window CurrencyWindow:", Scripts.Last(output));
+	}
+
+	[Fact(Skip = "a reward card shows 0 for the rewarded quantity (\"0 token\" for the 10-token Facebook reward, \"0 blood drop\" for the daily reward): see the report")]
+	public void TheRewardDialogShowsTheRewardedQuantity()
+	{
+		string output = Play.Run(Scripts.Cabin + "; tap FacebookButton; wait 2; tap Login; wait 5; screen", null, null, null, "111");
+		Assert.Contains("window RewardDialog:", output);
+		Assert.Contains("DescriptionText=\"10 tokens\"", output);
+	}
+
+	[Fact]
+	public void TheOKeyOffersAWeaponInTheCabin()
+	{
+		string output = Play.Run(Scripts.Cabin + "; screen; key O; wait 2; screen");
+		Assert.DoesNotContain("SpecialOfferDialog", output.Substring(0, output.IndexOf("> key O")));
+		Assert.Contains("window SpecialOfferDialog:", Scripts.Last(output));
+		Assert.Contains("taps: BuyButton CloseButton", Scripts.Last(output));
+	}
+}

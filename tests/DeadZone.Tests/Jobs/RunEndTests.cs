@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// scripts and server seeds shared by the job tests of jobs 18-34
+static class Scripts
+{
+	public const string Cabin = "tap PlayButton; wait 3; tap CloseButton; wait 3; tap NextButton; wait 3; key Fire1; wait 6";
+	public const string Run = Cabin + "; tap DoorTrigger; wait 40";
+
+	// swipes every half second for the given seconds
+	public static string Swipes(int seconds)
+	{
+		return string.Concat(Enumerable.Repeat("; tap SwipePad; wait 0.5", seconds * 2));
+	}
+
+	// a player who has started once, with his server record changed
+	public static string Seeded(Action<JsonNode> change, string data = null, string store = null, string facebookId = null, string script = "screen")
+	{
+		data = data ?? Play.NewFolder();
+		store = store ?? Path.Combine(data, "gs.json");
+		Play.Run(script, data, store, null, facebookId);
+		JsonNode root = JsonNode.Parse(File.ReadAllText(store));
+		foreach (var player in root["players"].AsObject().Where(p => facebookId == null || (string)p.Value["facebookId"] == facebookId))
+		{
+			change(player.Value);
+		}
+		File.WriteAllText(store, root.ToJsonString());
+		return data;
+	}
+
+	public static void Sets(JsonNode player, int collected)
+	{
+		for (int i = 1; i <= collected; i++)
+		{
+			player["missionStates"]["M" + i] = new JsonObject { ["RewardCollected"] = 1 };
+		}
+	}
+
+	// what the start printed from the last screen command on
+	public static string Last(string output)
+	{
+		return output.Substring(output.LastIndexOf("> screen"));
+	}
+}
+
+public class RunEndJobTests
+{
+	[Fact]
+	public void GameOverShowsAndCreditsTheResultsThenTheSpellBookLeadsToTheCabin()
+	{
+		string output = Play.Run(Scripts.Run + "; screen; tap CabinButton; wait 3; screen; key Escape; wait 3; screen");
+		Match posted = Regex.Match(output, @"PostResults: d:(\d+) t:\d+ ek:(\d+) bek:\d+ bc:(\d+)");
+		Assert.True(posted.Success, "results posted");
+		int blood = int.Parse(posted.Groups[3].Value);
+		Assert.Contains("state: GameOver  blood: " + (100 + blood), output);
+		Assert.Contains("SurvivalDistance=\"" + posted.Groups[1].Value + "<size=80>m</size>\"", output);
+		Assert.Contains("BloodCollected=\"" + blood + "\"  DeaditesKilled=\"" + posted.Groups[2].Value + "\"", output);
+		Assert.Contains("GlobalRank=\"1\"", output);
+		Assert.Contains("window SpellBook:", output);
+		Assert.Contains("state: Cabin", Scripts.Last(output));
+		Assert.Contains("window CabinHUD:", Scripts.Last(output));
+	}
+
+	[Fact]
+	public void EnoughSpellPiecesFadeToTheWitchLevel()
+	{
+		string data = Scripts.Seeded(p => { Scripts.Sets(p, 2); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; });
+		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(80) + "; screen", data);
+		Assert.Contains("Witch:Started", output);
+		Assert.Contains("state: Started", Scripts.Last(output));
+	}
+
+	[Fact(Skip = "the witch's targets are not shot down in the start yet (job 19's reward not reached): see the report")]
+	public void AllWitchTargetsDownGiveTheTokenReward()
+	{
+		string data = Scripts.Seeded(p => { Scripts.Sets(p, 2); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; });
+		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(160) + "; screen", data);
+		Assert.Contains("Witch:Won", output);
+		Assert.Contains("tokens: 15", output);
+	}
+
+	[Fact]
+	public void TheRunIsRecordedAndTheSpellBookSharesAndEditsIt()
+	{
+		string output = Play.Run(Scripts.Run + "; tap CabinButton; wait 3; screen; tap Share; wait 1; tap Edit; wait 1; tap BackButton; wait 3; tap SpellBook; wait 2; screen");
+		Assert.Contains("Share Edit BackButton", output);
+		Assert.Contains("Everyplay: ShowSharingModal", output);
+		Assert.Contains("Everyplay: PlayLastRecording", output);
+		Assert.DoesNotContain("Share", Scripts.Last(output));
+	}
+
+	[Fact]
+	public void AnalyticsLogTheRunFromStartToDeath()
+	{
+		string output = Play.Run(Scripts.Run);
+		foreach (string logged in new[] { "SetCustomDimension01 TouchPad", "NewProgressionEvent Start Missions 1", "NewDesignEvent Objective:1:1:Started", "NewProgressionEvent Fail Missions 1", "NewDesignEvent Death:Cause:Deadite", "NewResourceEvent Source Blood" })
+		{
+			Assert.Contains("[Log] GameAnalytics: " + logged, output);
+		}
+	}
+}

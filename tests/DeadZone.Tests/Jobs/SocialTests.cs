@@ -1,0 +1,70 @@
+using System.IO;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class SocialJobTests
+{
+	const string Link = "tap FacebookButton; wait 2; tap Login; wait 5";
+
+	[Fact]
+	public void TheScoresPageRanksThePostedDistance()
+	{
+		string data = Scripts.Seeded(p => Scripts.Sets(p, 2));
+		string output = Play.Run(Scripts.Run + "; tap CabinButton; wait 3; tap ScoresClicked; wait 3; screen", data);
+		string distance = Regex.Match(output, @"PostResults: d:(\d+)").Groups[1].Value;
+		Assert.NotEmpty(distance);
+		string last = Scripts.Last(output);
+		Assert.Equal(2, Regex.Matches(last, "Rank=\"1\"  UserName=\"Player\"  Score=\"" + distance + "m\"").Count);
+		Assert.Contains("FacebookFriends", last);
+	}
+
+	[Fact]
+	public void FacebookLinksRewardsOnceLogsOutAndInvites()
+	{
+		string output = Play.Run(Scripts.Cabin + "; " + Link + "; screen; tap Button; wait 2; tap Invite; wait 1; tap CloseButton; wait 2; tap Settings; wait 1; tap FacebookButton; wait 2; tap LogoutButton; wait 2; screen; tap Ok; wait 5; screen; tap FacebookButton; wait 2; tap Login; wait 5; screen", null, null, null, "111");
+		Assert.Contains("GS: Logging into GameSparks using Facebook token", output);
+		Assert.Contains("Thanks for connecting with Facebook!", output);
+		Assert.Contains("state: Cabin  blood: 100  tokens: 15", output);
+		Assert.Contains("[Log] {\"cancelled\":true}", output);
+		Assert.Contains("TitleText=\"Log out of Facebook?\"", output);
+		Assert.Contains("GS: Logging into GameSparks using Device Authentication", output);
+		Assert.Contains("FacebookButtonText=\"Log in\"", output);
+		string last = Scripts.Last(output);
+		Assert.Contains("FacebookButtonText=\"Invite\"", last);
+		Assert.Contains("tokens: 15", last);
+		Assert.DoesNotContain("RewardDialog", last);
+	}
+
+	[Fact]
+	public void FriendsShareTheServerMeetInTheForestAndHearWhenBeaten()
+	{
+		string store = Path.Combine(Play.NewFolder(), "gs.json");
+		string ash = Scripts.Seeded(p => { p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
+		string linda = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; }, null, store, "222", Link);
+		string beating = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(60) + "; key F; wait 1; screen; wait 40; screen", linda, store, null, "222");
+		Assert.Contains("Spawning Scheduled Enemy", beating);
+		Assert.Contains("Player 111", beating);
+		string message = Play.Run(Scripts.Cabin + "; screen", ash, store, null, "111");
+		Assert.Contains("window InfoDialog:", Scripts.Last(message));
+		Assert.Contains("Player 222", Scripts.Last(message));
+	}
+
+	[Fact(Skip = "NotificationsManager is built in the main scene (start/Scenes.cs), after GameAccount.OnReady has fired, so a device sign-in never registers for push: see the report")]
+	public void TheReadyAccountSendsItsPushRegistration()
+	{
+		string data = Play.NewFolder();
+		string output = Play.Run("wait 2", data);
+		Assert.Contains("Registred for push notifications", output);
+		Assert.Contains("\"pushId\"", File.ReadAllText(Path.Combine(data, "gs.json")));
+	}
+
+	[Fact]
+	public void AFacebookSignInSendsThePushRegistration()
+	{
+		string data = Play.NewFolder();
+		string output = Play.Run(Link, data, null, null, "111");
+		Assert.Contains("Registred for push notifications", output);
+		Assert.Contains("\"pushId\"", File.ReadAllText(Path.Combine(data, "gs.json")));
+	}
+}
