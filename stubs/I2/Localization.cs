@@ -137,7 +137,8 @@ namespace I2.Loc
 	{
 		public static string MainTranslation;
 		public UnityEvent LocalizeCallBack = new UnityEvent();
-		string mTerm;
+		[SerializeField] string mTerm;
+		string localizedIn;
 		bool ready;
 
 		public string Term
@@ -173,8 +174,14 @@ namespace I2.Loc
 			OnLocalize(false);
 		}
 
+		// without Force, only a term not yet shown in the current language is looked up again
 		public void OnLocalize(bool Force = false)
 		{
+			if (!Force && localizedIn == LocalizationManager.CurrentLanguage)
+			{
+				return;
+			}
+			localizedIn = LocalizationManager.CurrentLanguage;
 			string translation = LocalizationManager.GetTranslation(mTerm);
 			if (translation == null)
 			{

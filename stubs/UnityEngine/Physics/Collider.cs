@@ -104,7 +104,7 @@ namespace UnityEngine
 			collisionFlags = CollisionFlags.None;
 			Vector3 start = transform.position;
 			List<Collider> solids = new List<Collider>();
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			foreach (Collider c in Physics.Colliders())
 				if (c.Live && !c.isTrigger && !Physics.Related(c, this))
 					solids.Add(c);
 			List<ControllerColliderHit> hits = new List<ControllerColliderHit>();

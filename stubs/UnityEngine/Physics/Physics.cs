@@ -163,11 +163,25 @@ namespace UnityEngine
 			return true;
 		}
 
+		static Collider[] colliders;
+		static int collidersFrame = -1;
+
+		// the live colliders, looked up once a frame
+		internal static Collider[] Colliders()
+		{
+			if (collidersFrame != Time.frameCount)
+			{
+				colliders = Object.FindObjectsOfType<Collider>();
+				collidersFrame = Time.frameCount;
+			}
+			return colliders;
+		}
+
 		static List<RaycastHit> CastAll(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask, QueryTriggerInteraction q)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 d = direction.normalized;
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			foreach (Collider c in Colliders())
 			{
 				if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && q == QueryTriggerInteraction.Ignore))
 					continue;
@@ -234,7 +248,7 @@ namespace UnityEngine
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			Shape s = new Shape { a = position, b = position, r = radius };
-			return Object.FindObjectsOfType<Collider>().Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) && Overlap(s, c.GetShape())).ToArray();
+			return Colliders().Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) && Overlap(s, c.GetShape())).ToArray();
 		}
 
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -277,7 +291,7 @@ namespace UnityEngine
 
 		public static void Step()
 		{
-			Collider[] all = Object.FindObjectsOfType<Collider>().Where(c => c.Live).ToArray();
+			Collider[] all = Colliders().Where(c => c.Live).ToArray();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			foreach (Collider t in all)
 			{

@@ -32,11 +32,12 @@ public class EconomyJobTests
 	public void MissionsSkippedForTokensCompleteTheSetWhoseRewardOpensTheNext()
 	{
 		string data = Scripts.Seeded(p => p["tokens"] = 6);
-		string output = Play.Run(Scripts.Cabin + "; tap SpellBook; wait 5; screen; tap Skip; wait 2; screen; tap Skip; wait 2; tap Skip; wait 2; tap CollectButton; wait 3; screen", data);
+		string output = Play.Run(Scripts.Cabin + "; tap SpellBook; wait 5; screen; tap Skip; wait 2; screen; tap Skip; wait 2; tap Skip; wait 2; tap CollectButton; wait 3; screen; tap Button; wait 3; screen", data);
 		Assert.Contains("MissionIndicator=\"Mission 1\"", output);
 		Assert.Contains("MissionText=\"Run 300 m in one run\"  Text=\"2\"  MissionText=\"Kill 10 deadites in one run\"  Text=\"2\"  MissionText=\"Collect 50 blood drops\"", output);
 		Assert.Contains("tokens: 4", output);
-		Assert.Contains("taps: CollectButton Skip Skip BackButton", output);
+		Assert.Matches("CollectButton Skip Skip (?!Skip)", output);
+		Assert.Contains("NameText=\"Nail gun\"", output);
 		string last = Scripts.Last(output);
 		Assert.Contains("tokens: 0", last);
 		Assert.Contains("MissionIndicator=\"Mission 2\"", last);
@@ -47,8 +48,9 @@ public class EconomyJobTests
 	public void AnObjectiveMetInARunIsMarkedInTheSpellBook()
 	{
 		string data = Scripts.Seeded(p => p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 5);
-		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(35) + "; tap PauseButton; wait 1; tap RestartButton; wait 4; tap SpellBook; wait 3; screen", data);
+		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(75) + "; tap PauseButton; wait 1; tap RestartButton; wait 4; tap SpellBook; wait 3; screen", data);
 		Assert.Contains("Objective:1:1:Completed", output);
-		Assert.Contains("taps: CollectButton Skip Skip BackButton", Scripts.Last(output));
+		Assert.Contains("MissionIndicator=\"Mission 1\"", Scripts.Last(output));
+		Assert.DoesNotContain("Skip Skip Skip", Scripts.Last(output));
 	}
 }

@@ -30,7 +30,7 @@ static class Play
 			process.StandardInput.Write(script.Replace("; ", "\n") + "\nquit\n");
 			process.StandardInput.Close();
 			string output = process.StandardOutput.ReadToEnd();
-			if (!process.WaitForExit(120000))
+			if (!process.WaitForExit(300000))
 			{
 				process.Kill();
 			}

@@ -40,11 +40,12 @@ public class SocialJobTests
 	public void FriendsShareTheServerMeetInTheForestAndHearWhenBeaten()
 	{
 		string store = Path.Combine(Play.NewFolder(), "gs.json");
-		string ash = Scripts.Seeded(p => { p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
+		string ash = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
 		string linda = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; }, null, store, "222", Link);
-		string beating = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(60) + "; key F; wait 1; screen; wait 40; screen", linda, store, null, "222");
-		Assert.Contains("Spawning Scheduled Enemy", beating);
-		Assert.Contains("Player 111", beating);
+		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(70) + "; key F; wait 1; screen; wait 40; screen", linda, store, null, "222");
+		Assert.Contains("Spawning Scheduled Enemy (0) Player 111", beating);
+		Assert.Contains("ProfileName=\"Player 111\"", beating);
+		Assert.Contains("MessageText=\"You passed Player 111!\"", beating);
 		string message = Play.Run(Scripts.Cabin + "; screen", ash, store, null, "111");
 		Assert.Contains("window InfoDialog:", Scripts.Last(message));
 		Assert.Contains("Player 222", Scripts.Last(message));
