@@ -27,6 +27,7 @@ public static class Scenes
 	static void loadingScreen()
 	{
 		Make.Add<EventSystem>("EventSystem");
+		Make.Add<NotificationsManager>("NotificationsManager");
 		var loader = Make.Add<GameAccountLoader>("GameAccountLoader");
 		loader.ProgressText = Make.Text("ProgressText", loader.transform);
 		loader.EnableIfAvailable = new Selectable[0];
@@ -41,7 +42,6 @@ public static class Scenes
 		Make.Fill(loop.gameObject.AddComponent<GameManager>(), loop.transform);
 		Make.Filled<UISounds>("UISounds");
 		Make.Add<RateMe>("RateMe");
-		Make.Add<NotificationsManager>("NotificationsManager");
 		Windows.Build();
 		Shop.Build();
 		Book.Build();

@@ -63,7 +63,7 @@ public class HubJobTests
 		Assert.Contains("window CurrencyWindow:", Scripts.Last(output));
 	}
 
-	[Fact(Skip = "a reward card shows 0 for the rewarded quantity (\"0 token\" for the 10-token Facebook reward, \"0 blood drop\" for the daily reward): see the report")]
+	[Fact]
 	public void TheRewardDialogShowsTheRewardedQuantity()
 	{
 		string output = Play.Run(Scripts.Cabin + "; tap FacebookButton; wait 2; tap Login; wait 5; screen", null, null, null, "111");

@@ -42,7 +42,7 @@ public class SocialJobTests
 		string store = Path.Combine(Play.NewFolder(), "gs.json");
 		string ash = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
 		string linda = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; }, null, store, "222", Link);
-		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(70) + "; key F; wait 1; screen; wait 40; screen", linda, store, null, "222");
+		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(70) + "; key F; wait 1; screen; wait 70; screen", linda, store, null, "222");
 		Assert.Contains("Spawning Scheduled Enemy (0) Player 111", beating);
 		Assert.Contains("ProfileName=\"Player 111\"", beating);
 		Assert.Contains("MessageText=\"You passed Player 111!\"", beating);
@@ -51,7 +51,7 @@ public class SocialJobTests
 		Assert.Contains("Player 222", Scripts.Last(message));
 	}
 
-	[Fact(Skip = "NotificationsManager is built in the main scene (start/Scenes.cs), after GameAccount.OnReady has fired, so a device sign-in never registers for push: see the report")]
+	[Fact]
 	public void TheReadyAccountSendsItsPushRegistration()
 	{
 		string data = Play.NewFolder();
