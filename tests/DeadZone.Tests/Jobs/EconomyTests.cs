@@ -53,4 +53,14 @@ public class EconomyJobTests
 		Assert.Contains("MissionIndicator=\"Mission 1\"", Scripts.Last(output));
 		Assert.DoesNotContain("Skip Skip Skip", Scripts.Last(output));
 	}
+
+	[Fact]
+	public void RatingTheGameCompletesTheRateMissionOnTheServer()
+	{
+		string data = CabinTests.Seeded("missionStates.M1.RewardCollected=1", "missionStates.M2.RewardCollected=1", "dailyRewardAvailable=0");
+		string output = Play.Run(Scripts.Cabin + "; tap SpellBook; wait 3; tap RateButton; wait 3; screen", data);
+		Assert.Contains("[Rating] result: RATED", output);
+		Assert.DoesNotContain("RateButton", Scripts.Last(output));
+		Assert.Contains("\"M3\":{\"4\":{\"Accomplished\":1}", System.IO.File.ReadAllText(System.IO.Path.Combine(data, "gs.json")));
+	}
 }

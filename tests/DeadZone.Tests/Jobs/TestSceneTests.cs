@@ -10,7 +10,6 @@ public class TestSceneJobTests
 	[InlineData("TestCreditsMenu", "screen", "window CreditsMenu:")]
 	[InlineData("TestSettingMenu", "tap BackButton; wait 1; key S; wait 1; screen", "window SettingsMenu:")]
 	[InlineData("TestDialog", "wait 3", "GS: Authenticated with GameSparks")]
-	[InlineData("TestResultWindow", "wait 3; screen", "window ResultWindow:", Skip = "ResultWindow.onShow reads RunningGame.EventHandler, null without a run (src/RunningGame.cs:8): NullReferenceException")]
 	[InlineData("TestShopItems", "wait 3; screen", "scene taps: Buy_CP_BLOOD_BAG Buy_CP_TOKENS_SMALL Buy_WP_CROWBAR Buy_UP_HEALTH_UPGRADE Buy_TR_REVIVE Buy_FP_PACK1")]
 	[InlineData("ShopTest", "wait 3; screen", "MELEE_WEAPONS RANGE_WEAPONS LUCKY_CHARMS UPGRADES Buy_FP_PACK3")]
 	[InlineData("CurrencyTest", "wait 3; key B; wait 1; screen", "Message=\"You need 20 more blood drops.\"")]
