@@ -8,8 +8,6 @@ using Xunit;
 // jobs 3-7: first-run setup, intro, entering the cabin, the cabin hub and its pop-ups
 public class CabinTests
 {
-	public const string ToCabin = "tap PlayButton; wait 3; tap CloseButton; wait 3; tap NextButton; wait 3; key Fire1; wait 6";
-
 	// past mission 1, today's daily reward taken: the cabin opens without tutorial or pop-up
 	public static readonly string[] Mission2 = { "missionStates.M1.RewardCollected=1", "dailyRewardAvailable=0" };
 
@@ -27,24 +25,20 @@ public class CabinTests
 	// a player signed up on a fresh server, then changed there: "key.path=json"
 	public static string Seeded(params string[] edits)
 	{
-		string data = Play.NewFolder();
-		Play.Run("", data);
-		string path = Path.Combine(data, "gs.json");
-		JsonNode store = JsonNode.Parse(File.ReadAllText(path));
-		JsonNode player = store["players"].AsObject().First().Value;
-		foreach (string edit in edits)
+		return Scripts.Seeded(player =>
 		{
-			string[] pair = edit.Split('=', 2);
-			string[] keys = pair[0].Split('.');
-			JsonNode node = player;
-			foreach (string key in keys.Take(keys.Length - 1))
+			foreach (string edit in edits)
 			{
-				node = node[key] ?? (node[key] = new JsonObject());
+				string[] pair = edit.Split('=', 2);
+				string[] keys = pair[0].Split('.');
+				JsonNode node = player;
+				foreach (string key in keys.Take(keys.Length - 1))
+				{
+					node = node[key] ?? (node[key] = new JsonObject());
+				}
+				node[keys[keys.Length - 1]] = JsonNode.Parse(pair[1]);
 			}
-			node[keys[keys.Length - 1]] = JsonNode.Parse(pair[1]);
-		}
-		File.WriteAllText(path, store.ToJsonString());
-		return data;
+		}, script: "");
 	}
 
 	[Fact]
@@ -71,7 +65,7 @@ public class CabinTests
 	[Fact]
 	public void EnteringTheCabinBuildsTheLevelAndShowsTheCabinHUD()
 	{
-		string screen = Screens(Play.Run(ToCabin + "; screen"))[0];
+		string screen = Screens(Play.Run(Scripts.Cabin + "; screen"))[0];
 		Assert.Contains("state: Cabin", screen);
 		Assert.Equal("CabinHUD", Top(screen));
 		Assert.Matches(@"scene taps: .*DoorTrigger", screen);
@@ -81,7 +75,7 @@ public class CabinTests
 	public void CabinButtonsAndObjectsOpenWhatTheyNameAndEscapeQuits()
 	{
 		string data = Seeded(Mission2.Append("itemStates.LC_F-BOMB={\"Locked\":0,\"CurrentLevel\":1}").ToArray());
-		string output = Play.Run(ToCabin + "; tap ShopButton; wait 1; screen; key Escape; wait 1; tap StoreSign; wait 1; screen; key Escape; wait 1; tap Settings; wait 1; screen; key Escape; wait 1; "
+		string output = Play.Run(Scripts.Cabin + "; tap ShopButton; wait 1; screen; key Escape; wait 1; tap StoreSign; wait 1; screen; key Escape; wait 1; tap Settings; wait 1; screen; key Escape; wait 1; "
 			+ "tap FacebookButton; wait 1; screen; key Escape; wait 1; tap FBomb; wait 1; screen; key Escape; wait 1; tap EveryplayButton; wait 1; tap SpellBookClosed; wait 1; screen; key Escape; wait 1; key Escape; wait 1; screen", data);
 		List<string> screens = Screens(output);
 		// six windows, and no seventh screen: Escape in the cabin quit
@@ -95,7 +89,7 @@ public class CabinTests
 	public void CabinShowsOnePopUpPerVisit()
 	{
 		string data = Seeded("missionStates.M1.RewardCollected=1", "messages=[{\"messageId\":\"m1\",\"extCode\":\"BROADCAST\",\"data\":{\"description\":\"Hello from the server\"}}]");
-		List<string> screens = Screens(Play.Run(ToCabin + "; screen; tap Ok; wait 2; screen", data));
+		List<string> screens = Screens(Play.Run(Scripts.Cabin + "; screen; tap Ok; wait 2; screen", data));
 		Assert.Equal("InfoDialog", Top(screens[0]));
 		Assert.Contains("Hello from the server", screens[0]);
 		Assert.Equal(2, Regex.Matches(screens[0], "window ").Count);

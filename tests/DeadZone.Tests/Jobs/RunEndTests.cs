@@ -65,22 +65,26 @@ public class RunEndJobTests
 		Assert.Contains("window CabinHUD:", Scripts.Last(output));
 	}
 
-	[Fact(Skip = "five spell pieces take 70-100 s of swiping at mission 3 and the run is not repeatable (3/5 pieces at 80 s in one start, the witch at 70 s in another): see the report")]
-	public void EnoughSpellPiecesFadeToTheWitchLevel()
+	// a spell piece on every mission-3 tile; the witch level hands the one ranged weapon, a nailgun of 30 nails, for her 5 targets of 5 hits each, one shown at a time for 5 s
+	[Fact]
+	public void EnoughSpellPiecesFadeToTheWitchLevelAndHerTargetsDownGiveTheTokenReward()
 	{
-		string data = Scripts.Seeded(p => { Scripts.Sets(p, 2); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; });
-		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(110) + "; screen", data);
+		string data = Scripts.Seeded(p =>
+		{
+			Scripts.Sets(p, 2);
+			p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10;
+			p["itemStates"]["WP_NAILGUN"] = new JsonObject { ["Locked"] = 0, ["CurrentLevel"] = 3 };
+		});
+		string prefs = Path.Combine(data, "PlayerPrefs");
+		JsonNode done = JsonNode.Parse(File.ReadAllText(prefs));
+		done["NailgunTutorial4Done"] = "i1";
+		File.WriteAllText(prefs, done.ToJsonString());
+		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + string.Concat(Enumerable.Repeat("; tap SwipePad; wait 0.98", 75)) + "; screen; tap Button; wait 3; screen", data);
 		Assert.Contains("Witch:Started", output);
-		Assert.Contains("state: Started", Scripts.Last(output));
-	}
-
-	[Fact(Skip = "the witch level is not reached in a bounded, repeatable run (above), so her targets are never shot down: see the report")]
-	public void AllWitchTargetsDownGiveTheTokenReward()
-	{
-		string data = Scripts.Seeded(p => { Scripts.Sets(p, 2); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; });
-		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(160) + "; screen", data);
-		Assert.Contains("Witch:Won", output);
-		Assert.Contains("tokens: 15", output);
+		Assert.Contains("Witch:Completed", output);
+		Assert.Contains("NewResourceEvent Source Tokens 10 Reward WitchReward", output);
+		Assert.Contains("tokens: 15", Scripts.Last(output));
+		Assert.Contains("Distance=", Scripts.Last(output));
 	}
 
 	[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 // jobs 8-17: a run from the cabin door to death, pause and revive
 public class RunningTests
 {
-	const string Door = CabinTests.ToCabin + "; tap DoorTrigger";
+	const string Door = Scripts.Cabin + "; tap DoorTrigger";
 
 	static List<string> screens(string output)
 	{
