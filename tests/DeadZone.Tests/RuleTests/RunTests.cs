@@ -88,4 +88,24 @@ public class RunTests
 			Object.DestroyImmediate(go);
 		}
 	}
+
+	// a deadite that survives a hit stops hurting for two seconds, then hurts again
+	[Fact]
+	public void AHitDeaditeHurtsAgainTwoSecondsLater()
+	{
+		var go = new GameObject("Deadite");
+		go.AddComponent<Animator>();
+		go.AddComponent<CharacterController>();
+		go.AddComponent<Deadite>().enabled = false;
+		var provider = go.AddComponent<EnemyDamageProvider>();
+		var handler = go.AddComponent<DeaditeDamageHandler>();
+		handler.MaxHealth = handler.m_CurrentHealth = 2;
+		float hit = Time.time;
+		handler.Damage(1, DamageType.Melee);
+		Assert.False(provider.enabled);
+		World.Run(() => provider.enabled, 150);
+		Assert.True(provider.enabled);
+		Assert.True(Time.time - hit > 1.9f);
+		Object.DestroyImmediate(go);
+	}
 }
