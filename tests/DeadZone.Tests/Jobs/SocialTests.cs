@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -41,8 +42,8 @@ public class SocialJobTests
 	{
 		string store = Path.Combine(Play.NewFolder(), "gs.json");
 		string ash = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
-		string linda = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; }, null, store, "222", Link);
-		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(70) + "; key F; wait 1; screen; wait 70; screen", linda, store, null, "222");
+		string linda = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; p["itemStates"]["LC_DEADITE_OFF"] = JsonNode.Parse("{\"Locked\":0,\"CurrentLevel\":9}"); }, null, store, "222", Link);
+		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + string.Concat(Enumerable.Repeat("; tap LC_DEADITE_OFF" + Scripts.Swipes(15), 4)) + "; key F; wait 1; screen; wait 70; screen", linda, store, null, "222");
 		Assert.Contains("Spawning Scheduled Enemy (0) Player 111", beating);
 		Assert.Contains("ProfileName=\"Player 111\"", beating);
 		Assert.Contains("MessageText=\"You passed Player 111!\"", beating);
