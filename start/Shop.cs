@@ -1,6 +1,8 @@
 // The shop: ShopWindow and CurrencyWindow with their pages, category toggles and item cards.
 // A card's Cost button is renamed Buy_<item id> when the card shows its item, so a player taps Buy_WP_CROWBAR.
+using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,15 +35,19 @@ public static class Shop
 		return Make.Prefab("Shop/" + type, () => item(type));
 	}
 
+	// every card field XPrefab of a page, dialog or test gets the card of ItemType X
+	public static void Cards(Component owner)
+	{
+		foreach (FieldInfo field in owner.GetType().GetFields().Where(f => f.FieldType == typeof(ShopItem)))
+		{
+			field.SetValue(owner, ItemPrefab(Enum.GetValues<ItemType>().First(t => field.Name.StartsWith(t.ToString()))));
+		}
+	}
+
 	// the TestShopItems scene: the card prefabs and an item of each type
 	public static void Test(TestShopItems test)
 	{
-		test.CurrencyPackPrefab = ItemPrefab(ItemType.CurrencyPack);
-		test.WeaponPrefab = ItemPrefab(ItemType.Weapon);
-		test.UpgradePrefab = ItemPrefab(ItemType.Upgrade);
-		test.LuckyCharmPrefab = ItemPrefab(ItemType.LuckyCharm);
-		test.TransientPrefab = ItemPrefab(ItemType.Transient);
-		test.FeaturePack1Prefab = test.FeaturePack2Prefab = test.FeaturePack3Prefab = ItemPrefab(ItemType.FeaturePack);
+		Cards(test);
 		test.Identifiers = new[] { "CP_BLOOD_BAG", "CP_TOKENS_SMALL", "WP_CROWBAR", "WP_NAILGUN", "UP_HEALTH_UPGRADE", "LC_HEALTH_PACKS", "TR_REVIVE", "FP_PACK1" };
 	}
 
@@ -74,12 +80,7 @@ public static class Shop
 		page.ItemContainer = scroll.content = Make.Add<RectTransform>("ItemContainer", scroll.transform);
 		page.Unused = Make.Go("Unused", t, false).transform;
 		page.CategoryButtonPrefab = Make.Prefab("Shop/CategoryButton", categoryButton);
-		page.CurrencyPackPrefab = ItemPrefab(ItemType.CurrencyPack);
-		page.WeaponPrefab = ItemPrefab(ItemType.Weapon);
-		page.UpgradePrefab = ItemPrefab(ItemType.Upgrade);
-		page.LuckyCharmPrefab = ItemPrefab(ItemType.LuckyCharm);
-		page.TransientPrefab = ItemPrefab(ItemType.Transient);
-		page.FeaturePack1Prefab = page.FeaturePack2Prefab = page.FeaturePack3Prefab = ItemPrefab(ItemType.FeaturePack);
+		Cards(page);
 		Make.Wire(page, t);
 		Make.Fill(page, t);
 		return page;

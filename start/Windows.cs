@@ -193,11 +193,7 @@ public static class Windows
 			dialog.Slogan = Make.Localized("Slogan", w);
 			dialog.MessageText = Make.Localized("MessageText", w, null, dialog.OnLocalizeMessage);
 			dialog.ButtonText = Make.Localized("ButtonText", Make.Go("Button", w).transform);
-			dialog.CurrencyPackPrefab = Shop.ItemPrefab(ItemType.CurrencyPack);
-			dialog.WeaponPrefab = Shop.ItemPrefab(ItemType.Weapon);
-			dialog.UpgradePrefab = Shop.ItemPrefab(ItemType.Upgrade);
-			dialog.LuckyCharmPrefab = Shop.ItemPrefab(ItemType.LuckyCharm);
-			dialog.TransientPrefab = Shop.ItemPrefab(ItemType.Transient);
+			Shop.Cards(dialog);
 		});
 		window<SpecialOfferDialog>("SpecialOfferDialog", (dialog, w) =>
 		{
