@@ -83,8 +83,12 @@ public static class Modes
 		forestWitch.SndHits = Enumerable.Range(0, 5).Select(i => Rig.Clip("Hit" + i)).ToArray();
 		Make.Fill(forestWitch, game.Witch.transform);
 		Make.Add<SkinnedMeshRenderer>("Mesh_ForestWitch_GEOM", game.Witch.transform).sharedMaterials = Enumerable.Repeat(game.NormalMaterial, 5).ToArray();
+		game.Witch.runtimeAnimatorController = witchStates();
 		var claws = Make.Add<SphereCollider>("Claws", game.Witch.transform);
+		claws.transform.localPosition = new Vector3(0f, 1f, 19f);
+		claws.radius = 2f;
 		claws.isTrigger = true;
+		claws.gameObject.SetActive(false);
 		claws.gameObject.AddComponent<ForestWitchDamageProvider>();
 		game.Targets = Enumerable.Range(0, 5).Select(i =>
 		{
@@ -99,6 +103,29 @@ public static class Modes
 		game.TargetOrder = Enumerable.Range(0, 5).ToArray();
 		pools(root.transform, game.AmmoPickupPrefab.gameObject, game.WeaponPickupPrefab.gameObject);
 		return root;
+	}
+
+	// the witch's states: she climbs in to idle, and goes back to idle after an attack, a turn or a hit; her claws reach out in front of her while she attacks
+	static RuntimeAnimatorController witchStates()
+	{
+		var states = new RuntimeAnimatorController();
+		states.Transitions.Add(("Any", "die", "exit"));
+		states.Transitions.Add(("climb_fast", null, "idle"));
+		states.Lengths["climb_fast"] = 4f;
+		foreach (string hit in new[] { "hit_chest", "hit_back", "hit_hand", "hit_stomach", "hit_arse", "hit_head" })
+		{
+			states.Transitions.Add(("Any", hit, hit));
+			states.Transitions.Add((hit, null, "idle"));
+		}
+		foreach (var (move, turn) in new[] { ("attack01", 0f), ("attack02", 0f), ("turnRight_45", 45f), ("turnLeft_45", -45f), ("turnRight_90", 90f), ("turnLeft_90", -90f), ("turnRight_180", 180f) })
+		{
+			states.Transitions.Add(("idle", move, move));
+			states.Transitions.Add((move, null, "idle"));
+			states.Lengths[move] = 2f;
+			states.Turns[move] = turn;
+		}
+		states.Shows["attack01"] = states.Shows["attack02"] = "Claws";
+		return states;
 	}
 
 	// the infinite level under a game: start, forest and swamp tiles, a frequency group per environment and the "Start" template; returns the tile prefabs

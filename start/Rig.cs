@@ -83,7 +83,7 @@ public static class Rig
 		var wave = Make.Add<ShockWaveAnimator>("ShockWave", root.transform);
 		wave.Damage = damage;
 		wave.Lifetime = 2f;
-		wave.Scaling.End = new Vector3(30f, 1f, 30f);
+		wave.Scaling.End = new Vector3(60f, 1f, 60f);
 		wave.gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.right, Vector3.forward, Vector3.left, Vector3.back } };
 		wave.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = name };
 		return root;

@@ -1,12 +1,18 @@
-// Engine stand-in: Animator and legacy Animation keep parameters and the current state; nothing is animated.
+// Engine stand-in: Animator and legacy Animation keep parameters and the current state; nothing is drawn. An Animator follows the transitions its controller declares.
 using System.Collections.Generic;
 using System.IO.Hashing;
 using System.Text;
 
 namespace UnityEngine
 {
+	// the state machine the scene code declares: a state leaves on its trigger, or when its clip ends where no trigger is named; "Any" leaves any state
 	public class RuntimeAnimatorController : Object
 	{
+		public List<(string From, string Trigger, string To)> Transitions = new List<(string, string, string)>();
+		public Dictionary<string, float> Lengths = new Dictionary<string, float>();
+		// degrees the root turns about y over a state's clip, and the child active only while a state plays
+		public Dictionary<string, float> Turns = new Dictionary<string, float>();
+		public Dictionary<string, string> Shows = new Dictionary<string, string>();
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -20,15 +26,17 @@ namespace UnityEngine
 		internal string name;
 		internal float start;
 		internal float speed;
+		internal float clip;
 
-		public int shortNameHash { get { return Animator.StringToHash(name.Substring(name.LastIndexOf('.') + 1)); } }
+		public int shortNameHash { get { return Animator.StringToHash(shortName); } }
 		public int fullPathHash { get { return Animator.StringToHash(name); } }
-		public float normalizedTime { get { return (Time.time - start) * speed; } }
-		public float length { get { return 1f; } }
+		public float normalizedTime { get { return (Time.time - start) * speed / length; } }
+		public float length { get { return clip == 0f ? 1f : clip; } }
+		internal string shortName { get { return name.Substring(name.LastIndexOf('.') + 1); } }
 
 		public bool IsName(string n)
 		{
-			return n == name || n == name.Substring(name.LastIndexOf('.') + 1);
+			return n == name || n == shortName;
 		}
 	}
 
@@ -58,7 +66,8 @@ namespace UnityEngine
 			get { return animSpeed; }
 			set
 			{
-				stateStart = Time.time - GetCurrentAnimatorStateInfo(0).normalizedTime / (value == 0f ? 1f : value);
+				AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
+				stateStart = Time.time - info.normalizedTime * info.length / (value == 0f ? 1f : value);
 				animSpeed = value;
 			}
 		}
@@ -82,8 +91,34 @@ namespace UnityEngine
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
+			Show(false);
 			state = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
-			stateStart = Time.time - normalizedTime / (animSpeed == 0f ? 1f : animSpeed);
+			stateStart = Time.time - normalizedTime * GetCurrentAnimatorStateInfo(0).length / (animSpeed == 0f ? 1f : animSpeed);
+			Show(true);
+		}
+
+		void Show(bool active)
+		{
+			string child;
+			if (runtimeAnimatorController != null && runtimeAnimatorController.Shows.TryGetValue(GetCurrentAnimatorStateInfo(0).shortName, out child))
+				transform.Find(child).gameObject.SetActive(active);
+		}
+
+		// takes the first transition out of the current state whose trigger is set (and resets it) or, without a trigger, whose clip has ended
+		void Transit()
+		{
+			AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
+			float turn;
+			if (runtimeAnimatorController.Turns.TryGetValue(info.shortName, out turn) && info.normalizedTime < 1f)
+				transform.Rotate(0f, turn * animSpeed * Time.deltaTime / info.length, 0f);
+			foreach (var t in runtimeAnimatorController.Transitions)
+				if ((t.From == info.shortName || t.From == "Any") && (t.Trigger == null ? info.normalizedTime >= 1f : GetBool(t.Trigger)))
+				{
+					if (t.Trigger != null)
+						ResetTrigger(t.Trigger);
+					Play(t.To);
+					return;
+				}
 		}
 
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
@@ -99,7 +134,10 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { name = state, start = stateStart, speed = animSpeed };
+			float clip = 0f;
+			if (runtimeAnimatorController != null)
+				runtimeAnimatorController.Lengths.TryGetValue(state.Substring(state.LastIndexOf('.') + 1), out clip);
+			return new AnimatorStateInfo { name = state, start = stateStart, speed = animSpeed, clip = clip };
 		}
 
 		public void Rebind()
@@ -115,6 +153,8 @@ namespace UnityEngine
 					continue;
 				a.deltaPosition = a.transform.rotation * a.RootVelocity * (a.animSpeed * Time.deltaTime);
 				Physics.Send(a.gameObject, "OnAnimatorMove", null);
+				if (a.runtimeAnimatorController != null)
+					a.Transit();
 			}
 		}
 	}

@@ -40,6 +40,28 @@ static class Scripts
 		}
 	}
 
+	// a player at mission 3 (a spell piece on every tile) with 3 + healthLevel health and the nailgun, who has seen its tutorial
+	public static string WitchLevel(int healthLevel)
+	{
+		string data = Seeded(p =>
+		{
+			Sets(p, 2);
+			p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = healthLevel;
+			p["itemStates"]["WP_NAILGUN"] = new JsonObject { ["Locked"] = 0, ["CurrentLevel"] = 3 };
+		});
+		string prefs = Path.Combine(data, "PlayerPrefs");
+		JsonNode done = JsonNode.Parse(File.ReadAllText(prefs));
+		done["NailgunTutorial4Done"] = "i1";
+		File.WriteAllText(prefs, done.ToJsonString());
+		return data;
+	}
+
+	// runs from the cabin swiping about once a second: deadites on the way, then the witch's targets
+	public static string ToTheWitch(int swipes)
+	{
+		return Cabin + "; tap DoorTrigger; wait 8" + string.Concat(Enumerable.Repeat("; tap SwipePad; wait 0.98", swipes));
+	}
+
 	// what the start printed from the last screen command on
 	public static string Last(string output)
 	{
@@ -65,26 +87,26 @@ public class RunEndJobTests
 		Assert.Contains("window CabinHUD:", Scripts.Last(output));
 	}
 
-	// a spell piece on every mission-3 tile; the witch level hands the one ranged weapon, a nailgun of 30 nails, for her 5 targets of 5 hits each, one shown at a time for 5 s
+	// a spell piece on every mission-3 tile; the witch level hands the one ranged weapon, a nailgun of 30 nails, for her 5 targets of 5 hits each, one shown at a time for 5 s; 43 health outlasts her attacks
 	[Fact]
 	public void EnoughSpellPiecesFadeToTheWitchLevelAndHerTargetsDownGiveTheTokenReward()
 	{
-		string data = Scripts.Seeded(p =>
-		{
-			Scripts.Sets(p, 2);
-			p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10;
-			p["itemStates"]["WP_NAILGUN"] = new JsonObject { ["Locked"] = 0, ["CurrentLevel"] = 3 };
-		});
-		string prefs = Path.Combine(data, "PlayerPrefs");
-		JsonNode done = JsonNode.Parse(File.ReadAllText(prefs));
-		done["NailgunTutorial4Done"] = "i1";
-		File.WriteAllText(prefs, done.ToJsonString());
-		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + string.Concat(Enumerable.Repeat("; tap SwipePad; wait 0.98", 75)) + "; screen; tap Button; wait 3; screen", data);
+		string output = Play.Run(Scripts.ToTheWitch(75) + "; screen; tap Button; wait 3; screen", Scripts.WitchLevel(40));
 		Assert.Contains("Witch:Started", output);
 		Assert.Contains("Witch:Completed", output);
 		Assert.Contains("NewResourceEvent Source Tokens 10 Reward WitchReward", output);
 		Assert.Contains("tokens: 15", Scripts.Last(output));
 		Assert.Contains("Distance=", Scripts.Last(output));
+	}
+
+	// she climbs in for 4 s, then attacks every 2 s while the player stands before her: 3 damage a swipe of her claws, so 13 health lasts 5 attacks
+	[Fact]
+	public void TheWitchSlaysAPlayerWhoStopsShooting()
+	{
+		string output = Play.Run(Scripts.ToTheWitch(35) + "; wait 20; screen", Scripts.WitchLevel(10));
+		Assert.Contains("Death:Cause:Witch", output);
+		Assert.Contains("Witch:Failed", output);
+		Assert.Contains("DeathText=\"Slain by the witch\"", Scripts.Last(output));
 	}
 
 	[Fact]

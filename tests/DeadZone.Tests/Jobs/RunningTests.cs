@@ -97,6 +97,15 @@ public class RunningTests
 		Assert.Equal(1, (int)store["players"].AsObject().First().Value["itemStates"]["LC_F-BOMB"]["CurrentLevel"]);
 	}
 
+	// debug key P: the spent shockwave grows again from where the bomb went off and kills the deadites it reaches
+	[Fact]
+	public void PRestartsASpentShockwave()
+	{
+		string data = CabinTests.Seeded(CabinTests.Mission2.Append("itemStates.LC_F-BOMB={\"Locked\":0,\"CurrentLevel\":2}").ToArray());
+		string output = Play.Run(Door + "; wait 5; tap LC_F-BOMB; wait 2.5; key P; wait 2", data);
+		Assert.Contains("Deadite:F-Bomb", output.Substring(output.IndexOf("> key P")));
+	}
+
 	[Fact]
 	public void DeaditeHitsWearTheHealthDownThenThePlayerDies()
 	{
