@@ -134,10 +134,10 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			float clip = 0f;
+			AnimatorStateInfo info = new AnimatorStateInfo { name = state, start = stateStart, speed = animSpeed };
 			if (runtimeAnimatorController != null)
-				runtimeAnimatorController.Lengths.TryGetValue(state.Substring(state.LastIndexOf('.') + 1), out clip);
-			return new AnimatorStateInfo { name = state, start = stateStart, speed = animSpeed, clip = clip };
+				runtimeAnimatorController.Lengths.TryGetValue(info.shortName, out info.clip);
+			return info;
 		}
 
 		public void Rebind()
