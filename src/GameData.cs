@@ -485,7 +485,7 @@ public class GameData {
 
 		var expandedRewards = new List<Reward>();
 		foreach (var reward in rewards) {
-			if (reward.Type == RewardType.Random) {
+			if (reward.Type == RewardType.Random || reward.Type == RewardType.MysteryBag) {
 				expandedRewards.AddRange (reward.RewardParamArray);
 			} else {
 				expandedRewards.Add (reward);

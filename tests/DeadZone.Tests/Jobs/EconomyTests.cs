@@ -8,6 +8,7 @@ public class EconomyJobTests
 		string output = Play.Run(Scripts.Cabin + "; tap ShopButton; wait 2; screen; tap Buy_WP_CROWBAR; wait 2; screen; tap Buy_CP_BLOOD_BAG; wait 2; tap BackButton; wait 1; tap Buy_WP_CROWBAR; wait 2; screen");
 		Assert.Contains("NameText=\"Crowbar\"  DescriptionText=\"Heavy iron for heavy heads.\"  LockedIndicatorText=\"Unlocks at mission 2\"  PriceCTA=\"Unlock now\"  PriceText=\"400\"", output);
 		Assert.Contains("MELEE_WEAPONS RANGE_WEAPONS LUCKY_CHARMS UPGRADES", output);
+		Assert.Contains("NameText=\"Chainsaw\"  DescriptionText=\"Loud, hungry and unstoppable.\"  LockedIndicatorText=\"Unlocks at mission 3\"", output);
 		Assert.Contains("window CurrencyWindow:", output);
 		Assert.Contains("Message=\"You need 300 more blood drops.\"", output);
 		string last = Scripts.Last(output);

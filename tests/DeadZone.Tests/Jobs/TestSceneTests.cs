@@ -14,7 +14,7 @@ public class TestSceneJobTests
 	[InlineData("ShopTest", "wait 3; screen", "MELEE_WEAPONS RANGE_WEAPONS LUCKY_CHARMS UPGRADES Buy_FP_PACK3")]
 	[InlineData("CurrencyTest", "wait 3; key B; wait 1; screen", "Message=\"You need 20 more blood drops.\"")]
 	[InlineData("SpellBookTest", "wait 3; screen", "MissionIndicator=\"Mission 1\"")]
-	[InlineData("RewardDialogTest", "wait 3; screen", "window RewardDialog:")]
+	[InlineData("RewardDialogTest", "wait 3; screen", "blood: 1103  tokens: 1008\nwindow RewardDialog:")]
 	[InlineData("AchievementsTest", "wait 3; screen", "window Achievements:")]
 	[InlineData("CircularBufferTest", "key RightArrow", "[Log] -1\t36\t37\t38\t -1\t32")]
 	[InlineData("GravityTest", "wait 1", "> wait 1")]
