@@ -5,13 +5,11 @@ public class KandarianDaggerWeapon : UFPSBehaviour
 {
 	public GameObject ShockWavePrefab;
 	public AudioCollection AttackAudio;
-	public float Damage;
 
 	private bool charging;
 
 	public void UpdateConfiguration()
 	{
-		Damage = GameData.GetItem("WP_KANDARIAN_BLADE").Damage;
 	}
 
 	void Update()

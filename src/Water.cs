@@ -5,11 +5,8 @@ public class Water : MonoBehaviour
 	public GameObject WaterSurface;
 	public GameObject BloodSurface;
 
-	public WaterType Type { get; private set; }
-
 	public void SetWaterType(WaterType type)
 	{
-		Type = type;
 		WaterSurface.SetActive(type == WaterType.Water);
 		BloodSurface.SetActive(type == WaterType.Blood);
 	}
