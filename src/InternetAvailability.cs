@@ -27,6 +27,8 @@ public class InternetAvailability : MonoBehaviour
 
 	IEnumerator check()
 	{
+		if (availabilityChanged != null)
+			availabilityChanged(status);
 		yield return null;
 		status = Application.internetReachability == NetworkReachability.NotReachable ? Status.Unavailable : Status.Connected;
 		if (availabilityChanged != null)

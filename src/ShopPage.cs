@@ -89,14 +89,14 @@ public class ShopPage : MonoBehaviour {
 	public void EnableItems() {
 		foreach (Transform t in ItemContainer.transform) {
 			var card = t.GetComponent<ShopItem>();
-			card.Cost.GetComponentInChildren<Button>(true).interactable = true;
+			card.Cost.GetComponentInChildren<Button>().interactable = true;
 		}
 	}
 
 	public void DisableItemsExcept(params string[] names) {
 		foreach (Transform t in ItemContainer.transform) {
 			var card = t.GetComponent<ShopItem>();
-			card.Cost.GetComponentInChildren<Button>(true).interactable = names.Contains(card.ItemId);
+			card.Cost.GetComponentInChildren<Button>().interactable = names.Contains(card.ItemId);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class ShopPage : MonoBehaviour {
 		// disable all visible items
 		foreach (Transform t in ItemContainer.transform) {
 			var card = t.GetComponent<ShopItem>();
-			var button = card.Cost.GetComponentInChildren<Button>(true);
+			var button = card.Cost.GetComponentInChildren<Button>();
 			restoreState.Add(button, button.interactable);
 			button.interactable = false;
 		}

@@ -37,7 +37,7 @@ namespace GameSparks.Api.Requests
 	{
 		public DeviceAuthenticationRequest() : base("DeviceAuthenticationRequest")
 		{
-			request.AddString("deviceId", Application.persistentDataPath);
+			request.AddString("deviceId", SystemInfo.deviceUniqueIdentifier);
 			request.AddString("deviceOS", "ANDROID");
 		}
 

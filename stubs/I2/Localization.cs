@@ -174,14 +174,15 @@ namespace I2.Loc
 			OnLocalize(false);
 		}
 
-		// without Force, only a term not yet shown in the current language is looked up again
+		// without Force, only a term not yet shown in the current language, with the callbacks now registered, is looked up again
 		public void OnLocalize(bool Force = false)
 		{
-			if (!Force && localizedIn == LocalizationManager.CurrentLanguage)
+			string shown = LocalizationManager.CurrentLanguage + LocalizeCallBack.calls.Count;
+			if (!Force && localizedIn == shown)
 			{
 				return;
 			}
-			localizedIn = LocalizationManager.CurrentLanguage;
+			localizedIn = shown;
 			string translation = LocalizationManager.GetTranslation(mTerm);
 			if (translation == null)
 			{

@@ -42,7 +42,7 @@ public class vp_DamageHandler : MonoBehaviour
 		DeathDamageType = damageType;
 		m_CurrentHealth = Mathf.Min(m_CurrentHealth - damage, MaxHealth);
 		if (!Alive())
-			Die();
+			SendMessage("Die");
 	}
 
 	public virtual void Die()

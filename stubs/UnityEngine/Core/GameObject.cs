@@ -130,7 +130,9 @@ namespace UnityEngine
 		{
 			Engine.Check(this);
 			List<T> list = new List<T>();
-			Collect(list, children, includeInactive || activeInHierarchy, includeInactive, first);
+			// the first component in children is looked for on the object itself, active or not
+			bool take = includeInactive || activeInHierarchy;
+			Collect(list, children && take, take || first, includeInactive, first);
 			return list;
 		}
 

@@ -11,7 +11,7 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEventBase
 	{
-		protected List<Delegate> calls = new List<Delegate>();
+		protected internal List<Delegate> calls = new List<Delegate>();
 
 		public void RemoveAllListeners()
 		{
