@@ -10,7 +10,7 @@ public static class Book
 		{
 			book.CanClose = true;
 			book.gameObject.AddComponent<AudioSource>();
-			book.Narration = new[] { new AudioClip { length = 1 } };
+			book.Narration = new[] { Rig.Clip("Narration") };
 			book.Missions = missions(window).gameObject;
 			book.Achievements = scores(window).gameObject;
 			book.ScoresButton = Make.Add<Button>("ScoresClicked", book.Missions.transform);
@@ -53,7 +53,7 @@ public static class Book
 		board.AwardButton = Make.Button("AwardButton", board.transform, pages.OnCollect);
 		board.AwardButtonContentReady = Make.Go("AwardButtonContentReady", board.AwardButton.transform);
 		board.AwardButtonContentIncomplete = Make.Go("AwardButtonContentIncomplete", board.AwardButton.transform);
-		board.Achieved = new[] { new AudioClip { length = 1 }, new AudioClip { length = 1 }, new AudioClip { length = 1 } };
+		board.Achieved = new[] { Rig.Clip("Achieved1"), Rig.Clip("Achieved2"), Rig.Clip("Achieved3") };
 		Make.Fill(board, board.transform);
 		return pages;
 	}

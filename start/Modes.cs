@@ -52,7 +52,7 @@ public static class Modes
 		music.Urgent = Make.Add<AudioSource>("Urgent", music.transform);
 		music.Normal.clip = music.Urgent.clip = Rig.Clip("Music");
 		var cabin = Make.Add<Cabin>("Cabin", root.transform);
-		foreach (string name in new[] { "DoorTrigger", "SpellBookClosed", "SpellBookOpen", "StoreSign", "Nailgun", "FBomb", "RabbitsFoot", "DeaditeOff" })
+		foreach (string name in new[] { "DoorTrigger", "SpellBookClosed", "SpellBookOpen", "StoreSign" })
 		{
 			Make.Go(name, cabin.transform);
 		}

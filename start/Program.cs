@@ -104,11 +104,16 @@ public static class Program
 				ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
 				Frames(FrameStep);
 				break;
+			case "tilt":
+				Input.gyro.attitude = Quaternion.Euler(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+				Input.gyro.gravity = Quaternion.Inverse(Input.gyro.attitude) * Vector3.down;
+				Frames(FrameStep);
+				break;
 			case "screen":
 				PrintScreen();
 				break;
 			default:
-				Console.WriteLine("Commands: wait SECONDS, tap NAME, drag NAME DX DY, key KEY, screen, quit");
+				Console.WriteLine("Commands: wait SECONDS, tap NAME, drag NAME DX DY, key KEY, tilt X Y Z, screen, quit");
 				break;
 		}
 		return true;
@@ -154,7 +159,7 @@ public static class Program
 
 	static void PrintScreen()
 	{
-		Console.WriteLine("state: " + GameLoop.CurrentState + "  blood: " + GameData.Blood + "  tokens: " + GameData.Tokens);
+		Console.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + (UnityEngine.Object.FindObjectOfType<GameLoop>() != null ? "  state: " + GameLoop.CurrentState : "") + "  blood: " + GameData.Blood + "  tokens: " + GameData.Tokens);
 		if (GameObject.FindGameObjectWithTag("Tutorials") != null && Tutorials.Active())
 		{
 			Console.WriteLine("tutorial: " + Tutorials.LastTutorial);
@@ -163,12 +168,27 @@ public static class Program
 		foreach (WindowBase window in windows)
 		{
 			Console.WriteLine("window " + window.tag + ":");
-			var texts = window.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=\"" + t.text.Replace("\n", " ") + "\"");
-			Console.WriteLine("  texts: " + string.Join("  ", texts));
+			Console.WriteLine("  texts: " + Texts(window.GetComponentsInChildren<Text>()));
 			var taps = window.GetComponentsInChildren<Transform>().Where(t => IsTappable(t.gameObject)).Select(t => t.name);
 			Console.WriteLine("  taps: " + string.Join(" ", taps));
 		}
-		var scene = Tappables().Where(go => !windows.Any(w => go.transform.IsChildOf(w.transform)) && go.GetComponentInParent<Canvas>() == null).Select(go => go.name);
+		string texts = Texts(UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.GetComponentInParent<WindowBase>() == null));
+		if (texts.Length > 0)
+		{
+			Console.WriteLine("scene texts: " + texts);
+		}
+		var scene = Tappables().Where(go => !windows.Any(w => go.transform.IsChildOf(w.transform))).Select(go => go.name);
 		Console.WriteLine("scene taps: " + string.Join(" ", scene));
+		var playing = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip != null ? a.clip.name : a.name).Distinct();
+		if (playing.Any())
+		{
+			Console.WriteLine("playing: " + string.Join(" ", playing));
+		}
+	}
+
+	// the texts a player sees: enabled, not faded out, on a canvas that renders
+	static string Texts(IEnumerable<Text> texts)
+	{
+		return string.Join("  ", texts.Where(t => t.enabled && !string.IsNullOrEmpty(t.text) && t.canvasRenderer.GetAlpha() > 0f && (t.canvas == null || t.canvas.enabled)).Select(t => t.name + "=\"" + t.text.Replace("\n", " ") + "\""));
 	}
 }

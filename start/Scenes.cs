@@ -40,8 +40,6 @@ public static class Scenes
 		Rig.Build();
 		var loop = Make.Add<GameLoop>("GameLoop");
 		Make.Fill(loop.gameObject.AddComponent<GameManager>(), loop.transform);
-		Make.Filled<UISounds>("UISounds");
-		Make.Add<RateMe>("RateMe");
 		Windows.Build();
 		Shop.Build();
 		Book.Build();

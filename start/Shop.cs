@@ -107,6 +107,10 @@ public static class Shop
 		Transform t = item.transform;
 		item.NameText = Make.Localized("NameText", t, null, item.OnLocaliseNameText);
 		item.NameText.GetComponent<I2.Loc.Localize>().LocalizeCallBack.AddListener(item.NameBuyButton);
+		if (type == ItemType.Weapon)
+		{
+			item.NameText.GetComponent<I2.Loc.Localize>().LocalizeCallBack.AddListener(item.KeepAmmoLevel);
+		}
 		item.DescriptionText = Make.Localized("DescriptionText", t, null, item.OnLocaliseDescriptionText);
 		item.LockedIndicatorText = Make.Localized("LockedIndicatorText", Make.Go("LockedIndicator", t).transform, null, item.OnLocaliseUnlockText);
 		item.Cost = Make.Button("Cost", t, item.BuyClicked).gameObject;
@@ -123,6 +127,16 @@ public static class Shop
 	static void NameBuyButton(this ShopItem item)
 	{
 		item.Cost.name = "Buy_" + item.ItemId;
+	}
+
+	// the level indicator shows the ammo an upgrade adds: a weapon card keeps it only for a weapon with ammo
+	static void KeepAmmoLevel(this ShopItem item)
+	{
+		if (item.LevelIndicator != null && GameData.GetItem(item.ItemId).AmmoUpgrade == 0)
+		{
+			item.LevelIndicator.gameObject.SetActive(false);
+			item.LevelIndicator = null;
+		}
 	}
 
 	// the game's LevelIndicator: an Indicator row whose first child is the template level image

@@ -9,6 +9,12 @@ public static class Windows
 {
 	public static void Build()
 	{
+		// the sounds of their buttons (a clip each) and the rate dialog
+		foreach (AudioSource source in Make.Filled<UISounds>("UISounds").GetComponentsInChildren<AudioSource>())
+		{
+			source.clip = Rig.Clip(source.name);
+		}
+		Make.Add<RateMe>("RateMe");
 		menus();
 		cabinHUD();
 		gameHUD();
@@ -38,7 +44,7 @@ public static class Windows
 			t.group = group;
 			return t;
 		}).ToArray();
-		menu("PausedMenu", MenuType.Paused, "ContinueButton", "RestartButton", "AudioButton", "MusicButton");
+		menu("PausedMenu", MenuType.Paused, "ContinueButton", "RestartButton", "MainMenuButton", "AudioButton", "MusicButton");
 		menu("CreditsMenu", MenuType.Credits, "BackButton");
 	}
 
@@ -247,6 +253,8 @@ public static class Windows
 		{
 			Make.Go(name, w, false);
 		}
+		// the cabin HUD's nailgun is there while the fourth nailgun tutorial points to it, once the player has the nailgun
+		Make.Find(GameObject.FindGameObjectWithTag("CabinHUD").transform, "Nailgun").transform.SetParent(Make.Find(w, "NailgunTutorial4").transform, false);
 		Transform cabin = Make.Find(w, "BoostTutorial1").AddComponent<BoostCabinTutorial>().transform;
 		foreach (string id in GameData.LuckyCharms)
 		{
