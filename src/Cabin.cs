@@ -86,12 +86,15 @@ public class Cabin : UFPSBehaviour
 				ShopWindow.ShowNailgun(StartSound);
 				break;
 			case "FBomb":
+				Tutorials.BoostTutorial4Done();
 				hud.OnWitchTotemLuckyCharmClick("LC_F-BOMB");
 				break;
 			case "RabbitsFoot":
+				Tutorials.BoostTutorial4Done();
 				hud.OnWitchTotemLuckyCharmClick("LC_RABBITS_FOOT");
 				break;
 			case "DeaditeOff":
+				Tutorials.BoostTutorial4Done();
 				hud.OnWitchTotemLuckyCharmClick("LC_DEADITE_OFF");
 				break;
 		}

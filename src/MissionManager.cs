@@ -217,6 +217,7 @@ public static class MissionManager
 	{
 		count(VariableType.Charms, 1, VariableType.CharmTypes, itemId);
 		tally[itemId] = Tally(itemId) + 1;
+		Tutorials.BoostTutorial3Done();
 	}
 
 	public static void NotifyDamage(int damage)

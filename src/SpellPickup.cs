@@ -7,6 +7,7 @@ public class SpellPickup : Pickup
 
 		player.SpellPieces.Set(player.SpellPieces.Get() + 1);
 		MissionManager.NotifySpellPickup();
+		Tutorials.SpellPieceTutorialDone();
 		return true;
 	}
 }

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -22,18 +25,22 @@ public class HubJobTests
 		}
 	}
 
+	// nailgun 2-5 and boost 6-9 at mission 2, the spell piece 10 at mission 3 (the runs pick up what lies on the path and end by the pause menu): each ends with its step and stays done after a restart, then the daily reward shows
 	[Fact]
 	public void TutorialsShowOnceAndSaveTheirFlags()
 	{
-		string data = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["WP_NAILGUN"]["Locked"] = 0; p["blood"] = 1000; });
-		string output = Play.Run(Scripts.Cabin + "; screen; tap StoreSign; wait 2; screen; tap Buy_WP_NAILGUN; wait 2; screen; tap ContinueButton; wait 2; screen", data);
-		Assert.Contains("tutorial: 2", output);
-		Assert.Contains("tutorial: 3", output);
-		Assert.Contains("tutorial: 4", output);
-		Assert.Contains("tutorial: 5", Scripts.Last(output));
-		Assert.Contains("\"NailgunTutorial1Done\":\"i1\"", File.ReadAllText(Path.Combine(data, "PlayerPrefs")));
-		string again = Play.Run("tap PlayButton; wait 3; key Fire1; wait 6; screen", data);
-		Assert.DoesNotContain("tutorial: 2", again);
+		string data = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["WP_NAILGUN"]["Locked"] = 0; p["itemStates"]["LC_F-BOMB"] = new JsonObject { ["Locked"] = 0, ["CurrentLevel"] = 0 }; p["blood"] = 1000; });
+		string output = Play.Run(Scripts.Cabin + "; screen; tap StoreSign; wait 2; screen; tap Buy_WP_NAILGUN; wait 2; screen; tap ContinueButton; wait 2; screen; tap Nailgun; wait 2; tap ContinueButton; wait 2; screen; tap FBomb; wait 2; screen; "
+			+ "tap Buy_LC_F-BOMB; wait 2; tap ContinueButton; wait 2; screen; tap DoorTrigger; wait 8; tap LC_F-BOMB; wait 2; tap PauseButton; wait 1; tap RestartButton; wait 4; screen; tap FBomb; wait 2; tap ContinueButton; wait 2; screen", data);
+		List<string> s = CabinTests.Screens(output);
+		Assert.Equal(new[] { "2", "3", "4", "5", "6", "7", "8", "9", "" }, s.Select(x => Regex.Match(x, @"tutorial: (\d+)").Groups[1].Value));
+		Assert.Equal("RewardDialog", CabinTests.Top(s[8]));
+		Scripts.Seeded(p => { Scripts.Sets(p, 2); p["dailyRewardAvailable"] = 1; }, data, script: "");
+		s = CabinTests.Screens(Play.Run(Scripts.Cabin + "; screen; tap DoorTrigger; wait 8; tap PauseButton; wait 1; tap RestartButton; wait 4; screen", data));
+		Assert.Contains("tutorial: 10", s[0]);
+		Assert.DoesNotContain("tutorial:", s[1]);
+		Assert.Equal("RewardDialog", CabinTests.Top(s[1]));
+		Assert.Contains("\"SpellpieceTutorialDone\":\"i1\"", File.ReadAllText(Path.Combine(data, "PlayerPrefs")));
 	}
 
 	[Fact]
