@@ -12,7 +12,7 @@ public class WeaponPickup : Pickup
 		MissionManager.NotifyWeaponPickup(id);
 		player.SetWeapon.TryStart(weapon);
 		player.CurrentWeaponAmmoCount.Set(player.CurrentWeaponMaxAmmoCount.Get());
-		GiveMessage = I2.Loc.ScriptLocalization.Get("ShopItems/" + id + "_NAME");
+		GiveMessage = I2.Loc.ScriptLocalization.Get("ShopItems/" + id.Substring(3) + "_NAME");
 		return true;
 	}
 }

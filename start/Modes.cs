@@ -186,7 +186,7 @@ public static class Modes
 			handler.DeathSpawnObjects = new[] { deaditeDeath() };
 			var provider = go.AddComponent<EnemyDamageProvider>();
 			provider.DamageType = DamageType.Deadite;
-			provider.DamageInflicted = 0.5f;
+			provider.DamageInflicted = 1f;
 			provider.ImpactAudio = Rig.Audio("Impact");
 			go.AddComponent<DeaditeBite>().Audio = Rig.Audio("Bite");
 			go.AddComponent<AudioSource>().clip = Rig.Clip(name);

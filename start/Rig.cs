@@ -34,7 +34,7 @@ public static class Rig
 		GameObject camera = Make.Go("Camera", player.transform);
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
-		camera.AddComponent<UFPSCamera>();
+		camera.AddComponent<UFPSCamera>().RotationYawLimit = new Vector2(-45f, 45f);
 		camera.AddComponent<PhysicsRaycaster>();
 		Make.Fill(camera.AddComponent<CameraBlood>(), camera.transform);
 		for (int i = 0; i < weapons.Length; i++)

@@ -40,7 +40,8 @@ public class RunningTests
 	[Fact]
 	public void RunningGrowsDistanceBeyondTheFirstTiles()
 	{
-		List<string> s = screens(Play.Run(Door + "; wait 3" + repeat(15, "tap SwipePad; wait 1; tap SwipePad; wait 1; screen")));
+		// a drag of a tenth of the screen steers the runner aside, and he still runs ahead
+		List<string> s = screens(Play.Run(Door + "; wait 3; drag TouchPad 100 0" + repeat(15, "tap SwipePad; wait 1; tap SwipePad; wait 1; screen")));
 		List<int> distances = s.Select(x => value(x, "Distance")).ToList();
 		Assert.True(distances.Zip(distances.Skip(1)).All(pair => pair.Second >= pair.First), string.Join(" ", distances));
 		// the level loads 6 rows of 20 m: running past 150 m needs rows recycled ahead
@@ -67,13 +68,14 @@ public class RunningTests
 	}
 
 	[Fact]
-	public void PickedUpGunShowsItsAmmoAndSpendsIt()
+	public void PickedUpWeaponShowsItsNameAndAGunSpendsItsAmmo()
 	{
 		string data = CabinTests.Seeded(CabinTests.Mission2.Concat(new[] { "tokens=30", "itemStates.WP_REVOLVER={\"Locked\":0,\"CurrentLevel\":1}", "itemStates.WP_BOOMSTICK={\"Locked\":0,\"CurrentLevel\":1}", "itemStates.LC_DEADITE_OFF={\"Locked\":0,\"CurrentLevel\":9}" }).ToArray());
 		string output = Play.Run(Door + "; wait 3.5" + repeat(5, "tap LC_DEADITE_OFF; wait 1" + repeat(6, "tap SwipePad; wait 2; screen")), data);
 		List<int> ammo = Regex.Matches(output, @"AmmoLabel=""(\d+)/(\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToList();
 		Assert.True(ammo.Count > 1, output);
 		Assert.Contains(ammo.Zip(ammo.Skip(1)), pair => pair.Second < pair.First);
+		Assert.Matches("HintLabel=\"(Box cutter|Revolver|Boomstick)\"", output);
 	}
 
 	[Fact]
@@ -136,13 +138,13 @@ public class RunningTests
 	public void ReviveWithTokensThenTooFewOpensTheCurrencyWindowAndDismissEndsTheGame()
 	{
 		string data = CabinTests.Seeded(CabinTests.Mission2.Append("tokens=1").ToArray());
-		List<string> s = screens(Play.Run(Door + "; wait 25; screen; tap Button1; wait 4; screen", data));
+		List<string> s = screens(Play.Run(Door + "; wait 16; screen; tap Button1; wait 4; screen", data));
 		Assert.Equal("ReviveDialog", CabinTests.Top(s[0]));
 		Assert.Contains("state: Died", s[0]);
 		Assert.Contains("state: Started  blood: 100  tokens: 0", s[1]);
 		Assert.Equal(value(s[0], "Distance"), value(s[1], "Distance"));
 		// the next start has no tokens left
-		s = screens(Play.Run(Door + "; wait 25; tap Button1; wait 1; screen; key Escape; wait 1; tap Dismiss; wait 3; screen", data));
+		s = screens(Play.Run(Door + "; wait 16; tap Button1; wait 1; screen; key Escape; wait 1; tap Dismiss; wait 3; screen", data));
 		Assert.Equal("CurrencyWindow", CabinTests.Top(s[0]));
 		Assert.Contains("state: Died", s[0]);
 		Assert.Contains("state: GameOver", s[1]);
