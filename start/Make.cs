@@ -81,8 +81,8 @@ public static class Make
 		return sprite;
 	}
 
-	// a window: tagged root with Canvas, GraphicRaycaster and the window component, its inactive child "Window"
-	public static T Window<T>(string tag, Action<T, Transform> setup = null) where T : WindowBase
+	// a window: tagged root with Canvas, GraphicRaycaster and the window component, its inactive child "Window"; filled and wired unless plain
+	public static T Window<T>(string tag, Action<T, Transform> setup = null, bool plain = false) where T : MonoBehaviour
 	{
 		GameObject root = Go(tag);
 		root.tag = tag;
@@ -94,8 +94,11 @@ public static class Make
 		{
 			setup(component, window);
 		}
-		Fill(component, window);
-		Wire(component, window);
+		if (!plain)
+		{
+			Fill(component, window);
+			Wire(component, window);
+		}
 		return component;
 	}
 

@@ -50,12 +50,8 @@ public static class Windows
 
 	static Menu menu(string tag, MenuType type, params string[] buttons)
 	{
-		GameObject root = Make.Go(tag);
-		root.tag = tag;
-		root.AddComponent<Canvas>();
-		root.AddComponent<GraphicRaycaster>();
-		Transform w = Make.Go("Window", root.transform, false).transform;
-		var menu = root.AddComponent<Menu>();
+		var menu = Make.Window<Menu>(tag, null, true);
+		Transform w = menu.transform.GetChild(0);
 		menu.Type = type;
 		menu.CanClose = true;
 		foreach (string name in buttons)
@@ -221,34 +217,32 @@ public static class Windows
 		window<InfoDialog>("InfoDialog", (dialog, w) =>
 		{
 			dialog.CanDismiss = true;
-			dialog.DismissWindow = Make.Go("Dismiss", w);
-			dialog.ButtonOk = Make.Go("Ok", w);
-			dialog.ButtonCancel = Make.Go("Cancel", w);
+			(dialog.DismissWindow, dialog.ButtonOk, dialog.ButtonCancel) = okCancel(w);
 			dialog.ButtonOkText = Make.Text("ButtonOkText", dialog.ButtonOk.transform, "OK");
 			dialog.ButtonCancelText = Make.Text("ButtonCancelText", dialog.ButtonCancel.transform, "Cancel");
 		});
 		window<MessageDialog>("MessageDialog", (dialog, w) =>
 		{
 			dialog.CanDismiss = true;
-			dialog.DismissWindow = Make.Go("Dismiss", w);
-			dialog.ButtonOk = Make.Go("Ok", w);
-			dialog.ButtonCancel = Make.Go("Cancel", w);
+			(dialog.DismissWindow, dialog.ButtonOk, dialog.ButtonCancel) = okCancel(w);
 			dialog.TitleText = Make.Localized("TitleText", w);
 			dialog.ButtonOkText = Make.Localized("ButtonOkText", dialog.ButtonOk.transform);
 			dialog.ButtonCancelText = Make.Localized("ButtonCancelText", dialog.ButtonCancel.transform);
 		});
 	}
 
+	// the dismiss area and the Ok and Cancel buttons of the info and message dialogs
+	static (GameObject, GameObject, GameObject) okCancel(Transform w)
+	{
+		return (Make.Go("Dismiss", w), Make.Go("Ok", w), Make.Go("Cancel", w));
+	}
+
 	// the tutorial overlays: a canvas tagged Tutorials whose Window holds the twelve stages in order
 	static void tutorials()
 	{
-		GameObject root = Make.Go("Tutorials");
-		root.tag = "Tutorials";
-		root.AddComponent<Canvas>();
-		root.AddComponent<GraphicRaycaster>();
-		root.AddComponent<CanvasScaler>();
-		Transform w = Make.Go("Window", root.transform, false).transform;
-		root.AddComponent<Tutorials>();
+		var overlays = Make.Window<Tutorials>("Tutorials", null, true);
+		overlays.gameObject.AddComponent<CanvasScaler>();
+		Transform w = overlays.transform.GetChild(0);
 		foreach (string name in new[] { "RunTutorial", "SpellBookTutorial", "NailgunTutorial1", "NailgunTutorial2", "NailgunTutorial3", "NailgunTutorial4", "BoostTutorial1", "BoostTutorial2", "BoostTutorial3", "BoostTutorial4", "SpellPieceTutorial", "WitchTutorial" })
 		{
 			Make.Go(name, w, false);

@@ -99,11 +99,7 @@ namespace Facebook.Unity
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
 		{
-			string name = LocalName;
 			Dictionary<string, object> me = new Dictionary<string, object>();
-			me["id"] = LocalId;
-			me["name"] = name;
-			me["first_name"] = name.Split(' ')[0];
 			me["age_range"] = new Dictionary<string, object> { { "min", 21L } };
 			me["locale"] = "en_US";
 			me["timezone"] = 0L;

@@ -180,16 +180,6 @@ namespace GameSparks.Api.Responses
 		{
 			get { return response.GetBoolean("newPlayer"); }
 		}
-
-		public string UserId
-		{
-			get { return response.GetString("userId"); }
-		}
-
-		public string DisplayName
-		{
-			get { return response.GetString("displayName"); }
-		}
 	}
 
 	public class AccountDetailsResponse : GSTypedResponse
@@ -337,29 +327,27 @@ namespace GameSparks.Api.Responses
 
 namespace GameSparks.Api.Messages
 {
-	public class ScriptMessage
+	public class ScriptMessage : GSTypedResponse
 	{
 		public static Action<ScriptMessage> Listener;
-		GSData data;
 
-		public ScriptMessage(GSData data)
+		public ScriptMessage(GSData data) : base(data)
 		{
-			this.data = data;
 		}
 
 		public string ExtCode
 		{
-			get { return data.GetString("extCode"); }
+			get { return response.GetString("extCode"); }
 		}
 
 		public GSData Data
 		{
-			get { return data.GetGSData("data"); }
+			get { return response.GetGSData("data"); }
 		}
 
 		public string MessageId
 		{
-			get { return data.GetString("messageId"); }
+			get { return response.GetString("messageId"); }
 		}
 	}
 }

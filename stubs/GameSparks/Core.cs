@@ -151,11 +151,6 @@ namespace GameSparks.Core
 			return GSJson.To(value);
 		}
 
-		public double? GetDouble(string key)
-		{
-			return number(get(key));
-		}
-
 		public float? GetFloat(string key)
 		{
 			double? d = number(get(key));
@@ -221,12 +216,6 @@ namespace GameSparks.Core
 		{
 			List<object> l = list(key);
 			return l == null ? null : l.Select(v => (int)(number(v) ?? 0)).ToList();
-		}
-
-		public List<long> GetNumberList(string key)
-		{
-			List<object> l = list(key);
-			return l == null ? null : l.Select(v => (long)(number(v) ?? 0)).ToList();
 		}
 	}
 

@@ -105,7 +105,6 @@ namespace UnityEngine.Purchasing
 		public ProductMetadata metadata;
 		public bool availableToPurchase;
 		public string receipt;
-		public string transactionID;
 	}
 
 	public class ProductCollection

@@ -8,20 +8,15 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
 	public static class Application
 	{
 		static string dataFolder;
-		public static bool isPlaying = true, isEditor, isMobilePlatform = true, runInBackground;
-		public static string version = "1.0", bundleIdentifier = "com.deadzone.game", productName = "DeadZone", companyName = "DeadZone";
-		public static int targetFrameRate = -1;
+		public static bool isPlaying = true, isEditor;
+		public static string version = "1.0", bundleIdentifier = "com.deadzone.game";
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string identifier { get { return bundleIdentifier; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string persistentDataPath
 		{
@@ -45,7 +40,7 @@ namespace UnityEngine
 		public static int width = 1080, height = 1920, sleepTimeout = SleepTimeout.SystemSetting;
 		public static float dpi = 420;
 		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-		public static bool autorotateToPortrait = true, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft, autorotateToLandscapeRight, fullScreen = true;
+		public static bool autorotateToPortrait = true, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft, autorotateToLandscapeRight;
 	}
 
 	public static class SleepTimeout
@@ -57,9 +52,8 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		static string deviceId;
-		public static bool supportsGyroscope = true, supportsAccelerometer = true, supportsVibration = true;
-		public static int systemMemorySize = 3072, processorCount = Environment.ProcessorCount, graphicsMemorySize = 1024, supportedRenderTargetCount = 8;
-		public static string deviceModel = "DeadZone Stand-in", deviceName = "DeadZone", operatingSystem = "Android OS 9 / API-28", graphicsDeviceName = "Stand-in GPU";
+		public static bool supportsGyroscope = true;
+		public static int systemMemorySize = 3072, supportedRenderTargetCount = 8;
 		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) { return true; }
 		public static string deviceUniqueIdentifier
 		{
@@ -78,11 +72,6 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Handheld
-	{
-		public static void Vibrate() { }
-	}
-
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> prefs;
@@ -99,39 +88,23 @@ namespace UnityEngine
 		static void Set(string key, char type, string value) { Prefs[key] = type + value; Save(); }
 
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v); }
-		public static float GetFloat(string key, float defaultValue = 0) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, 's', value); }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
 		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(Prefs)); }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild = true;
 		static void Write(string kind, object message) { Console.WriteLine("[" + kind + "] " + (message == null ? "Null" : message.ToString().Replace("\r", "").Replace('\n', ' '))); }
 		public static void Log(object message) { Write("Log", message); }
-		public static void Log(object message, Object context) { Write("Log", message); }
 		public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error", message); }
-		public static void LogError(object message, Object context) { Write("Error", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write("Exception", exception.GetType().Name + ": " + exception.Message + " " + FirstFrame(exception)); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		static string FirstFrame(Exception e) { string s = e.StackTrace ?? ""; int i = s.IndexOf('\n'); return (i < 0 ? s : s.Substring(0, i)).Trim(); }
-		public static void Assert(bool condition) { if (!condition) Write("Error", "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write("Error", "Assertion failed: " + message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
-		public static void Break() { }
 	}
 }

@@ -1,5 +1,4 @@
 // Engine stand-in: virtual time, coroutines and their yield instructions.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,13 +7,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		static double scaled, unscaled;
-		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, fixedTime, fixedUnscaledTime;
-		public static float fixedDeltaTime = 0.02f, timeScale = 1, maximumDeltaTime = 0.3333f;
+		public static float time, deltaTime, unscaledTime, unscaledDeltaTime;
+		public static float fixedDeltaTime = 0.02f, timeScale = 1;
 		public static int frameCount;
-		internal static float levelLoadTime;
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 
 		internal static void Advance()
 		{
@@ -23,8 +20,6 @@ namespace UnityEngine
 			deltaTime = 0.02f * timeScale;
 			unscaledTime = (float)(unscaled += unscaledDeltaTime);
 			time = (float)(scaled += deltaTime);
-			fixedTime = time;
-			fixedUnscaledTime = unscaledTime;
 		}
 	}
 
@@ -56,8 +51,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -83,33 +76,16 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal string scene;
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed;
 		internal void Complete()
 		{
 			progress = 1;
 			isDone = true;
-			if (completed != null) completed(this);
 		}
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
 		internal static List<GameObject> live = new List<GameObject>();
 		internal static List<Component> updatables = new List<Component>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		internal static int deferAwake, assetMode;
 		internal static string sceneName = "";
@@ -33,20 +32,10 @@ namespace UnityEngine
 		static string pendingScene;
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		public static IEnumerable<GameObject> LiveObjects { get { return live.FindAll(g => !g.destroyed); } }
-
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterResource(string path, Func<Object> make) { resources[path] = make; }
 		public static void PressKey(KeyCode key) { Input.pending.Add(key.ToString()); }
 		public static void PressButton(string button) { Input.pending.Add(button); }
-		public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
-
-		public static void SendToAll(string message, object value = null)
-		{
-			foreach (GameObject g in live.ToArray())
-				if (!g.destroyed && g.activeInHierarchy)
-					foreach (Component c in g.components.ToArray()) SendTo(c, message, value);
-		}
 
 		public static void Frame()
 		{
@@ -60,14 +49,6 @@ namespace UnityEngine
 			try { Physics.Step(); }
 			catch (Exception e) { Debug.LogException(e); }
 			for (int i = 0; i < n; i++) if (Running(updatables[i])) Run(updatables[i].update);
-			foreach (Invocation inv in invokes.ToArray())
-			{
-				if (inv.cancelled || Time.time < inv.time - 1e-4f) continue;
-				if (!inv.owner || inv.repeat < 0) inv.cancelled = true;
-				else inv.time += Math.Max(inv.repeat, 0.001f);
-				if (inv.owner) Invoke(inv.owner, inv.method, null);
-			}
-			invokes.RemoveAll(i => i.cancelled);
 			RunCoroutines(0);
 			n = updatables.Count;
 			for (int i = 0; i < n; i++) if (Running(updatables[i])) Run(updatables[i].lateUpdate);
@@ -125,7 +106,6 @@ namespace UnityEngine
 			live.RemoveAll(g => g.destroyed);
 			RunInitializeOnLoadMethods();
 			sceneName = name;
-			Time.levelLoadTime = Time.time;
 			deferAwake++;
 			try { build(); }
 			finally { deferAwake--; }
@@ -311,7 +291,6 @@ namespace UnityEngine
 				object w = co.wait;
 				bool ready;
 				if (w is WaitForEndOfFrame) ready = phase == 2;
-				else if (w is WaitForFixedUpdate) ready = phase == 1 && co.frame != Time.frameCount;
 				else if (phase != 0 || co.frame == Time.frameCount) ready = false;
 				else if (w is WaitForSeconds) ready = Time.time >= co.until - 1e-4f;
 				else if (w is Coroutine) ready = ((Coroutine)w).done;

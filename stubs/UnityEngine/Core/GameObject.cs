@@ -38,7 +38,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public void SetActive(bool value)
 		{
@@ -67,7 +66,7 @@ namespace UnityEngine
 		{
 			Engine.Check(this);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+				foreach (Type t in new Type[] { r.m_Type0, r.m_Type1 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			if (type == typeof(RectTransform) && transformRef is RectTransform) return transformRef;
 			Component c = (Component)Activator.CreateInstance(type, true);
@@ -100,20 +99,11 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return Collect<T>(false, true, false).ToArray(); }
-		public Component[] GetComponents(Type type) { return Collect<Component>(false, true, false).FindAll(type.IsInstanceOfType).ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { List<T> l = Collect<T>(true, includeInactive, true); return l.Count > 0 ? l[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { foreach (Component c in Collect<Component>(true, false, false)) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T[] GetComponentsInChildren<T>() { return Collect<T>(true, false, false).ToArray(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(true, includeInactive, false).ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(Collect<T>(true, includeInactive, false)); }
 		public T GetComponentInParent<T>() { T[] a = GetComponentsInParent<T>(false); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false)
 		{
@@ -151,25 +141,7 @@ namespace UnityEngine
 
 		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer)); }
 
-		public static GameObject Find(string name)
-		{
-			if (name.Contains("/"))
-			{
-				string[] parts = name.TrimStart('/').Split(new char[] { '/' }, 2);
-				foreach (GameObject go in Engine.live)
-					if (!go.destroyed && go.transformRef.parentRef == null && go.name == parts[0] && go.active)
-					{
-						Transform t = parts.Length > 1 ? go.transformRef.Find(parts[1]) : go.transformRef;
-						if (t != null && t.go.activeInHierarchy) return t.go;
-					}
-				return null;
-			}
-			foreach (GameObject go in Engine.live)
-				if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
 		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();
@@ -184,21 +156,12 @@ namespace UnityEngine
 		{
 			if (!Send(methodName, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool found = false;
 			for (Transform t = transformRef; t != null; t = t.parentRef) found |= t.go.Send(methodName, value);
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool found = false;
-			foreach (Component c in Collect<Component>(true, false, false)) found |= Engine.SendTo(c, methodName, value);
-			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		bool Send(string methodName, object value)

@@ -1,44 +1,27 @@
-// Engine stand-in: keys, buttons, axes, touches and device sensors, set by the start.
+// Engine stand-in: keys, buttons and device sensors, set by the start; axes stay at rest.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-
-	public struct Touch
-	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
-	}
 
 	public class Gyroscope
 	{
 		public bool enabled;
 		public float updateInterval = 0.1f;
 		public Quaternion attitude = Quaternion.identity;
-		public Vector3 gravity = new Vector3(0, -1, 0), rotationRate, rotationRateUnbiased, userAcceleration;
+		public Vector3 gravity = new Vector3(0, -1, 0);
 	}
 
 	public static class Input
 	{
-		internal static HashSet<string> pending = new HashSet<string>(), down = new HashSet<string>(), held = new HashSet<string>(), up = new HashSet<string>();
-		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
-		public static Vector3 mousePosition, acceleration = new Vector3(0, 0, -1);
-		public static Touch[] touches = new Touch[0];
+		internal static HashSet<string> pending = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
 		public static Gyroscope gyro = new Gyroscope();
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.Portrait;
-		public static bool multiTouchEnabled = true, compensateSensors = true;
 
 		internal static void BeginFrame()
 		{
-			held.ExceptWith(up);
 			down = pending;
-			held.UnionWith(down);
 			pending = new HashSet<string>();
 		}
 		internal static void EndFrame()
@@ -47,21 +30,10 @@ namespace UnityEngine
 			down = new HashSet<string>();
 		}
 
-		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key.ToString()); }
-		public static bool GetButton(string name) { return held.Contains(name); }
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
-		public static bool GetButtonUp(string name) { return up.Contains(name); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
+		public static float GetAxis(string name) { return 0; }
 	}
 
 	public enum KeyCode

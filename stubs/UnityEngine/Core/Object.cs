@@ -26,7 +26,6 @@ namespace UnityEngine
 			get { Component c = this as Component; return c != null && (object)c.go != null ? c.go.name : objectName; }
 			set { Component c = this as Component; if (c != null && (object)c.go != null) c.go.name = value; else objectName = value; }
 		}
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
 		public override int GetHashCode() { return instanceId; }
@@ -45,7 +44,6 @@ namespace UnityEngine
 			if (obj) Engine.pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).go : null);
@@ -59,17 +57,11 @@ namespace UnityEngine
 			return null;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find(type: typeof(T), inactive: false, first: false).ConvertAll(o => (T)o).ToArray(); }
-		public static Object[] FindObjectsOfType(Type type) { return Engine.Find(type, false, false).ToArray(); }
-		public static Object[] FindObjectsOfType(Type type, bool includeInactive) { return Engine.Find(type, includeInactive, false).ToArray(); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 		public static Object Instantiate(Object original) { return Clone(original, null, false, null, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation); }
 

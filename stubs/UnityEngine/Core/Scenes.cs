@@ -5,20 +5,15 @@ using System.Text;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
-
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool isLoaded { get { return true; } }
-		public bool IsValid() { return name != null; }
 	}
 
 	public static class SceneManager
 	{
 		public static Scene GetActiveScene() { return new Scene { name = Engine.sceneName }; }
 		public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName); }
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			Engine.sceneLoad = new AsyncOperation { scene = sceneName };
@@ -36,7 +31,6 @@ namespace UnityEngine
 		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public static class Resources

@@ -9,8 +9,6 @@ namespace UnityEngine.EventSystems
 		protected virtual void OnEnable() { }
 		protected virtual void Start() { }
 		protected virtual void OnDisable() { }
-		protected virtual void OnDestroy() { }
-		protected virtual void OnRectTransformDimensionsChange() { }
 
 		public virtual bool IsActive()
 		{
@@ -28,16 +26,6 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current
 		{
 			get { return systems.Count > 0 ? systems[systems.Count - 1] : null; }
-		}
-
-		public GameObject currentSelectedGameObject
-		{
-			get { return selected; }
-		}
-
-		public void SetSelectedGameObject(GameObject go)
-		{
-			SetSelectedGameObject(go, new BaseEventData(this));
 		}
 
 		public void SetSelectedGameObject(GameObject go, BaseEventData eventData)
@@ -69,36 +57,11 @@ namespace UnityEngine.EventSystems
 	{
 		public enum InputButton { Left, Right, Middle }
 
-		public Vector2 position;
 		public Vector2 delta;
-		public Vector2 pressPosition;
 		public InputButton button;
-		public int pointerId;
-		public int clickCount;
-		public bool dragging;
-		public bool eligibleForClick;
-		public bool useDragThreshold = true;
-		public GameObject pointerPress;
-		public GameObject pointerDrag;
-		public GameObject pointerEnter;
-		public RaycastResult pointerCurrentRaycast;
-		public RaycastResult pointerPressRaycast;
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
-
-	public struct RaycastResult
-	{
-		public GameObject gameObject;
-		public float distance;
-		public Vector3 worldPosition;
-		public Vector3 worldNormal;
-		public Vector2 screenPosition;
-	}
-
-	public abstract class BaseInputModule : UIBehaviour { }
-
-	public class StandaloneInputModule : BaseInputModule { }
 
 	public abstract class BaseRaycaster : UIBehaviour { }
 

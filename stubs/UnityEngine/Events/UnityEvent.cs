@@ -12,11 +12,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		protected internal List<Delegate> calls = new List<Delegate>();
-
-		public void RemoveAllListeners()
-		{
-			calls.Clear();
-		}
 	}
 
 	[Serializable]
@@ -25,11 +20,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call)
 		{
 			calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			calls.Remove(call);
 		}
 
 		public void Invoke()
@@ -62,16 +52,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0, T1, T2> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0, T1, T2> call)
-		{
-			calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1, T2> call)
-		{
-			calls.Remove(call);
-		}
-
 		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
 		{
 			foreach (UnityAction<T0, T1, T2> call in calls.ToArray())

@@ -18,7 +18,6 @@ namespace UnityEngine
 	public abstract class StateMachineBehaviour : ScriptableObject
 	{
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
 	public struct AnimatorStateInfo
@@ -33,19 +32,12 @@ namespace UnityEngine
 		public float normalizedTime { get { return (Time.time - start) * speed / length; } }
 		public float length { get { return clip == 0f ? 1f : clip; } }
 		internal string shortName { get { return name.Substring(name.LastIndexOf('.') + 1); } }
-
-		public bool IsName(string n)
-		{
-			return n == name || n == shortName;
-		}
 	}
 
 	public class Animator : Behaviour
 	{
 		static Dictionary<int, string> names = new Dictionary<int, string>();
 		public RuntimeAnimatorController runtimeAnimatorController;
-		public bool applyRootMotion;
-		public bool keepAnimatorControllerStateOnDisable;
 		public Vector3 RootVelocity;
 		public Vector3 deltaPosition;
 		public Quaternion deltaRotation = Quaternion.identity;
@@ -75,19 +67,11 @@ namespace UnityEngine
 		public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
 		public void SetTrigger(int id) { parameters[id] = true; }
 		public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
-		public void ResetTrigger(int id) { parameters[id] = false; }
-		public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
 		public void SetBool(int id, bool value) { parameters[id] = value; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && (bool)v; }
 		public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { parameters[id] = value; }
-		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-		public float GetFloat(int id) { object v; return parameters.TryGetValue(id, out v) ? (float)v : 0f; }
-		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { parameters[id] = value; }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-		public int GetInteger(int id) { object v; return parameters.TryGetValue(id, out v) ? (int)v : 0; }
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
@@ -127,22 +111,12 @@ namespace UnityEngine
 			Play(names.TryGetValue(stateNameHash, out n) ? n : stateNameHash.ToString(), layer, normalizedTime);
 		}
 
-		public void CrossFade(string stateName, float transitionDuration, int layer = -1)
-		{
-			Play(stateName, layer);
-		}
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			AnimatorStateInfo info = new AnimatorStateInfo { name = state, start = stateStart, speed = animSpeed };
 			if (runtimeAnimatorController != null)
 				runtimeAnimatorController.Lengths.TryGetValue(info.shortName, out info.clip);
 			return info;
-		}
-
-		public void Rebind()
-		{
-			parameters.Clear();
 		}
 
 		internal static void Step()
@@ -189,7 +163,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		public AnimationState this[string name]
@@ -203,11 +176,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddClip(AnimationClip c, string newName)
-		{
-			this[newName].clip = c;
-		}
-
 		public bool isPlaying
 		{
 			get
@@ -219,16 +187,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool IsPlaying(string name)
-		{
-			return states.ContainsKey(name) && states[name].Running;
-		}
-
-		public bool Play()
-		{
-			return clip != null && Play(clip.name);
-		}
-
 		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
@@ -238,26 +196,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation, float fadeLength = 0.3f)
-		{
-			Play(animation);
-		}
-
 		public void Stop()
 		{
 			foreach (AnimationState s in states.Values)
 				s.playing = false;
-		}
-
-		public void Stop(string name)
-		{
-			this[name].playing = false;
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in states.Values)
-				s.time = 0f;
 		}
 
 		public void Sample()

@@ -1,5 +1,4 @@
 // Engine stand-in: audio sources, clips and mixers keep their state and play nothing; a clip "plays" for its length in game time.
-using System.Collections.Generic;
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -12,7 +11,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, spatialBlend, dopplerLevel = 1f;
+		public float volume = 1f, pitch = 1f, dopplerLevel = 1f;
 		public bool loop, mute, playOnAwake = true;
 		public AudioMixerGroup outputAudioMixerGroup;
 		bool playing;
@@ -67,19 +66,12 @@ namespace UnityEngine
 			offset = 0f;
 		}
 	}
-
-	public static class AudioListener
-	{
-		public static bool pause;
-		public static float volume = 1f;
-	}
 }
 
 namespace UnityEngine.Audio
 {
 	public class AudioMixerGroup : Object
 	{
-		public AudioMixer audioMixer;
 	}
 
 	public class AudioMixerSnapshot : Object
@@ -96,17 +88,10 @@ namespace UnityEngine.Audio
 	public class AudioMixer : Object
 	{
 		internal AudioMixerSnapshot current;
-		Dictionary<string, float> values = new Dictionary<string, float>();
 
 		public bool SetFloat(string name, float value)
 		{
-			values[name] = value;
 			return true;
-		}
-
-		public bool GetFloat(string name, out float value)
-		{
-			return values.TryGetValue(name, out value);
 		}
 	}
 }

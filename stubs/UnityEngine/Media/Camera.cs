@@ -1,5 +1,4 @@
 // Engine stand-in: cameras with a simple perspective projection on the screen size; nothing is rendered.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Rendering;
 
@@ -7,11 +6,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, depth;
 		public RenderTexture targetTexture;
-		List<CommandBuffer> buffers = new List<CommandBuffer>();
 
 		public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToArray(); } }
 
@@ -42,11 +38,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * p;
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			return ViewportToScreenPoint(WorldToViewportPoint(position));
-		}
-
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
@@ -65,9 +56,7 @@ namespace UnityEngine
 		}
 
 		public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer) { }
-		public void Render() { }
-		public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) { buffers.Add(buffer); }
-		public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer) { buffers.Remove(buffer); }
+		public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) { }
 	}
 }
 

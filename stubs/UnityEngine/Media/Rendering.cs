@@ -8,10 +8,8 @@ namespace UnityEngine
 		static HashSet<string> keywords = new HashSet<string>();
 
 		public static Shader Find(string name) { return new Shader { name = name }; }
-		public static int PropertyToID(string name) { return Animator.StringToHash(name); }
 		public static void EnableKeyword(string keyword) { keywords.Add(keyword); }
 		public static void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-		public static bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 	}
 
 	public class ShaderVariantCollection : Object
@@ -27,7 +25,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public int renderQueue = -1;
 		Dictionary<string, object> props = new Dictionary<string, object>();
-		HashSet<string> keywords = new HashSet<string>();
 
 		public Material(Shader shader) { this.shader = shader; }
 
@@ -39,20 +36,10 @@ namespace UnityEngine
 			mainTexture = source.mainTexture;
 			renderQueue = source.renderQueue;
 			props = new Dictionary<string, object>(source.props);
-			keywords = new HashSet<string>(source.keywords);
 		}
 
 		public void SetFloat(string name, float value) { props[name] = value; }
-		public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) ? (float)v : 0f; }
-		public void SetColor(string name, Color value) { props[name] = value; }
-		public Color GetColor(string name) { object v; return props.TryGetValue(name, out v) ? (Color)v : Color.clear; }
 		public void SetTexture(string name, Texture value) { props[name] = value; }
-		public Texture GetTexture(string name) { object v; return props.TryGetValue(name, out v) ? (Texture)v : null; }
-		public void SetVector(string name, Vector4 value) { props[name] = value; }
-		public bool HasProperty(string name) { return props.ContainsKey(name); }
-		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 		public bool SetPass(int pass) { return true; }
 	}
 
@@ -62,8 +49,6 @@ namespace UnityEngine
 		public int sortingOrder;
 		Material[] mats = new Material[0];
 		bool instanced;
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
 		{
@@ -98,11 +83,9 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh;
 		Dictionary<int, float> weights = new Dictionary<int, float>();
 
 		public void SetBlendShapeWeight(int index, float value) { weights[index] = value; }
-		public float GetBlendShapeWeight(int index) { float v; return weights.TryGetValue(index, out v) ? v : 0f; }
 	}
 
 	public class LineRenderer : Renderer
@@ -126,7 +109,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text;
-		public Color color = Color.white;
 	}
 
 	public class Mesh : Object
@@ -186,8 +168,6 @@ namespace UnityEngine
 		}
 
 		public EmissionModule emission { get { return new EmissionModule { system = this }; } }
-		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
 
 		public void Play(bool withChildren = true)
 		{
@@ -205,17 +185,11 @@ namespace UnityEngine
 				foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
 					p.playing = false;
 		}
-
-		public void Emit(int count)
-		{
-			particleCount += count;
-		}
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public int particleCount;
-		public bool emit = true;
 
 		public void ClearParticles() { particleCount = 0; }
 	}

@@ -6,26 +6,17 @@ namespace UnityEngine
 {
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
-	public enum FilterMode { Point, Bilinear, Trilinear }
-
-	public enum TextureWrapMode { Repeat, Clamp }
-
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode;
 	}
 
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
-		byte[] data;
 
-		public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipmap = true)
+		public Texture2D(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
@@ -34,7 +25,6 @@ namespace UnityEngine
 
 		public bool LoadImage(byte[] bytes, bool markNonReadable = false)
 		{
-			data = bytes;
 			if (bytes != null && bytes.Length > 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
 			{
 				width = bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19];
@@ -44,20 +34,14 @@ namespace UnityEngine
 			return true;
 		}
 
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public void Apply() { }
-		public byte[] EncodeToPNG() { return data ?? new byte[0]; }
 	}
 
 	public class RenderTexture : Texture
 	{
 		public int depth;
 		public RenderTextureFormat format;
-		public int antiAliasing = 1;
-		public static RenderTexture active;
 
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default)
 		{
@@ -69,8 +53,6 @@ namespace UnityEngine
 
 		public RenderBuffer colorBuffer { get { return new RenderBuffer(); } }
 		public RenderBuffer depthBuffer { get { return new RenderBuffer(); } }
-		public bool Create() { return true; }
-		public void Release() { }
 		public void DiscardContents() { }
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
@@ -98,8 +80,6 @@ namespace UnityEngine
 	{
 		public string url, error, text;
 		public byte[] bytes;
-		public bool isDone = true;
-		public float progress = 1f;
 
 		public WWW(string url)
 		{

@@ -40,19 +40,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
-
-		internal override Physics.Shape GetShape()
-		{
-			return Physics.Capsule(transform, center, radius, height, direction);
-		}
-	}
-
 	public enum CollisionFlags
 	{
 		None = 0, Sides = 1, CollidedSides = 1, Above = 2, CollidedAbove = 2, Below = 4, CollidedBelow = 4
@@ -65,15 +52,11 @@ namespace UnityEngine
 		public Vector3 point, normal, moveDirection;
 		public float moveLength;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class CharacterController : Collider
@@ -81,10 +64,7 @@ namespace UnityEngine
 		public Vector3 center;
 		public float radius = 0.5f;
 		public float height = 2f;
-		public float slopeLimit = 45f;
-		public float stepOffset = 0.3f;
 		public float skinWidth = 0.08f;
-		public bool detectCollisions = true;
 		public Vector3 velocity;
 		public CollisionFlags collisionFlags;
 		Vector3 lastMotion;
@@ -133,12 +113,6 @@ namespace UnityEngine
 			foreach (ControllerColliderHit hit in hits)
 				Physics.Send(gameObject, "OnControllerColliderHit", hit);
 			return collisionFlags;
-		}
-
-		public bool SimpleMove(Vector3 speed)
-		{
-			Move((speed + Physics.gravity) * Time.deltaTime);
-			return isGrounded;
 		}
 	}
 }

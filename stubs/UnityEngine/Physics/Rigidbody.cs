@@ -5,23 +5,15 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
+		public Vector3 velocity;
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		bool sleeping;
-
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		public float mass = 1f, drag;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			if (isKinematic)
 				return;
-			sleeping = false;
 			velocity += mode == ForceMode.VelocityChange ? force : mode == ForceMode.Impulse ? force / mass : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime : force * Time.fixedDeltaTime / mass;
 		}
 
@@ -38,14 +30,6 @@ namespace UnityEngine
 			AddForce(d.normalized * force * (radius > 0f ? 1f - d.magnitude / radius : 1f), mode);
 		}
 
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-		{
-			if (!isKinematic)
-				angularVelocity += torque * Time.fixedDeltaTime / mass;
-		}
-
-		public void Sleep() { sleeping = true; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
+		public void WakeUp() { }
 	}
 }

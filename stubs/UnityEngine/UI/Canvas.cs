@@ -18,11 +18,6 @@ namespace UnityEngine
 			color = c;
 		}
 
-		public Color GetColor()
-		{
-			return color;
-		}
-
 		public void SetAlpha(float alpha)
 		{
 			color.a = alpha;

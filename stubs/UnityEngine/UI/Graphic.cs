@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 
 		public Canvas canvas
 		{
@@ -68,8 +67,6 @@ namespace UnityEngine.UI
 	public struct UIVertex
 	{
 		public Vector3 position;
-		public Color32 color;
-		public Vector2 uv0;
 	}
 
 	public class VertexHelper : IDisposable

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
 		public bool vertical = true;
 		public MovementType movementType = MovementType.Elastic;
 		public float horizontalNormalizedPosition;
-		public float verticalNormalizedPosition;
 	}
 
 	public class LayoutElement : UIBehaviour

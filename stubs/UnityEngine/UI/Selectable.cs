@@ -10,28 +10,18 @@ namespace UnityEngine.UI
 	public struct ColorBlock
 	{
 		public Color normalColor;
-		public Color highlightedColor;
-		public Color pressedColor;
 		public Color disabledColor;
-		public float colorMultiplier;
-		public float fadeDuration;
 	}
 
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, ISelectHandler
 	{
 		public bool interactable = true;
 		public Graphic targetGraphic;
-		public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f), pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f };
+		public ColorBlock colors = new ColorBlock { normalColor = Color.white, disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) };
 
 		public virtual bool IsInteractable()
 		{
 			return interactable;
-		}
-
-		public virtual void Select()
-		{
-			if (EventSystem.current != null)
-				EventSystem.current.SetSelectedGameObject(gameObject);
 		}
 
 		public virtual void OnPointerDown(PointerEventData eventData)
@@ -41,8 +31,6 @@ namespace UnityEngine.UI
 		}
 
 		public virtual void OnPointerUp(PointerEventData eventData) { }
-		public virtual void OnPointerEnter(PointerEventData eventData) { }
-		public virtual void OnPointerExit(PointerEventData eventData) { }
 		public virtual void OnSelect(BaseEventData eventData) { }
 	}
 
@@ -143,17 +131,6 @@ namespace UnityEngine.UI
 			foreach (Toggle t in toggles.ToArray())
 				if (t != toggle)
 					t.isOn = false;
-		}
-
-		public bool AnyTogglesOn()
-		{
-			return toggles.Exists(t => t.isOn);
-		}
-
-		public void SetAllTogglesOff()
-		{
-			foreach (Toggle t in toggles.ToArray())
-				t.isOn = false;
 		}
 	}
 
