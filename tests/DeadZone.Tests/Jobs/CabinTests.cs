@@ -8,9 +8,6 @@ using Xunit;
 // jobs 3-7: first-run setup, intro, entering the cabin, the cabin hub and its pop-ups
 public class CabinTests
 {
-	// past mission 1, today's daily reward taken: the cabin opens without tutorial or pop-up
-	public static readonly string[] Mission2 = { "missionStates.M1.RewardCollected=1", "dailyRewardAvailable=0" };
-
 	// each "screen" the start printed, from its state line to the next command
 	public static List<string> Screens(string output)
 	{
@@ -20,25 +17,6 @@ public class CabinTests
 	public static string Top(string screen)
 	{
 		return Regex.Match(screen, @"window (\w+):").Groups[1].Value;
-	}
-
-	// a player signed up on a fresh server, then changed there: "key.path=json"
-	public static string Seeded(params string[] edits)
-	{
-		return Scripts.Seeded(player =>
-		{
-			foreach (string edit in edits)
-			{
-				string[] pair = edit.Split('=', 2);
-				string[] keys = pair[0].Split('.');
-				JsonNode node = player;
-				foreach (string key in keys.Take(keys.Length - 1))
-				{
-					node = node[key] ?? (node[key] = new JsonObject());
-				}
-				node[keys[keys.Length - 1]] = JsonNode.Parse(pair[1]);
-			}
-		}, script: "");
 	}
 
 	[Fact]
@@ -74,7 +52,7 @@ public class CabinTests
 	[Fact]
 	public void CabinButtonsAndObjectsOpenWhatTheyNameAndEscapeQuits()
 	{
-		string data = Seeded(Mission2.Append("itemStates.LC_F-BOMB={\"Locked\":0,\"CurrentLevel\":1}").ToArray());
+		string data = Scripts.Seeded(p => { Scripts.Mission2(p); Scripts.Own(p, "LC_F-BOMB", 1); });
 		string output = Play.Run(Scripts.Cabin + "; tap ShopButton; wait 1; screen; key Escape; wait 1; tap StoreSign; wait 1; screen; key Escape; wait 1; tap Settings; wait 1; screen; key Escape; wait 1; "
 			+ "tap FacebookButton; wait 1; screen; key Escape; wait 1; tap FBomb; wait 1; screen; key Escape; wait 1; tap EveryplayButton; wait 1; tap SpellBookClosed; wait 1; screen; key Escape; wait 1; key Escape; wait 1; screen", data);
 		List<string> screens = Screens(output);
@@ -88,7 +66,7 @@ public class CabinTests
 	[Fact]
 	public void CabinShowsOnePopUpPerVisit()
 	{
-		string data = Seeded("missionStates.M1.RewardCollected=1", "messages=[{\"messageId\":\"m1\",\"extCode\":\"BROADCAST\",\"data\":{\"description\":\"Hello from the server\"}}]");
+		string data = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["messages"] = JsonNode.Parse("[{\"messageId\":\"m1\",\"extCode\":\"BROADCAST\",\"data\":{\"description\":\"Hello from the server\"}}]"); });
 		List<string> screens = Screens(Play.Run(Scripts.Cabin + "; screen; tap Ok; wait 2; screen", data));
 		Assert.Equal("InfoDialog", Top(screens[0]));
 		Assert.Contains("Hello from the server", screens[0]);

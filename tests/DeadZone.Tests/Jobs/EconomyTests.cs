@@ -27,6 +27,7 @@ public class EconomyJobTests
 		Assert.Contains("state: Cabin  blood: 100  tokens: 5", output);
 		Assert.Contains("state: Cabin  blood: 600  tokens: 0", Scripts.Last(output));
 		Assert.Contains("BloodLabel=\"600\"  TokenLabel=\"0\"", Scripts.Last(output));
+		Assert.DoesNotContain("MessageDialog", Scripts.Last(output));
 	}
 
 	[Fact]
@@ -48,7 +49,7 @@ public class EconomyJobTests
 	[Fact]
 	public void AnObjectiveMetInARunIsMarkedInTheSpellBook()
 	{
-		string data = Scripts.Seeded(p => p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 5);
+		string data = Scripts.Seeded(p => Scripts.Own(p, "UP_HEALTH_UPGRADE", 3));
 		string output = Play.Run(Scripts.Cabin + "; tap DoorTrigger; wait 8" + Scripts.Swipes(75) + "; tap PauseButton; wait 1; tap RestartButton; wait 4; tap SpellBook; wait 3; screen", data);
 		Assert.Contains("Objective:1:1:Completed", output);
 		Assert.Contains("MissionIndicator=\"Mission 1\"", Scripts.Last(output));
@@ -58,7 +59,7 @@ public class EconomyJobTests
 	[Fact]
 	public void RatingTheGameCompletesTheRateMissionOnTheServer()
 	{
-		string data = CabinTests.Seeded("missionStates.M1.RewardCollected=1", "missionStates.M2.RewardCollected=1", "dailyRewardAvailable=0");
+		string data = Scripts.Seeded(p => { Scripts.Sets(p, 2); p["dailyRewardAvailable"] = 0; });
 		string output = Play.Run(Scripts.Cabin + "; tap SpellBook; wait 3; tap RateButton; wait 3; screen", data);
 		Assert.Contains("[Rating] result: RATED", output);
 		Assert.DoesNotContain("RateButton", Scripts.Last(output));

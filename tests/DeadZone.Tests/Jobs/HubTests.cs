@@ -29,7 +29,7 @@ public class HubJobTests
 	[Fact]
 	public void TutorialsShowOnceAndSaveTheirFlags()
 	{
-		string data = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["WP_NAILGUN"]["Locked"] = 0; p["itemStates"]["LC_F-BOMB"] = new JsonObject { ["Locked"] = 0, ["CurrentLevel"] = 0 }; p["blood"] = 1000; });
+		string data = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["WP_NAILGUN"]["Locked"] = 0; Scripts.Own(p, "LC_F-BOMB", 0); p["blood"] = 1000; });
 		string output = Play.Run(Scripts.Cabin + "; screen; tap StoreSign; wait 2; screen; tap Buy_WP_NAILGUN; wait 2; screen; tap ContinueButton; wait 2; screen; tap Nailgun; wait 2; tap ContinueButton; wait 2; screen; tap FBomb; wait 2; screen; "
 			+ "tap Buy_LC_F-BOMB; wait 2; tap ContinueButton; wait 2; screen; tap DoorTrigger; wait 8; tap LC_F-BOMB; wait 2; tap PauseButton; wait 1; tap RestartButton; wait 4; screen; tap FBomb; wait 2; tap ContinueButton; wait 2; screen", data);
 		List<string> s = CabinTests.Screens(output);
@@ -59,31 +59,13 @@ public class HubJobTests
 	}
 
 	[Fact]
-	public void DialogsOpenAnswerAndClose()
+	public void TheOKeyOffersAWeaponInTheCabinAndCloseDismissesIt()
 	{
-		string output = Play.Run(Scripts.Cabin + "; key O; wait 2; screen; tap CloseButton; wait 2; tap ShopButton; wait 2; tap AddTokensButton; wait 1; tap Buy_CP_TOKENS_SMALL; wait 2; screen; tap Ok; wait 2; screen");
-		Assert.Contains("window SpecialOfferDialog:", output);
-		Assert.Matches("WeaponText=\"(Revolver|Boomstick|Chainsaw)\"  MessageText=\"Special offer: the ", output);
-		Assert.Contains("SpecialOffer:Dismissed:", output);
-		Assert.Contains("window MessageDialog:", output);
-		Assert.DoesNotContain("MessageDialog", Scripts.Last(output));
-		Assert.Contains("window CurrencyWindow:", Scripts.Last(output));
-	}
-
-	[Fact]
-	public void TheRewardDialogShowsTheRewardedQuantity()
-	{
-		string output = Play.Run(Scripts.Cabin + "; tap FacebookButton; wait 2; tap Login; wait 5; screen", null, null, null, "111");
-		Assert.Contains("window RewardDialog:", output);
-		Assert.Contains("DescriptionText=\"10 tokens\"", output);
-	}
-
-	[Fact]
-	public void TheOKeyOffersAWeaponInTheCabin()
-	{
-		string output = Play.Run(Scripts.Cabin + "; screen; key O; wait 2; screen");
+		string output = Play.Run(Scripts.Cabin + "; screen; key O; wait 2; screen; tap CloseButton; wait 2");
 		Assert.DoesNotContain("SpecialOfferDialog", output.Substring(0, output.IndexOf("> key O")));
 		Assert.Contains("window SpecialOfferDialog:", Scripts.Last(output));
+		Assert.Matches("WeaponText=\"(Revolver|Boomstick|Chainsaw)\"  MessageText=\"Special offer: the ", Scripts.Last(output));
 		Assert.Contains("taps: BuyButton CloseButton", Scripts.Last(output));
+		Assert.Contains("SpecialOffer:Dismissed:", output);
 	}
 }

@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// scripts and server seeds shared by the job tests of jobs 18-34
+// scripts and server seeds shared by the job tests
 static class Scripts
 {
 	public const string Cabin = "tap PlayButton; wait 3; tap CloseButton; wait 3; tap NextButton; wait 3; key Fire1; wait 6";
@@ -40,14 +40,27 @@ static class Scripts
 		}
 	}
 
-	// a player at mission 3 (a spell piece on every tile) with 3 + healthLevel health and the nailgun, who has seen its tutorial
-	public static string WitchLevel(int healthLevel)
+	// past mission 1, today's daily reward taken: the cabin opens without tutorial or pop-up
+	public static void Mission2(JsonNode player)
+	{
+		Sets(player, 1);
+		player["dailyRewardAvailable"] = 0;
+	}
+
+	public static void Own(JsonNode player, string id, int level)
+	{
+		player["itemStates"][id] = new JsonObject { ["Locked"] = 0, ["CurrentLevel"] = level };
+	}
+
+	// a player at mission 3 (a spell piece on every tile) with the health upgrade's 3 levels, the nailgun and a Deadite Off charm, who has seen the nailgun's tutorial
+	public static string WitchLevel()
 	{
 		string data = Seeded(p =>
 		{
 			Sets(p, 2);
-			p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = healthLevel;
-			p["itemStates"]["WP_NAILGUN"] = new JsonObject { ["Locked"] = 0, ["CurrentLevel"] = 3 };
+			Own(p, "UP_HEALTH_UPGRADE", 3);
+			Own(p, "WP_NAILGUN", 3);
+			Own(p, "LC_DEADITE_OFF", 1);
 		});
 		string prefs = Path.Combine(data, "PlayerPrefs");
 		JsonNode done = JsonNode.Parse(File.ReadAllText(prefs));
@@ -56,10 +69,10 @@ static class Scripts
 		return data;
 	}
 
-	// runs from the cabin swiping about once a second: deadites on the way, then the witch's targets
+	// runs from the cabin with the deadites kept off, swiping about once a second: on the way, then at the witch's targets
 	public static string ToTheWitch(int swipes)
 	{
-		return Cabin + "; tap DoorTrigger; wait 8" + string.Concat(Enumerable.Repeat("; tap SwipePad; wait 0.98", swipes));
+		return Cabin + "; tap DoorTrigger; wait 4; tap LC_DEADITE_OFF; wait 4" + string.Join("; wait 0.98", Enumerable.Repeat("; tap SwipePad", swipes));
 	}
 
 	// what the start printed from the last screen command on
@@ -87,11 +100,12 @@ public class RunEndJobTests
 		Assert.Contains("window CabinHUD:", Scripts.Last(output));
 	}
 
-	// a spell piece on every mission-3 tile; the witch level hands the one ranged weapon, a nailgun of 30 nails, for her 5 targets of 5 hits each, one shown at a time for 5 s; 43 health outlasts her attacks
+	// a spell piece on every mission-3 tile; the witch level hands the one ranged weapon, a nailgun of 30 nails, for her 5 targets of 5 hits each, one shown at a time for 5 s;
+	// a hit staggers her for 1 s unless her claws are out, so a nail a second from the end of her climb on keeps them in
 	[Fact]
 	public void EnoughSpellPiecesFadeToTheWitchLevelAndHerTargetsDownGiveTheTokenReward()
 	{
-		string output = Play.Run(Scripts.ToTheWitch(75) + "; screen; tap Button; wait 3; screen", Scripts.WitchLevel(40));
+		string output = Play.Run(Scripts.ToTheWitch(60) + "; screen; tap Button; wait 3; screen", Scripts.WitchLevel());
 		Assert.Contains("Witch:Started", output);
 		Assert.Contains("Witch:Completed", output);
 		Assert.Contains("NewResourceEvent Source Tokens 10 Reward WitchReward", output);
@@ -99,11 +113,14 @@ public class RunEndJobTests
 		Assert.Contains("Distance=", Scripts.Last(output));
 	}
 
-	// she climbs in for 4 s, then attacks every 2 s while the player stands before her: 3 damage a swipe of her claws, so 13 health lasts 5 attacks
+	// unstaggered she claws every 2 s, 3 damage, 19 m before her: a player who stops shooting and steps along the path out of her reach lives, and back before her is slain
 	[Fact]
-	public void TheWitchSlaysAPlayerWhoStopsShooting()
+	public void TheWitchSlaysAPlayerInHerReachNotOneWhoStepsAside()
 	{
-		string output = Play.Run(Scripts.ToTheWitch(35) + "; wait 20; screen", Scripts.WitchLevel(10));
+		string output = Play.Run(Scripts.ToTheWitch(25) + "; drag TouchPad -400 0; wait 8; screen; drag TouchPad 800 0; wait 20; screen", Scripts.WitchLevel());
+		string aside = output.Substring(0, output.LastIndexOf("> drag"));
+		Assert.Contains("state: Started", Scripts.Last(aside));
+		Assert.DoesNotContain("Death:Cause", aside);
 		Assert.Contains("Death:Cause:Witch", output);
 		Assert.Contains("Witch:Failed", output);
 		Assert.Contains("DeathText=\"Slain by the witch\"", Scripts.Last(output));

@@ -10,11 +10,6 @@ public class RunningTests
 {
 	const string Door = Scripts.Cabin + "; tap DoorTrigger";
 
-	static List<string> screens(string output)
-	{
-		return CabinTests.Screens(output);
-	}
-
 	static int value(string screen, string label)
 	{
 		return int.Parse(Regex.Match(screen, @"\b" + label + @"=""(\d+)").Groups[1].Value);
@@ -28,7 +23,7 @@ public class RunningTests
 	[Fact]
 	public void DoorCountsDownThenTheRunStarts()
 	{
-		List<string> s = screens(Play.Run(Door + "; wait 1; screen; wait 5; screen; wait 1; screen"));
+		List<string> s = CabinTests.Screens(Play.Run(Door + "; wait 1; screen; wait 5; screen; wait 1; screen"));
 		Assert.Contains("state: Started", s[0]);
 		Assert.DoesNotContain("PauseButton", s[0]);
 		Assert.DoesNotContain(" Distance=", s[0]);
@@ -41,7 +36,7 @@ public class RunningTests
 	public void RunningGrowsDistanceBeyondTheFirstTiles()
 	{
 		// a drag of a tenth of the screen steers the runner aside, and he still runs ahead
-		List<string> s = screens(Play.Run(Door + "; wait 3; drag TouchPad 100 0" + repeat(15, "tap SwipePad; wait 1; tap SwipePad; wait 1; screen")));
+		List<string> s = CabinTests.Screens(Play.Run(Door + "; wait 3; drag TouchPad 100 0" + repeat(15, "tap SwipePad; wait 1; tap SwipePad; wait 1; screen")));
 		List<int> distances = s.Select(x => value(x, "Distance")).ToList();
 		Assert.True(distances.Zip(distances.Skip(1)).All(pair => pair.Second >= pair.First), string.Join(" ", distances));
 		// the level loads 6 rows of 20 m: running past 150 m needs rows recycled ahead
@@ -49,28 +44,18 @@ public class RunningTests
 	}
 
 	[Fact]
-	public void DeaditesComeAndKillAnIdlePlayer()
-	{
-		string output = Play.Run(Door + repeat(16, "wait 1; screen"));
-		string died = screens(output).First(x => x.Contains("state: Died"));
-		Assert.Contains("HintLabel=\"Killed by a deadite\"", died);
-		Assert.Contains("Kills=\"0\"", died);
-		Assert.Contains("Death:Cause:Deadite", output);
-	}
-
-	[Fact]
 	public void SwipingKillsADeaditeInReachForBloodAndMissions()
 	{
 		string output = Play.Run(Door + "; wait 3" + repeat(4, "tap SwipePad; wait 1; tap SwipePad; wait 1") + "; screen; wait 20");
 		Assert.Matches(@"Kill:\w*Deadite:WP_FISTS", output);
-		Assert.True(value(screens(output)[0], "Kills") > 0);
+		Assert.True(value(CabinTests.Screens(output)[0], "Kills") > 0);
 		Assert.Matches(@"PostResults: .* ek:[1-9]", output);
 	}
 
 	[Fact]
 	public void PickedUpWeaponShowsItsNameAndAGunSpendsItsAmmo()
 	{
-		string data = CabinTests.Seeded(CabinTests.Mission2.Concat(new[] { "tokens=30", "itemStates.WP_REVOLVER={\"Locked\":0,\"CurrentLevel\":1}", "itemStates.WP_BOOMSTICK={\"Locked\":0,\"CurrentLevel\":1}", "itemStates.LC_DEADITE_OFF={\"Locked\":0,\"CurrentLevel\":9}" }).ToArray());
+		string data = Scripts.Seeded(p => { Scripts.Mission2(p); p["tokens"] = 30; Scripts.Own(p, "WP_REVOLVER", 1); Scripts.Own(p, "WP_BOOMSTICK", 1); Scripts.Own(p, "LC_DEADITE_OFF", 5); });
 		string output = Play.Run(Door + "; wait 3.5" + repeat(5, "tap LC_DEADITE_OFF; wait 1" + repeat(6, "tap SwipePad; wait 2; screen")), data);
 		List<int> ammo = Regex.Matches(output, @"AmmoLabel=""(\d+)/(\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToList();
 		Assert.True(ammo.Count > 1, output);
@@ -81,7 +66,7 @@ public class RunningTests
 	[Fact]
 	public void RunningOverBloodDropsCountsThemOnTheHUD()
 	{
-		List<string> s = screens(Play.Run(Door + "; wait 4; screen; wait 3; screen"));
+		List<string> s = CabinTests.Screens(Play.Run(Door + "; wait 4; screen; wait 3; screen"));
 		Assert.True(value(s[1], "CollectedBlood") > value(s[0], "CollectedBlood"));
 		Assert.Contains("Kills=\"0\"", s[1]);
 	}
@@ -89,9 +74,9 @@ public class RunningTests
 	[Fact]
 	public void FBombKillsTheDeaditesAndSpendsACharmOnTheServer()
 	{
-		string data = CabinTests.Seeded(CabinTests.Mission2.Append("itemStates.LC_F-BOMB={\"Locked\":0,\"CurrentLevel\":2}").ToArray());
+		string data = Scripts.Seeded(p => { Scripts.Mission2(p); Scripts.Own(p, "LC_F-BOMB", 2); });
 		string output = Play.Run(Door + "; wait 5; screen; tap LC_F-BOMB; wait 3; screen", data);
-		List<string> s = screens(output);
+		List<string> s = CabinTests.Screens(output);
 		Assert.Contains("Badge=\"2\"", s[0]);
 		Assert.Contains("Badge=\"1\"", s[1]);
 		Assert.Contains("Kill:Deadite:F-Bomb", output);
@@ -103,7 +88,7 @@ public class RunningTests
 	[Fact]
 	public void PRestartsASpentShockwave()
 	{
-		string data = CabinTests.Seeded(CabinTests.Mission2.Append("itemStates.LC_F-BOMB={\"Locked\":0,\"CurrentLevel\":2}").ToArray());
+		string data = Scripts.Seeded(p => { Scripts.Mission2(p); Scripts.Own(p, "LC_F-BOMB", 2); });
 		string output = Play.Run(Door + "; wait 5; tap LC_F-BOMB; wait 2.5; key P; wait 2", data);
 		Assert.Contains("Deadite:F-Bomb", output.Substring(output.IndexOf("> key P")));
 	}
@@ -111,7 +96,7 @@ public class RunningTests
 	[Fact]
 	public void DeaditeHitsWearTheHealthDownThenThePlayerDies()
 	{
-		List<string> s = screens(Play.Run(Door + repeat(15, "wait 1; screen")));
+		List<string> s = CabinTests.Screens(Play.Run(Door + repeat(15, "wait 1; screen")));
 		int died = s.FindIndex(x => x.Contains("state: Died"));
 		Assert.True(died > 2, string.Join("\n", s));
 		Assert.Contains("HintLabel=\"Killed by a deadite\"", s[died]);
@@ -124,7 +109,7 @@ public class RunningTests
 	public void PauseFreezesTimeContinueResumesRestartReturnsToTheCabin()
 	{
 		string output = Play.Run(Door + "; wait 5; tap PauseButton; wait 1; screen; wait 2; screen; tap ContinueButton; wait 1; screen; tap PauseButton; wait 1; tap RestartButton; wait 4; screen");
-		List<string> s = screens(output);
+		List<string> s = CabinTests.Screens(output);
 		Assert.Contains("state: Paused", s[0]);
 		Assert.Equal("PausedMenu", CabinTests.Top(s[0]));
 		Assert.Equal(value(s[0], "Distance"), value(s[1], "Distance"));
@@ -137,14 +122,14 @@ public class RunningTests
 	[Fact]
 	public void ReviveWithTokensThenTooFewOpensTheCurrencyWindowAndDismissEndsTheGame()
 	{
-		string data = CabinTests.Seeded(CabinTests.Mission2.Append("tokens=1").ToArray());
-		List<string> s = screens(Play.Run(Door + "; wait 16; screen; tap Button1; wait 4; screen", data));
+		string data = Scripts.Seeded(p => { Scripts.Mission2(p); p["tokens"] = 1; });
+		List<string> s = CabinTests.Screens(Play.Run(Door + "; wait 16; screen; tap Button1; wait 4; screen", data));
 		Assert.Equal("ReviveDialog", CabinTests.Top(s[0]));
 		Assert.Contains("state: Died", s[0]);
 		Assert.Contains("state: Started  blood: 100  tokens: 0", s[1]);
 		Assert.Equal(value(s[0], "Distance"), value(s[1], "Distance"));
 		// the next start has no tokens left
-		s = screens(Play.Run(Door + "; wait 16; tap Button1; wait 1; screen; key Escape; wait 1; tap Dismiss; wait 3; screen", data));
+		s = CabinTests.Screens(Play.Run(Door + "; wait 16; tap Button1; wait 1; screen; key Escape; wait 1; tap Dismiss; wait 3; screen", data));
 		Assert.Equal("CurrencyWindow", CabinTests.Top(s[0]));
 		Assert.Contains("state: Died", s[0]);
 		Assert.Contains("state: GameOver", s[1]);

@@ -25,6 +25,7 @@ public class SocialJobTests
 		string output = Play.Run(Scripts.Cabin + "; " + Link + "; screen; tap Button; wait 2; tap Invite; wait 1; tap CloseButton; wait 2; tap Settings; wait 1; tap FacebookButton; wait 2; tap LogoutButton; wait 2; screen; tap Ok; wait 5; screen; tap FacebookButton; wait 2; tap Login; wait 5; screen", null, null, null, "111");
 		Assert.Contains("GS: Logging into GameSparks using Facebook token", output);
 		Assert.Contains("Thanks for connecting with Facebook!", output);
+		Assert.Contains("DescriptionText=\"10 tokens\"", output);
 		Assert.Contains("UnlockMessage=\"Friends appear in the forest from mission 2\"", output);
 		Assert.Contains("state: Cabin  blood: 100  tokens: 15", output);
 		Assert.Contains("[Log] {\"cancelled\":true}", output);
@@ -41,13 +42,13 @@ public class SocialJobTests
 	public void FriendsShareTheServerMeetInTheForestAndHearWhenBeaten()
 	{
 		string store = Path.Combine(Play.NewFolder(), "gs.json");
-		string ash = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
-		string linda = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["itemStates"]["UP_HEALTH_UPGRADE"]["CurrentLevel"] = 10; }, null, store, "222", Link);
-		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(70) + "; key F; wait 1; screen; wait 70; screen", linda, store, null, "222");
+		string friend = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
+		string player = Scripts.Seeded(p => { Scripts.Sets(p, 1); Scripts.Own(p, "UP_HEALTH_UPGRADE", 3); }, null, store, "222", Link);
+		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(70) + "; key F; wait 1; screen; wait 70; screen", player, store, null, "222");
 		Assert.Contains("Spawning Scheduled Enemy (0) Player 111", beating);
 		Assert.Contains("ProfileName=\"Player 111\"", beating);
 		Assert.Contains("MessageText=\"You killed Player 111's deadite!\"", beating);
-		string message = Play.Run(Scripts.Cabin + "; screen", ash, store, null, "111");
+		string message = Play.Run(Scripts.Cabin + "; screen", friend, store, null, "111");
 		Assert.Contains("window InfoDialog:", Scripts.Last(message));
 		Assert.Contains("Player 222", Scripts.Last(message));
 		Assert.Contains("KILL_FRIEND Message", message);
@@ -58,15 +59,6 @@ public class SocialJobTests
 	{
 		string data = Play.NewFolder();
 		string output = Play.Run("wait 2", data);
-		Assert.Contains("Registred for push notifications", output);
-		Assert.Contains("\"pushId\"", File.ReadAllText(Path.Combine(data, "gs.json")));
-	}
-
-	[Fact]
-	public void AFacebookSignInSendsThePushRegistration()
-	{
-		string data = Play.NewFolder();
-		string output = Play.Run(Link, data, null, null, "111");
 		Assert.Contains("Registred for push notifications", output);
 		Assert.Contains("\"pushId\"", File.ReadAllText(Path.Combine(data, "gs.json")));
 	}

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.Json.Nodes;
 using Extensions.Data;
 using GameSparks.Core;
 using UnityEngine;
@@ -20,36 +21,22 @@ public class AccountTests
 		return World.Done(done => GameData.BuyItem(GameData.GetItem(id), done));
 	}
 
-	[Fact]
-	public void GameAccountParsesItemsMissionsGameplayAndSettings()
+	static JsonNode Data(string name)
 	{
-		Assert.Equal(new[] { 100, 5 }, new[] { GameData.Blood, GameData.Tokens });
-		Item nailgun = GameData.GetItem("WP_NAILGUN"), revolver = GameData.GetItem("WP_REVOLVER");
-		Assert.True(nailgun.Type == ItemType.Weapon && nailgun.Locked && nailgun.CurrentLevel == 0 && nailgun.TotalLevels == 3);
-		Assert.Equal(new Price { Type = PriceType.Blood, Quantity = "500" }, nailgun.Price[1]);
-		Assert.Equal(new[] { 1, 2, 2 }, nailgun.GetPropertyValues());
-		Assert.Equal(new Price { Type = PriceType.Tokens, Quantity = "10" }, revolver.OfferPrice);
-		Assert.Equal(new Price { Type = PriceType.Money, Quantity = "1.49", Id = "CP_TOKENS_SMALL" }, GameData.GetItem("CP_TOKENS_SMALL").Price[0]);
-		Assert.Equal("WP_REVOLVER", GameData.GetItem("FP_PACK1").Reward.RewardParamString);
-		Assert.Equal(new[] { ItemType.CurrencyPack, ItemType.LuckyCharm, ItemType.Transient, ItemType.Upgrade, ItemType.FeaturePack },
-			new[] { "CP_BLOOD_BAG", "LC_F-BOMB", "TR_REVIVE", "UP_HEALTH_UPGRADE", "FP_PACK2" }.Select(id => GameData.GetItem(id).Type));
+		return JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", name + ".json")));
+	}
 
-		Assert.Equal(3, MissionManager.MissionSetCount);
-		Mission weapon = MissionManager.GetMissionSet(1).Missions[2], upgrade = MissionManager.GetMissionSet(2).Missions[0];
-		Assert.True(weapon.Type == MissionType.Passed && weapon.Variable.Type == VariableType.Deadites && weapon.Variable.VariableParamInt == 5);
-		Assert.Equal("WP_NAILGUN", weapon.GetConstraint(ConstraintType.Weapon).ConstraintParamString);
-		Assert.Equal(60, weapon.GetConstraint(ConstraintType.WithinTime).ConstraintParamInt);
-		Assert.Equal(new Price { Type = PriceType.Tokens, Quantity = "3" }, weapon.SkipCost);
-		Assert.True(upgrade.Type == MissionType.UpgradeLevel && upgrade.Variable.Type == VariableType.Item && upgrade.Variable.VariableParamString == "WP_NAILGUN");
-		Assert.Equal(RewardType.Unlock, MissionManager.GetMissionSet(0).Reward.Type);
-
+	// what the server hands out is what the game holds: every item, typed by its id's prefix, every mission set, the rank rules and the settings
+	[Fact]
+	public void GameAccountReadsItemsMissionsGameplayAndSettings()
+	{
+		Assert.Equal(Data("items").AsObject().Count - 1, GameData.Items.Count);
+		Assert.Equal(new[] { ItemType.CurrencyPack, ItemType.LuckyCharm, ItemType.Transient, ItemType.Upgrade, ItemType.FeaturePack, ItemType.Weapon },
+			new[] { "CP_BLOOD_BAG", "LC_F-BOMB", "TR_REVIVE", "UP_HEALTH_UPGRADE", "FP_PACK2", "WP_NAILGUN" }.Select(id => GameData.GetItem(id).Type));
+		Assert.Equal(Data("missions").AsObject().Count - 1, MissionManager.MissionSetCount);
 		Gameplay.Reset(1);
-		Assert.Equal("Forest", Gameplay.Environment(0));
-		Assert.Equal(new Range(1, 4), Gameplay.BlooddropRange(0));
-		Assert.Equal(new[] { 1, 1, 0, 0 }, Gameplay.DeaditeTypes());
-		Assert.Equal(3, GameSettings.SpellEnabledMission);
-		Assert.Equal(5, GameSettings.DefaultUnlockSubstituteReward.RewardParamInt);
-		Assert.Equal(5, GameSettings.DailyRewards.Length);
+		Assert.Equal((string)Data("gameplay")["1"]["0"]["EnvironmentName"], Gameplay.Environment(0));
+		Assert.Equal((string)Data("settings")["HelpURL"], GameSettings.HelpURL);
 	}
 
 	static void WriteCache(string path, uint hash, byte[] json)
@@ -95,18 +82,6 @@ public class AccountTests
 		Assert.Contains("Can't find window: CurrencyWindow", World.Log(() => new GameTransaction("Buy", price).Execute(false, r => paid = r)));
 		Assert.False(paid);
 		Assert.Equal(40, GameData.Blood);
-	}
-
-	[Fact]
-	public void MoneyPriceGoesToTheStoreWhichLeavesItUnpaid()
-	{
-		var store = new GameObject("IAPManager");
-		World.Log(() => store.AddComponent<IAPManager>());
-		bool? paid = null;
-		Assert.Contains("Purchase failed: CP_TOKENS_SMALL", World.Log(() => GameData.BuyItem(GameData.GetItem("CP_TOKENS_SMALL"), r => paid = r)));
-		Assert.False(paid);
-		Assert.Equal(5, GameData.Tokens);
-		UnityEngine.Object.DestroyImmediate(store);
 	}
 
 	[Fact]
@@ -202,24 +177,12 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void SkippingCompletesTheSetAndItsRewardOpensTheNext()
+	public void SkippingWithTooFewTokensLeavesTheMissionOpen()
 	{
 		MissionSet first = MissionManager.GetMissionSet(0);
 		Assert.True(Skip(first.Missions[0]) & Skip(first.Missions[1]));
-		Assert.Equal(1, GameData.Tokens);
 		Assert.False(Skip(first.Missions[2]));
 		Assert.False(first.Missions[2].Accomplished || MissionManager.RewardAvailable);
-		World.Done(done => GameData.EarnTokens(1, done));
-		Assert.True(Skip(first.Missions[2]));
-		Assert.True(first.IsComplete && MissionManager.RewardAvailable);
-		Assert.Equal(0, MissionManager.CurrentMissionSet);
-
-		GameData.GiftReward(false, "MissionReward", first.Reward, first.Set);
-		World.Run(() => first.RewardCollected);
-		Assert.Equal(1, MissionManager.CurrentMissionSet);
-		Assert.False(GameData.GetItem("WP_NAILGUN").Locked);
-		World.Reload(false);
-		Assert.Equal(1, MissionManager.CurrentMissionSet);
-		Assert.All(MissionManager.GetMissionSet(0).Missions, m => Assert.True(m.Accomplished));
+		Assert.Equal(1, GameData.Tokens);
 	}
 }

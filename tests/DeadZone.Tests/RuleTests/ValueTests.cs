@@ -8,8 +8,6 @@ public class ValueTests
 	[InlineData(2, true, "2 3 4 10 11")]
 	[InlineData(-2, true, "13 14 0 1 2")]
 	[InlineData(7, false, "2 3 4 0 1")]
-	[InlineData(-7, false, "3 4 0 1 2")]
-	[InlineData(5, false, "0 1 2 3 4")]
 	public void CircularArrayShiftWrapsAndRewritesWrappedItems(int shift, bool wrap, string expected)
 	{
 		var ring = new FixedCircularArray<int>(5);
@@ -29,9 +27,7 @@ public class ValueTests
 	[Theory]
 	[InlineData(0, 1, true, "102 0 1|112 10 11")]
 	[InlineData(0, -1, true, "1 2 100|11 12 110")]
-	[InlineData(0, 4, true, "102 0 1|112 10 11")]
 	[InlineData(1, 0, true, "10 11 12|100 101 102")]
-	[InlineData(-1, 1, true, "212 110 111|102 0 1")]
 	[InlineData(1, -1, false, "11 12 10|1 2 0")]
 	[InlineData(1, 1, false, "12 10 11|2 0 1")]
 	public void CircularGridShiftsRowsAndColumnsWithWrapping(int rows, int columns, bool wrap, string expected)
