@@ -56,7 +56,7 @@ public class RunningTests
 	public void PickedUpWeaponShowsItsNameAndAGunSpendsItsAmmo()
 	{
 		string data = Scripts.Seeded(p => { Scripts.Mission2(p); p["tokens"] = 30; Scripts.Own(p, "WP_REVOLVER", 1); Scripts.Own(p, "WP_BOOMSTICK", 1); Scripts.Own(p, "LC_DEADITE_OFF", 5); });
-		string output = Play.Run(Door + "; wait 3.5" + repeat(5, "tap LC_DEADITE_OFF; wait 1" + repeat(6, "tap SwipePad; wait 2; screen")), data);
+		string output = Play.Run(Door + "; wait 3.5" + repeat(5, "tap LC_DEADITE_OFF; wait 1" + repeat(6, "tap SwipePad; wait 1; screen; wait 1; screen")), data);
 		List<int> ammo = Regex.Matches(output, @"AmmoLabel=""(\d+)/(\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToList();
 		Assert.True(ammo.Count > 1, output);
 		Assert.Contains(ammo.Zip(ammo.Skip(1)), pair => pair.Second < pair.First);
