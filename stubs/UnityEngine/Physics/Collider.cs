@@ -103,9 +103,14 @@ namespace UnityEngine
 					Physics.Shape s = c.GetShape();
 					if (!Physics.Overlap(now, s) || Physics.Overlap(was, s))
 						continue;
-					transform.position = before;
+					Vector3 normal = (Physics.Center(was) - Physics.ClosestPoint(s, Physics.Center(was))).normalized;
 					collisionFlags |= axis != 1 ? CollisionFlags.Sides : d < 0f ? CollisionFlags.Below : CollisionFlags.Above;
-					hits.Add(new ControllerColliderHit { controller = this, collider = c, normal = unit * (d < 0f ? 1f : -1f), point = Physics.ClosestPoint(s, Physics.Center(now)), moveDirection = motion.normalized, moveLength = motion.magnitude });
+					hits.Add(new ControllerColliderHit { controller = this, collider = c, normal = normal, point = Physics.ClosestPoint(s, Physics.Center(now)), moveDirection = motion.normalized, moveLength = motion.magnitude });
+					// a move that goes into what it touches head-on stops; one that meets it aslant slides along it
+					transform.position = before + step - normal * Vector3.Dot(step, normal);
+					Physics.Shape slid = GetShape();
+					if (Vector3.Dot(normal, motion.normalized) < -0.7f || solids.Exists(x => Physics.Overlap(slid, x.GetShape()) && !Physics.Overlap(was, x.GetShape())))
+						transform.position = before;
 					break;
 				}
 			}

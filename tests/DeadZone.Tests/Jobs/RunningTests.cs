@@ -105,6 +105,15 @@ public class RunningTests
 		Assert.Equal(value(s[died - 2], "Distance"), value(s[died - 1], "Distance"));
 	}
 
+	// a deadite at his side neither holds nor hurts the runner: on the second unswiped run he passes one near 97 m and runs on until one in front kills him
+	[Fact]
+	public void ADeaditeBesideTheRunnerIsPassed()
+	{
+		List<string> s = CabinTests.Screens(Play.Run(Door + "; wait 30; tap CabinButton; wait 3; tap BackButton; wait 3; tap DoorTrigger" + repeat(8, "wait 5; screen")));
+		Assert.Contains(s, x => x.Contains("state: Started") && value(x, "Distance") > 100);
+		Assert.Contains("state: GameOver", s.Last());
+	}
+
 	[Fact]
 	public void PauseFreezesTimeContinueResumesRestartReturnsToTheCabin()
 	{
@@ -123,13 +132,13 @@ public class RunningTests
 	public void ReviveWithTokensThenTooFewOpensTheCurrencyWindowAndDismissEndsTheGame()
 	{
 		string data = Scripts.Seeded(p => { Scripts.Mission2(p); p["tokens"] = 1; });
-		List<string> s = CabinTests.Screens(Play.Run(Door + "; wait 16; screen; tap Button1; wait 4; screen", data));
+		List<string> s = CabinTests.Screens(Play.Run(Door + "; wait 20; screen; tap Button1; wait 4; screen", data));
 		Assert.Equal("ReviveDialog", CabinTests.Top(s[0]));
 		Assert.Contains("state: Died", s[0]);
 		Assert.Contains("state: Started  blood: 100  tokens: 0", s[1]);
 		Assert.Equal(value(s[0], "Distance"), value(s[1], "Distance"));
 		// the next start has no tokens left
-		s = CabinTests.Screens(Play.Run(Door + "; wait 16; tap Button1; wait 1; screen; key Escape; wait 1; tap Dismiss; wait 3; screen", data));
+		s = CabinTests.Screens(Play.Run(Door + "; wait 20; tap Button1; wait 1; screen; key Escape; wait 1; tap Dismiss; wait 3; screen", data));
 		Assert.Equal("CurrencyWindow", CabinTests.Top(s[0]));
 		Assert.Contains("state: Died", s[0]);
 		Assert.Contains("state: GameOver", s[1]);

@@ -44,7 +44,7 @@ public class SocialJobTests
 		string store = Path.Combine(Play.NewFolder(), "gs.json");
 		string friend = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
 		string player = Scripts.Seeded(p => { Scripts.Sets(p, 1); Scripts.Own(p, "UP_HEALTH_UPGRADE", 3); }, null, store, "222", Link);
-		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(70) + "; key F; wait 1; screen; wait 70; screen", player, store, null, "222");
+		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(40) + "; key F; wait 1; screen; wait 70; screen", player, store, null, "222");
 		Assert.Contains("Spawning Scheduled Enemy (0) Player 111", beating);
 		Assert.Contains("ProfileName=\"Player 111\"", beating);
 		Assert.Contains("MessageText=\"You killed Player 111's deadite!\"", beating);
