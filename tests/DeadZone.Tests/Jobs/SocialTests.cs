@@ -38,13 +38,14 @@ public class SocialJobTests
 		Assert.DoesNotContain("RewardDialog", last);
 	}
 
+	// a rabbit's foot takes the first 5 hits, so the brutes of mission 2 do not end the run before the friend's deadite is met
 	[Fact]
 	public void FriendsShareTheServerMeetInTheForestAndHearWhenBeaten()
 	{
 		string store = Path.Combine(Play.NewFolder(), "gs.json");
 		string friend = Scripts.Seeded(p => { Scripts.Sets(p, 1); p["scores"] = new JsonObject { ["distanceAllTime"] = 250 }; p["lastMission"] = 2; }, null, store, "111", Link);
-		string player = Scripts.Seeded(p => { Scripts.Sets(p, 1); Scripts.Own(p, "UP_HEALTH_UPGRADE", 3); }, null, store, "222", Link);
-		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 8" + Scripts.Swipes(40) + "; key F; wait 1; screen; wait 70; screen", player, store, null, "222");
+		string player = Scripts.Seeded(p => { Scripts.Sets(p, 1); Scripts.Own(p, "UP_HEALTH_UPGRADE", 3); Scripts.Own(p, "LC_RABBITS_FOOT", 1); }, null, store, "222", Link);
+		string beating = Play.Run(Scripts.Cabin + "; tap Button; wait 2; tap DoorTrigger; wait 4; tap LC_RABBITS_FOOT; wait 4" + Scripts.Swipes(40) + "; key F; wait 1; screen; wait 70; screen", player, store, null, "222");
 		Assert.Contains("Spawning Scheduled Enemy (0) Player 111", beating);
 		Assert.Contains("ProfileName=\"Player 111\"", beating);
 		Assert.Contains("MessageText=\"You killed Player 111's deadite!\"", beating);
