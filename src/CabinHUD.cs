@@ -80,11 +80,13 @@ public class CabinHUD : WindowBase
 		}
 		else
 		{
-			GameAccount.OnReady += () =>
-			{
-                showWitchTotem();
-			};
+			GameAccount.OnReady += showWitchTotem;
 		}
+	}
+
+	private void OnDestroy()
+	{
+		GameAccount.OnReady -= showWitchTotem;
 	}
 
 	protected override void onActivate()
@@ -215,7 +217,6 @@ public class CabinHUD : WindowBase
                     // force a boomstick sample once on mission set 3
                     if (MissionManager.CurrentMissionSet == 3 && !BoomStickSampled)
                     {
-                        BoomStickSampled = true;
                         forceSampleWeapon = "WP_BOOMSTICK";
                     }
                     // default chance of sampling
@@ -232,6 +233,8 @@ public class CabinHUD : WindowBase
                     if (GameData.CanSample && GameData.EnableAdSampleWeapons && !dialogShown && AdManager.HasSamplingVideo() && Random.value <= sampleAdChance)
                     {
                         dialogShown = true;
+                        // the forced sample is used up only once it is offered
+                        BoomStickSampled |= forceSampleWeapon != null;
                         GameManager.PlayerLocator.GetComponent<Player>().DisableRaycaster();
                         GameData.SampleWeapon(forceSampleWeapon, (bool result) =>
                         {

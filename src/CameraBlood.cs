@@ -54,6 +54,7 @@ public class CameraBlood : MonoBehaviour
         {
             this.events.Unregister(this);
         }
+        DestroyImmediate(_material);
     }
 
     public void Update()

@@ -32,7 +32,7 @@ public class Crosshair : UFPSBehaviour
 	public string OnValue_CrosshairSprite
 	{
 		get { return image.sprite.name; }
-		set { image.sprite.name = value;  }
+		set { image.sprite = SpriteResolver.FindByName(value);  }
 	}
 	public Texture OnValue_Crosshair
 	{

@@ -15,15 +15,24 @@ public class CurrencyHeader : MonoBehaviour
 		BloodLabel.text = GameData.Blood.ToString();
 		TokenLabel.text = GameData.Tokens.ToString();
 
-		GameData.OnBloodChanged += (int newBlood) =>
-		{
-			BloodLabel.text = newBlood.ToString();
-		};
+		GameData.OnBloodChanged += onBloodChanged;
+		GameData.OnTokensChanged += onTokensChanged;
+	}
 
-		GameData.OnTokensChanged += (int newTokens) =>
-		{
-			TokenLabel.text = newTokens.ToString();
-		};
+	void OnDestroy()
+	{
+		GameData.OnBloodChanged -= onBloodChanged;
+		GameData.OnTokensChanged -= onTokensChanged;
+	}
+
+	void onBloodChanged(int newBlood)
+	{
+		BloodLabel.text = newBlood.ToString();
+	}
+
+	void onTokensChanged(int newTokens)
+	{
+		TokenLabel.text = newTokens.ToString();
 	}
 	
 	public void EnableCurrencyButtons(bool enable)

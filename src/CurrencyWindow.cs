@@ -76,13 +76,20 @@ public class CurrencyWindow : WindowBase
 		}
 		else
 		{
-			GameAccount.OnReady += () =>
-			{
-				if (window.transform.childCount == 0)
-				{
-					populateCurrencyWindow();
-				}
-			};
+			GameAccount.OnReady += onReady;
+		}
+	}
+
+	private void OnDestroy()
+	{
+		GameAccount.OnReady -= onReady;
+	}
+
+	private void onReady()
+	{
+		if (window.transform.childCount == 0)
+		{
+			populateCurrencyWindow();
 		}
 	}
 
@@ -101,7 +108,7 @@ public class CurrencyWindow : WindowBase
 
 	protected override void onCancelWindow()
 	{
-		if (!currencyPage.TransactionInProgress)
+		if (!currencyPage || !currencyPage.TransactionInProgress)
 		{
 			UISounds.Back();
 			HideWindow(false);

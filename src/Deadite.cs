@@ -170,7 +170,7 @@ public class Deadite : MonoBehaviour
                 dirToPlayer.x = -dirToPlayer.x;
             }
 
-            if (dirToPlayer.z < 0 && Aggressiveness > 0f)
+            if (dirToPlayer.z < 0 && aggressiveness > 0f)
             {
                 Quaternion lookToCenter = Quaternion.LookRotation(dirToPlayer);
                 transform.rotation = Quaternion.RotateTowards(

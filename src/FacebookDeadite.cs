@@ -40,6 +40,7 @@ public class FacebookDeadite : UFPSBehaviour
 
 	protected virtual void OnMessage_DeactivateScheduledFriend()
 	{
+		StopAllCoroutines();
 		clear();
 
 	}

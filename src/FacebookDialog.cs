@@ -235,6 +235,7 @@ public class FacebookDialog : WindowBase
                 {
                     if (!success)
                     {
+                        GameAccount.OnReady -= onReady;
                         updateState();
                     }
                 });
@@ -291,9 +292,11 @@ public class FacebookDialog : WindowBase
 		// This is necessary if running on Android and loading images from StreamingAssets
 		if (filePath.Contains("://"))
 		{
-			WWW www = new WWW(filePath);
-			yield return www;
-			texture = www.textureNonReadable;
+			using (WWW www = new WWW(filePath))
+			{
+				yield return www;
+				texture = www.textureNonReadable;
+			}
 		}
 		else
 		{

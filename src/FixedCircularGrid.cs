@@ -46,7 +46,7 @@ public class FixedCircularGrid<T> : FixedCircularArray<T>
   {
     ShiftArray(byRows * numColumns);
 
-    if (byColumns != 0)
+    if (byColumns % numColumns != 0)
     {
       // The remainder keeps its sign, so with five columns 7 and -7 become 2 and -2; a multiple of
       // the count gives zero and leaves every row unchanged.

@@ -51,6 +51,12 @@ public class GameAccountLoader :  MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        GameAccount.OnProgress -= onProgress;
+        GameAccount.OnReady -= onReady;
+    }
+
     void onProgress(string message)
     {
         if (ProgressText != null)

@@ -597,7 +597,7 @@ public class GameData {
 			totalTokens += substitute.RewardParamInt;
 			break;
 		default:
-			Debug.LogFormat("Replaced reward {0} {1} ({2}) with {0} {1} ({2})", reward.Type, reward.RewardParamString, reward.RewardParamInt, substitute.Type, substitute.RewardParamString, substitute.RewardParamInt);
+			Debug.LogFormat("Replaced reward {0} {1} ({2}) with {3} {4} ({5})", reward.Type, reward.RewardParamString, reward.RewardParamInt, substitute.Type, substitute.RewardParamString, substitute.RewardParamInt);
 			substitutedRewards.Add(substitute);
 			break;
 		}

@@ -19,6 +19,7 @@ public class GameTransaction
     private Dictionary<string, int> levelAdjustment = null;
     private Dictionary<string, bool> objectiveCompleteStatus = null;
     private Dictionary<int, bool> missionCompleteStatus = null;
+    private List<Mission> changedObjectives = new List<Mission>();
     private Dictionary<string, int> customIntProperties = null;
     private Dictionary<string, float> customFloatProperties = null;
     private Dictionary<string, string> customStringProperties = null;
@@ -311,6 +312,7 @@ public class GameTransaction
                 int newLevel = oldLevel + change;
                 newLevel = Mathf.Min(newLevel, item.TotalLevels);
                 newLevel = Mathf.Max(0, newLevel);
+                levelAdjustment[itemId] = newLevel - oldLevel;
 
                 if (item.CurrentLevel != newLevel)
                 {
@@ -340,6 +342,7 @@ public class GameTransaction
                 if (mission.Accomplished != complete)
                 {
                     mission.SetAccomplished(complete);
+                    changedObjectives.Add(mission);
 
                     paths.Add(string.Format("missionStates.M{0}.{1}.Accomplished", missionNo, objectiveNo));
                     values.Add(complete ? 1 : 0);
@@ -405,7 +408,7 @@ public class GameTransaction
 
                 MissionSet missionSet = MissionManager.GetMissionSet(missionNo - 1);
                 Mission mission = missionSet.Missions[objectiveNo - 1];
-                if (mission.Accomplished != !complete)
+                if (changedObjectives.Contains(mission))
                 {
                     mission.SetAccomplished(!complete);
                 }

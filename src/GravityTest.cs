@@ -55,10 +55,10 @@ public class GravityTest : MonoBehaviour
 
         GravityAxis.SetPosition(1, gravity*5);
 
-        // Euler angles lie in 0–360 and the difference is not wrapped. For example, frame.x 10
-        // with calibration 350 gives -340, not 20.
-        XRotation = frame.x - xCalibration;
-        ZRotation = frame.z - zCalibration;
+        // Euler angles lie in 0–360, so the difference is wrapped into -180–180. For example,
+        // frame.x 10 with calibration 350 gives 20.
+        XRotation = Mathf.DeltaAngle(xCalibration, frame.x);
+        ZRotation = Mathf.DeltaAngle(zCalibration, frame.z);
         
         RotationX.text = "Pitch: " + XRotation;
         RotationZ.text = "Yaw: " + ZRotation;

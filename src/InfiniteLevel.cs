@@ -221,7 +221,8 @@ public class InfiniteLevel : MonoBehaviour
 				return;
 
 			grid.ShiftGrid(shift.y, shift.x);
-			GridPosition = coordinate;
+			// a step back that is not allowed leaves the grid on its row
+			GridPosition = new Vector2i(coordinate.x, GridPosition.y + shift.y);
 
 			if(shift.y > 0)
 			{

@@ -90,9 +90,17 @@ public class LeaderboardEntry : MonoBehaviour
 	public Text Score;
 	public RawImage AvatarImage;
 
+	Texture2D avatar;
+
 	void Start()
 	{
 		AvatarImage.color = new Color(0f,0f,0f,0f);
+	}
+
+	void OnDestroy()
+	{
+		if (avatar)
+			Destroy(avatar);
 	}
 
 	public void Populate(string rank, string facebookId, string name, string score) {
@@ -118,7 +126,7 @@ public class LeaderboardEntry : MonoBehaviour
 	
 				if (string.IsNullOrEmpty (www.error)) {
 
-					Texture2D avatar = new Texture2D( (int) (AvatarImage.rectTransform.sizeDelta.x), (int) (AvatarImage.rectTransform.sizeDelta.y ) );
+					avatar = new Texture2D( (int) (AvatarImage.rectTransform.sizeDelta.x), (int) (AvatarImage.rectTransform.sizeDelta.y ) );
 
 					www.LoadImageIntoTexture (avatar);
 					

@@ -121,7 +121,7 @@ public class LevelIndicator : MonoBehaviour {
 				}
 				else
 				{
-					if (LevelAvailableSprite)
+					if (LevelAvailableSprite && i < capacity)
 					{
 						target.sprite = LevelAvailableSprite;
 						target.gameObject.SetActive(true);

@@ -99,9 +99,11 @@ public class LikeDialog : WindowBase
 
         if (filePath.Contains("://"))
         {
-            WWW www = new WWW(filePath);
-            yield return www;
-            texture = www.textureNonReadable;
+            using (WWW www = new WWW(filePath))
+            {
+                yield return www;
+                texture = www.textureNonReadable;
+            }
         }
         else
         {

@@ -26,12 +26,23 @@ public class LuckyCharmButtons : MonoBehaviour
 		else
 		{
 			// If the account is not ready yet, setup runs later when OnReady fires.
-			GameAccount.OnReady += () => { initialiseButton (); };
+			GameAccount.OnReady += initialiseButton;
 		}
+	}
+
+	void OnDestroy ()
+	{
+		GameAccount.OnReady -= initialiseButton;
+		if (item != null)
+			item.OnItemChanged -= updateButton;
 	}
 
 	void Update ()
 	{
+		// Until the account is ready there is no button or item to update.
+		if (item == null)
+			return;
+
 		// In the cabin the button is always interactable. In play it needs a positive count and no
 		// effect of that kind already running.
 		if (GameLoop.CurrentState == GameState.Cabin)
@@ -92,7 +103,7 @@ public class LuckyCharmButtons : MonoBehaviour
 			item = GameData.GetItem(Id);
 			updateButton ();
 
-			item.OnItemChanged += () => { updateButton (); };
+			item.OnItemChanged += updateButton;
 		}
 	}
 

@@ -114,6 +114,10 @@ public class MeleeWeapon : vp_Component
 
     IEnumerator attacking()
     {
+        // With no attack clip there is no swing to follow.
+        if (AttackAnimation == null)
+            yield break;
+
         Animation animation = m_FPSWeapon.WeaponModel.GetComponent<Animation>();
         AnimationState state = animation[AttackAnimation.name];
         bool attackHit = false;
@@ -175,10 +179,6 @@ public class MeleeWeapon : vp_Component
             prefabCount++;
             if (prefabCount == skipPrefabs)
             {
-                if (ImpactPrefab != null)
-                {
-                    SpawnPrefabAtHitPoint(ImpactPrefab, hit);
-                }
                 if (EnemyImpactPrefab != null && hit.collider.gameObject.layer == EnemyLayer)
                 {
                     SpawnPrefabAtHitPoint(EnemyImpactPrefab, hit);

@@ -121,6 +121,10 @@ public class MissionEntry : MonoBehaviour {
 			Skip.SetActive(false);
 			Completed.SetActive(true);
 			RateButton.SetActive(false);
+			if(clip) {
+				audioSource.clip = clip;
+				audioSource.Play();
+			}
 		} else {
 			StartCoroutine(markAsCompleteIn(time, clip));
 		}

@@ -290,7 +290,7 @@ public class MissionPages : MonoBehaviour
 		{
 			TimeSpan ts = TimeSpan.FromSeconds(MissionManager.CurrentSet.TotalTime);
 			DateTime dt = DateTime.Now.Date + ts;
-			string missionTime = dt.ToString("m:ss");
+			string missionTime = dt.ToString(ts.TotalHours >= 1 ? "H:mm:ss" : "m:ss");
 			Localize.MainTranslation = String.Format(Localize.MainTranslation, missionTime);
 		}
 		else

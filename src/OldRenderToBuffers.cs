@@ -181,11 +181,6 @@ public class OldRenderToBuffers : MonoBehaviour
 			RenderTexture.ReleaseTemporary(colorTexture);
 			colorTexture = null;
 		}
-		if(depthTexture != null)
-		{
-			RenderTexture.ReleaseTemporary(depthTexture);
-			depthTexture = null;
-		}
 	}
 	
 	private void preparePostprocessingEffects()

@@ -131,7 +131,9 @@ public class PoolManager : MonoBehaviour
     foreach (var pool in pools)
     {
       var o = pool.AvailableInstances.Pop();
-      while (o != null)
+      // An instance destroyed elsewhere compares equal to null, so the loop ends only when the
+      // stack is empty.
+      while ((object)o != null)
       {
         Destroy(o);
         o = pool.AvailableInstances.Pop();
@@ -271,6 +273,10 @@ public class PoolManager : MonoBehaviour
     Quaternion rotation = new Quaternion(),
     Transform parent = null)
   {
+    // An omitted rotation comes as the all-zero quaternion, which is no rotation at all.
+    if (rotation.Equals(new Quaternion()))
+      rotation = Quaternion.identity;
+
     PoolPolicy xpolicy;
     // A prefab without a policy gets a default ActivateAndDeactivate policy with no warm-up,
     // stored so the warning appears once per prefab.

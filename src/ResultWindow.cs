@@ -53,22 +53,33 @@ public class ResultWindow : WindowBase
     {
         base.Start();
 
-        GameData.OnHighscoreChanged += (int score) =>
-        {
-            Highscore.text = string.Format("{0}<size=80>m</size>", score);
-        };
-
-        GameData.OnGlobalRankChanged += (int rank) =>
-        {
-            GlobalRank.text = rank.ToString();
-        };
-
-        GameData.OnFriendRankChanged += (int rank) =>
-        {
-            FriendRank.text = rank.ToString();
-        };
+        GameData.OnHighscoreChanged += onHighscoreChanged;
+        GameData.OnGlobalRankChanged += onGlobalRankChanged;
+        GameData.OnFriendRankChanged += onFriendRankChanged;
 
         audioSource = GetComponent<AudioSource>();
+    }
+
+    private void OnDestroy()
+    {
+        GameData.OnHighscoreChanged -= onHighscoreChanged;
+        GameData.OnGlobalRankChanged -= onGlobalRankChanged;
+        GameData.OnFriendRankChanged -= onFriendRankChanged;
+    }
+
+    private void onHighscoreChanged(int score)
+    {
+        Highscore.text = string.Format("{0}<size=80>m</size>", score);
+    }
+
+    private void onGlobalRankChanged(int rank)
+    {
+        GlobalRank.text = rank.ToString();
+    }
+
+    private void onFriendRankChanged(int rank)
+    {
+        FriendRank.text = rank.ToString();
     }
 
     protected override void onShow()
@@ -366,6 +377,7 @@ public class ResultWindow : WindowBase
                 else
                 {
                     processed = true;
+                    done = true;
                 }
             });
             while (!processed)

@@ -178,7 +178,7 @@ public class ReviveDialog : Dialog
 				delegate () {
 				    if (time < ReviveTime - DismissBlockTime)
 				    {
-				        backbuttonEnabled = true;
+				        backbuttonEnabled = false;
 				        Button1.interactable = false;
 				        Dismiss.interactable = false;
 				        StopAllCoroutines();

@@ -128,7 +128,7 @@ public class RunningGame : GameImplementation, GameInterface
     public void Begin(bool revive)
     {
         player.GetComponent<Player>().UpdateWeapons();
-        eventHandler.CurrentWeaponAmmoCount.Set(eventHandler.CurrentWeaponMaxAmmoCount.Get() - eventHandler.CurrentWeaponAmmoCount.Get());
+        eventHandler.CurrentWeaponAmmoCount.Set(eventHandler.CurrentWeaponMaxAmmoCount.Get());
 
         CabinHUD.Hide();
         GameHUD.ShowForRunning(null);
@@ -280,7 +280,7 @@ public class RunningGame : GameImplementation, GameInterface
         killDeadite.transform.localRotation = Quaternion.Euler(90.0F, 0.0F, 0.0F); 
 
         #if UNITY_ANDROID || UNITY_IPHONE
-                if (Handheld.vibrate)
+                if (SystemInfo.supportsVibration)
                     Handheld.Vibrate();
         #endif
 		// we notify motor about the end of play session

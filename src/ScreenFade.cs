@@ -50,7 +50,7 @@ public class ScreenFade : MonoBehaviour {
 			instance.updateScreenColour(to);
 			if(audio) {
 				audio.volume = volume;
-				audio.enabled = volume == 0f;
+				audio.enabled = volume != 0f;
 			}
 			if(onStart != null) onStart();
 			if(onFinished != null) onFinished();
@@ -100,7 +100,7 @@ public class ScreenFade : MonoBehaviour {
 		
 		if(audio != null) {
 			audio.volume = volume;
-			audio.enabled = volume == 0f;
+			audio.enabled = volume != 0f;
 		}
 
 		yield return true;

@@ -98,6 +98,15 @@ public class ShockWaveAnimator : MonoBehaviour
         remainingTime = Lifetime;
 		if (ParticlePrefab != null)
 		{
+			// Systems still held from a wave that was disabled before it ended go back to the pool.
+			if (particleSystems != null)
+			{
+				for (var i = 0; i < particleSystems.Count; ++i)
+				{
+					PoolManager.Recycle(particleSystems[i]);
+				}
+			}
+
 			// One entry per vertex, so particleSystems[j] follows vertex j.
 			particleSystems = new List<GameObject>(originalVertices.Length);
 			
@@ -106,7 +115,7 @@ public class ShockWaveAnimator : MonoBehaviour
 			{
 				var initialPosition = transform.TransformPoint(originalVertices[i]);
 				var system = PoolManager.Spawn(ParticlePrefab, initialPosition, Quaternion.identity, null);
-				system.GetComponent<ParticleSystem>().Stop();
+				system.GetComponent<ParticleSystem>().Play();
 				particleSystems.Add(system);
 			}
 		}
@@ -258,6 +267,7 @@ public class ShockWaveAnimator : MonoBehaviour
                     {
                         PoolManager.Recycle(particleSystems[i]);
                     }
+                    particleSystems.Clear();
                 }
             }
     

@@ -109,11 +109,13 @@ public class ShopWindow : WindowBase {
         }
         else
         {
-            GameAccount.OnReady += delegate
-            {
-                PopulateShop();
-            };
+            GameAccount.OnReady += PopulateShop;
         }
+    }
+
+    private void OnDestroy()
+    {
+        GameAccount.OnReady -= PopulateShop;
     }
 
     private void PopulateShop()

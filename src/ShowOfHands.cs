@@ -11,6 +11,7 @@ public class ShowOfHands : MonoBehaviour
         this.animator.gameObject.SetActive(true);
         foreach (var particle in this.particles)
         {
+            particle.gameObject.SetActive(true);
             particle.Play();
         }
     }

@@ -65,7 +65,7 @@ public class SimpleStack<T>
   {
     for (int i = 0; i < top; i++)
     {
-      if (items[i].Equals(o))
+      if (Equals(items[i], o))
         return true;
     }
     return false;

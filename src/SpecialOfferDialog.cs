@@ -161,9 +161,11 @@ public class SpecialOfferDialog : WindowBase
 
         if (filePath.Contains("://"))
         {
-            WWW www = new WWW(filePath);
-            yield return www;
-            texture = www.textureNonReadable;
+            using (WWW www = new WWW(filePath))
+            {
+                yield return www;
+                texture = www.textureNonReadable;
+            }
         }
         else
         {
@@ -179,6 +181,11 @@ public class SpecialOfferDialog : WindowBase
             SetPrice((Price)pp);
         
             ShowWindow(closeAction);
+        }
+        else
+        {
+            // not shown, so onHide will not destroy it
+            Destroy(texture);
         }
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 using System.Collections.Generic;
 
@@ -13,6 +14,7 @@ public class SpriteResolver : MonoBehaviour
 {
 	static SpriteResolver instance;
 	List<SpriteCollector> collectors = new List<SpriteCollector>();
+	string scene;
 
 	static SpriteResolver Instance
 	{
@@ -35,6 +37,7 @@ public class SpriteResolver : MonoBehaviour
 
 	void Awake()
 	{
+		scene = SceneManager.GetActiveScene().name;
 		SpriteCollector prefabCollector = Resources.Load<SpriteCollector>("SpriteCollector");
 
 		if (prefabCollector)
@@ -52,6 +55,13 @@ public class SpriteResolver : MonoBehaviour
 
 	public static Sprite FindByName(string name)
 	{
+		// A resolver kept from an earlier scene gathers the collectors of the loaded one again.
+		if (Instance.scene != SceneManager.GetActiveScene().name)
+		{
+			instance.collectors.Clear();
+			instance.Awake();
+		}
+
 		foreach (SpriteCollector collector in Instance.collectors)
 		{
 			foreach (Sprite sprite in collector.Sprites)

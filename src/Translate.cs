@@ -35,16 +35,19 @@ public class Translate
 
     var translation = string.Empty;
 
-    // Each source that has the language overwrites the result, so the last one wins; an empty
-    // result falls back to the current-language overload, which re-adds _PLURAL from the original
-    // text.
+    // Each source that has the language and the term overwrites the result, so the last one wins;
+    // an empty result falls back to the current-language overload, which re-adds _PLURAL from the
+    // original text.
     foreach (var source in LocalizationManager.Sources)
     {
       var languageIndex = source.GetLanguageIndex(language, true);
       if (languageIndex != -1)
       {
         var termData = source.GetTermData(t, true);
-        translation = termData.GetTranslation(languageIndex);
+        if (termData != null)
+        {
+          translation = termData.GetTranslation(languageIndex);
+        }
       }
     }
 

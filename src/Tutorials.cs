@@ -144,7 +144,7 @@ public class Tutorials : MonoBehaviour {
 	public static bool SpellBookTutorial() {
 		if (PlayerPrefs.GetInt ("SpellBookTutorial", 0) == 0
 		    && PlayerPrefs.GetInt ("NailgunTutorial4Done", 0) == 1) {
-			PlayerPrefs.GetInt ("SpellBookTutorial", 1);
+			PlayerPrefs.SetInt ("SpellBookTutorial", 1);
 			return true;
 		}
 		return false;

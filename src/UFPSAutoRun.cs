@@ -11,7 +11,10 @@ public class UFPSAutoRun : UFPSBehaviour {
     public override void OnEnable()
     {
         base.OnEnable();
-        eventHandler.Run.TryStart(true);
+        if (eventHandler)
+        {
+            eventHandler.Run.TryStart(true);
+        }
     }
     public override void OnDisable()
     {

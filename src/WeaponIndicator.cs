@@ -110,7 +110,7 @@ public class WeaponIndicator : UFPSBehaviour
 	{
 		if (activeWeapon >= 0)
 		{
-			eventHandler.CurrentWeaponAmmoCount.Set(eventHandler.CurrentWeaponMaxAmmoCount.Get() - eventHandler.CurrentWeaponAmmoCount.Get());
+			eventHandler.CurrentWeaponAmmoCount.Set(eventHandler.CurrentWeaponMaxAmmoCount.Get());
 		}
 	}
 

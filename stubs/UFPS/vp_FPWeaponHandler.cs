@@ -67,7 +67,7 @@ public class vp_FPWeaponHandler : vp_Component
 		get { return CurrentWeapon != null && CurrentWeapon.Wielded; }
 	}
 
-	// setting gives (or with a negative value takes) rounds, within the bank's capacity
+	// setting puts that many rounds in the current weapon, within the bank's capacity
 	protected virtual int OnValue_CurrentWeaponAmmoCount
 	{
 		get { return CurrentBank == null ? 0 : CurrentBank.Count; }
@@ -75,7 +75,7 @@ public class vp_FPWeaponHandler : vp_Component
 		{
 			vp_UnitBankInstance bank = CurrentBank;
 			if (bank != null)
-				bank.Count = Mathf.Clamp(bank.Count + value, 0, bank.Capacity);
+				bank.Count = Mathf.Clamp(value, 0, bank.Capacity);
 		}
 	}
 

@@ -32,7 +32,7 @@ public class vp_FPWeaponShooter : vp_Component
 		if (Player == null || !Player.Attack.Active || Player.SetWeapon.Active || !GetComponent<vp_FPWeapon>().Wielded || Time.time < nextAllowedFireTime || Player.CurrentWeaponAmmoCount.Get() <= 0)
 			return;
 		nextAllowedFireTime = Time.time + ProjectileFiringRate;
-		Player.CurrentWeaponAmmoCount.Set(-1);
+		Player.CurrentWeaponAmmoCount.Set(Player.CurrentWeaponAmmoCount.Get() - 1);
 		vp_FPCamera camera = Root.GetComponentInChildren<vp_FPCamera>();
 		Transform origin = camera != null ? camera.transform : transform;
 		for (int i = 0; i < ProjectileCount; i++)

@@ -18,7 +18,7 @@ public class TestSceneJobTests
 	[InlineData("RewardDialogTest", "wait 3; screen", "blood: 1103  tokens: 1008\nwindow RewardDialog:")]
 	[InlineData("AchievementsTest", "wait 3; screen", "window Achievements:")]
 	[InlineData("CircularBufferTest", "key RightArrow", "[Log] -1\t36\t37\t38\t -1\t32")]
-	[InlineData("GravityTest", "tilt 10 0 0; tap Calibrate; tilt 0 0 0; screen", "RotationX=\"Pitch: -350\"")]
+	[InlineData("GravityTest", "tilt 10 0 0; tap Calibrate; tilt 0 0 0; screen", "RotationX=\"Pitch: 10\"")]
 	[InlineData("GyroTest", "tilt 10 0 0; screen", "Gravity=\"(0.0, -1.0, 0.2)\"")]
 	[InlineData("TestUISounds", "tap PlayBack; screen", "BackAudio")]
 	public void TheTestSceneDoesWhatItsCodeSays(string scene, string script, string shown)

@@ -98,6 +98,16 @@ public class AccountTests
 			World.Run(() => done != null);
 			Assert.False(done);
 			Assert.Equal(new[] { 5, 0 }, new[] { GameData.Tokens, revive.CurrentLevel });
+
+			// what the transaction found already done stays done: the fists at their top level, an objective already met
+			Mission met = MissionManager.GetMissionSet(0).Missions[0];
+			met.SetAccomplished(true);
+			var transaction = new GameTransaction("Fail");
+			transaction.AdjustLevel("WP_FISTS", 1);
+			transaction.ObjectiveCompleteStatus(1, 1, true, 0);
+			Assert.False(World.Done(r => transaction.Execute(false, r)));
+			Assert.Equal(1, GameData.GetItem("WP_FISTS").CurrentLevel);
+			Assert.True(met.Accomplished);
 		}
 		finally
 		{

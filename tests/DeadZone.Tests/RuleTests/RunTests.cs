@@ -89,6 +89,32 @@ public class RunTests
 		}
 	}
 
+	// with backwards not allowed, a step back a row and aside shifts the columns only, so stepping ahead again ranks nothing up
+	[Fact]
+	public void LevelStaysOnItsRowWhenAStepBackIsNotAllowed()
+	{
+		var tile = new GameObject("Tile").AddComponent<InfiniteTile>();
+		var go = new GameObject("Level");
+		go.SetActive(false);
+		var level = go.AddComponent<InfiniteLevel>();
+		level.Tiles.Add(new Tile { Prefab = tile });
+		level.VisibleSize = level.VirtualSize = new Vector2i(3, 3);
+		level.TileSize = new Vector2(20, 20);
+		go.SetActive(true);
+		WithGameplay(1, () =>
+		{
+			Gameplay.Reset(3);
+			level.SpawnPlayer(Vector3.zero);
+			level.LoadLevel(false);
+			level.UpdateLevel(new Vector3(20, 0, -20), false);
+			level.UpdateLevel(new Vector3(20, 0, 0), false);
+			Assert.Equal(0, level.CurrentRank);
+		});
+		PoolManager.Cleanup(true);
+		Object.DestroyImmediate(go);
+		Object.DestroyImmediate(tile.gameObject);
+	}
+
 	// a deadite that survives a hit stops hurting for two seconds, then hurts again
 	[Fact]
 	public void AHitDeaditeHurtsAgainTwoSecondsLater()

@@ -30,6 +30,7 @@ public class ValueTests
 	[InlineData(1, 0, true, "10 11 12|100 101 102")]
 	[InlineData(1, -1, false, "11 12 10|1 2 0")]
 	[InlineData(1, 1, false, "12 10 11|2 0 1")]
+	[InlineData(0, 3, true, "0 1 2|10 11 12")]
 	public void CircularGridShiftsRowsAndColumnsWithWrapping(int rows, int columns, bool wrap, string expected)
 	{
 		var grid = new FixedCircularGrid<int>(2, 3);
@@ -95,6 +96,8 @@ public class ValueTests
 		string missing = null;
 		Assert.Contains("Can't find translation for: Missions/NOPE_PLURAL", World.Log(() => missing = Translate.Text("Missions/NOPE", 3)));
 		Assert.Equal(string.Empty, missing);
+		// a source with the language but not the term falls back the same way
+		Assert.Contains("Can't find translation for: Missions/NOPE_PLURAL", World.Log(() => Translate.Text("French", "Missions/NOPE", 3)));
 		Assert.DoesNotContain("Can't find", World.Log(() => Translate.Text("Missions/NOPE", 1, true)));
 	}
 }

@@ -101,6 +101,8 @@ public class WindowsAndPoolTests
 		Assert.False(kept.activeSelf);
 		Assert.Same(kept, keep.Spawn(new Vector3(1, 2, 3)));
 		Assert.Equal(new Vector3(1, 2, 3), kept.transform.position);
+		// spawned with no rotation given, it stands unrotated
+		Assert.Equal(Quaternion.identity, kept.transform.rotation);
 
 		var moved = move.Spawn(new Vector3(5, 0, 0));
 		moved.Recycle();
