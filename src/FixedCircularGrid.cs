@@ -13,10 +13,10 @@ public class FixedCircularGrid<T> : FixedCircularArray<T>
   private int numColumns;
   private T[] rowBuffer;
 
-  public FixedCircularGrid(int rows, int colums) : base(rows * colums)
+  public FixedCircularGrid(int rows, int columns) : base(rows * columns)
   {
     numRows = rows;
-    numColumns = colums;
+    numColumns = columns;
     rowBuffer = new T[numColumns];
   }
 

@@ -364,7 +364,7 @@ public class GameAccount : MonoBehaviour {
 	{
 		switch (newStatus) 
 		{
-			case InternetAvailability.Status.Verifiying:
+			case InternetAvailability.Status.Verifying:
 			notifyProgress(Translate.Text("General/CONNECTING..."));
 			break;
 			

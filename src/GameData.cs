@@ -500,7 +500,7 @@ public class GameData {
 				var item = GameData.GetItem(itemId);
 				bool resampled = SampledWeapon != null && SampledWeapon.Id == itemId;
 				if (!item.Locked && !resampled) {
-					subtituteReward(reward, item, substitutedRewards, ref totalBlood, ref totalTokens);
+					substituteReward(reward, item, substitutedRewards, ref totalBlood, ref totalTokens);
 				} else {
 					substitutedRewards.Add(reward);
 				}
@@ -511,7 +511,7 @@ public class GameData {
 				string itemId = reward.RewardParamString;
 				var item = GameData.GetItem(itemId);
 				if (!item.Locked && item.CurrentLevel >= item.TotalLevels) {
-					subtituteReward(reward, item, substitutedRewards, ref totalBlood, ref totalTokens);
+					substituteReward(reward, item, substitutedRewards, ref totalBlood, ref totalTokens);
 				} else {
 					substitutedRewards.Add(reward);
 				}
@@ -546,7 +546,7 @@ public class GameData {
 		return substitutedRewards;
 	}
 
-	private static void subtituteReward(Reward reward, Item item, List<Reward> substitutedRewards, ref int totalBlood, ref int totalTokens) {
+	private static void substituteReward(Reward reward, Item item, List<Reward> substitutedRewards, ref int totalBlood, ref int totalTokens) {
 		Reward substitute = null;
 		switch (reward.Type) {
 		case RewardType.Unlock:

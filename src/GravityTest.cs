@@ -66,8 +66,8 @@ public class GravityTest : MonoBehaviour
 
     public void Calibrate()
     {
-        var roatation = Device.transform.localRotation.eulerAngles;
-        xCalibration = roatation.x;
-        zCalibration = roatation.z;
+        var rotation = Device.transform.localRotation.eulerAngles;
+        xCalibration = rotation.x;
+        zCalibration = rotation.z;
     }
 }

@@ -138,40 +138,40 @@ public class InfiniteTile : MonoBehaviour
 
 			int start = UnityEngine.Random.Range(0, Mathf.Max(0, children-range));
 
-			PickupParameters pickupParamaters = Configuration.Instance.Pickups;
+			PickupParameters pickupParameters = Configuration.Instance.Pickups;
 
 			int loc;
 			for(loc=start; loc<start+amount; ++loc)
 			{
-				Pickup blood = PoolManagerExtensions.Spawn<Pickup>(pickupParamaters.BloodPickupPrefab, Vector3.zero, default(Quaternion), null);
+				Pickup blood = PoolManagerExtensions.Spawn<Pickup>(pickupParameters.BloodPickupPrefab, Vector3.zero, default(Quaternion), null);
 				blood.transform.SetParent(locations.transform.GetChild(loc).transform, false);
 				addPickup(blood);
 			}
 			
 			if(weapon)
 			{
-				Pickup p = PoolManagerExtensions.Spawn<Pickup>(pickupParamaters.WeaponPickupPrefab, Vector3.zero, default(Quaternion), null);
+				Pickup p = PoolManagerExtensions.Spawn<Pickup>(pickupParameters.WeaponPickupPrefab, Vector3.zero, default(Quaternion), null);
 				p.transform.SetParent(locations.transform.GetChild(loc++).transform, false);
 				addPickup(p);
 			}
 
 			if(ammo)
 			{
-				Pickup p = PoolManagerExtensions.Spawn<Pickup>(pickupParamaters.AmmoPickupPrefab, Vector3.zero, default(Quaternion), null);
+				Pickup p = PoolManagerExtensions.Spawn<Pickup>(pickupParameters.AmmoPickupPrefab, Vector3.zero, default(Quaternion), null);
 				p.transform.SetParent(locations.transform.GetChild(loc++).transform, false);
 				addPickup(p);
 			}
 
 			if(spell)
 			{
-				Pickup p = PoolManagerExtensions.Spawn<Pickup>(pickupParamaters.SpellPickupPrefab, Vector3.zero, default(Quaternion), null);
+				Pickup p = PoolManagerExtensions.Spawn<Pickup>(pickupParameters.SpellPickupPrefab, Vector3.zero, default(Quaternion), null);
 				p.transform.SetParent(locations.transform.GetChild(loc++).transform, false);
 				addPickup(p);
 			}
 
 			if(health)
 			{
-				Pickup p = PoolManagerExtensions.Spawn<Pickup>(pickupParamaters.HealthPickupPrefab, Vector3.zero, default(Quaternion), null);
+				Pickup p = PoolManagerExtensions.Spawn<Pickup>(pickupParameters.HealthPickupPrefab, Vector3.zero, default(Quaternion), null);
 				p.transform.SetParent(locations.transform.GetChild(loc++).transform, false);
 				addPickup(p);
 			}

@@ -6,12 +6,12 @@ public class InternetAvailability : MonoBehaviour
 {
 	public enum Status
 	{
-		Verifiying, Unavailable, Error, PortalDetected, Connected
+		Verifying, Unavailable, Error, PortalDetected, Connected
 	}
 
 	public static InternetAvailability Instance { get; private set; }
 
-	public Status status = Status.Verifiying;
+	public Status status = Status.Verifying;
 
 	public event Action<Status> availabilityChanged;
 

@@ -153,7 +153,7 @@ public class Item
         return null;
     }
 
-    public int[] GetProperyLimits()
+    public int[] GetPropertyLimits()
     {
         if (PropertyValues != null)
         {

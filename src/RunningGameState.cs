@@ -218,14 +218,14 @@ public class RunningGameState : UFPSBehaviour {
 			int exclusion = GameSettings.ScheduledEnemyFreeZone;
 			int maxDistance = orderedFriends [orderedFriends.Count - 1].Distance;
 			int from = UnityEngine.Random.Range(0, spawnDistance);
-			int numScheduleEnemies = getNumScheduledEnemies(from, exclusion, spawnDistance, dist, maxDistance);
-			ScheduledEnemies = new List<GameFriend>(numScheduleEnemies);
+			int numScheduledEnemies = getNumScheduledEnemies(from, exclusion, spawnDistance, dist, maxDistance);
+			ScheduledEnemies = new List<GameFriend>(numScheduledEnemies);
 			int i = 0;
 			List<GameFriend> friendBucket = new List<GameFriend>(5);
 			int startDistance = getStartDistance (from, exclusion, spawnDistance, dist, i);
 			int endDistance = getEndDistance (from, exclusion, spawnDistance, dist, i);
 			int j = 0;
-			while (i < numScheduleEnemies && j < orderedFriends.Count) {
+			while (i < numScheduledEnemies && j < orderedFriends.Count) {
 				GameFriend friend = orderedFriends [j];
 				int distance = friend.Distance;
 				if (distance < startDistance) {

@@ -156,12 +156,12 @@ public class ShockWaveAnimator : MonoBehaviour
             RaycastHit hit;
             // Casting from 10 units above over 20 units finds ground within 10 units above or
             // below the vertex's undeformed world position.
-            Vector3 raycastOrginPoint = vt + (Vector3.up * 10);
+            Vector3 raycastOriginPoint = vt + (Vector3.up * 10);
       
             // With no hit, the vertex keeps its last position. On a hit, it eases toward the
             // ground point, raised by ShockWaveHeightOffset plus its original local height, by 10
             // × deltaTime per frame, about a sixth of the way at 60 fps.
-            if (Physics.Raycast(raycastOrginPoint, Vector3.down, out hit, 20, terrainMask))
+            if (Physics.Raycast(raycastOriginPoint, Vector3.down, out hit, 20, terrainMask))
             {
                 // lerp to collision point
                 Vector3 collisionPoint = hit.point + (Vector3.up * ShockWaveHeightOffset);

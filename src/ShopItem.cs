@@ -152,7 +152,7 @@ public class ShopItem : MonoBehaviour
 				{
 					UpgradeIndicator.Populate(item.Id, string.Empty, 5);
 
-					var limits = item.GetProperyLimits();
+					var limits = item.GetPropertyLimits();
 					for (int p = 0; p < properties.Length; p++)
 					{
 						var name = Instantiate(PropertyNamePrefab).GetComponent<Text>();

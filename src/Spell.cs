@@ -89,12 +89,12 @@ public class Spell : UFPSBehaviour
 			yield return null;
 		}
 
-		Color transparant = new Color(0f, 0f, 0f, 0f);
+		Color transparent = new Color(0f, 0f, 0f, 0f);
 		Color black = new Color(0f, 0f, 0f, 1f);
 
 		// Fades from clear to black. When the fade finishes, the time scale is put back to normal
 		// and only then is the level switch sent.
-		ScreenFade.StartFade(transparant, black, 1f, 1f, () => 
+		ScreenFade.StartFade(transparent, black, 1f, 1f, () => 
 		{
 			vp_TimeUtility.TimeScale = 1f;
 			GameLoop.ExecuteCommand(GameCommand.SwitchLevel);

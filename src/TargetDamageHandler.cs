@@ -6,7 +6,7 @@ public class TargetDamageHandler : vp_DamageHandler
     public int NumHits = 5;
     public DynamicBone EnableComponentOnDestroy;
     public GameObject EnableGameObjectOnDestroy;
-    public Animator TrigggerAnimatorOnDestroyed;
+    public Animator TriggerAnimatorOnDestroyed;
     public string TriggerAnimatorCondition;
     WitchGame level;
     ForestWitch witch;
@@ -45,9 +45,9 @@ public class TargetDamageHandler : vp_DamageHandler
         {
             EnableGameObjectOnDestroy.SetActive(true);
         }
-        if (!!TrigggerAnimatorOnDestroyed)
+        if (!!TriggerAnimatorOnDestroyed)
         {
-            TrigggerAnimatorOnDestroyed.SetTrigger(TriggerAnimatorCondition);
+            TriggerAnimatorOnDestroyed.SetTrigger(TriggerAnimatorCondition);
         }
 
         level.DestroyTarget(TargetId);

@@ -54,9 +54,9 @@ namespace UTNotifications
 			return true;
 		}
 
-		public void SetBadge(int bandgeNumber)
+		public void SetBadge(int badgeNumber)
 		{
-			badge = bandgeNumber;
+			badge = badgeNumber;
 		}
 
 		public int GetBadge()
