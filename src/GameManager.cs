@@ -397,7 +397,7 @@ public class GameManager : UFPSBehaviour {
         if (gameMode != GameMode.None) {
             String mode = gameMode.ToString();
 
-            gameContent = (GameObject)Instantiate(Resources.Load<GameObject>(mode + "/Game"));
+            gameContent = Instantiate(Resources.Load<GameObject>(mode + "/Game"));
 
             game = gameContent.GetComponentInChildren<GameImplementation>() as GameInterface;
 

@@ -56,13 +56,13 @@ public class Leaderboard : MonoBehaviour
 
 		foreach (var entry in response.Data) {
 
-			var leaderboardEntry = (LeaderboardEntry)null;
+			LeaderboardEntry leaderboardEntry = null;
 
 			//show seperate entry for yourself
 			if(entry.UserId == GameAccount.UserId) {
-				leaderboardEntry = (LeaderboardEntry)Instantiate(SelfEntryPrefab);
+				leaderboardEntry = Instantiate(SelfEntryPrefab);
 			} else {
-				leaderboardEntry = (LeaderboardEntry)Instantiate(EntryPrefab);
+				leaderboardEntry = Instantiate(EntryPrefab);
 			}
 
 

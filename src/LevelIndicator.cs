@@ -75,7 +75,7 @@ public class LevelIndicator : MonoBehaviour {
 					{
 						if (i != 0)
 						{
-							Transform t = (Transform)GameObject.Instantiate(template);
+							Transform t = GameObject.Instantiate(template);
 							t.name = template.name;
 							t.SetParent(template.parent, false);
 						}

@@ -318,7 +318,7 @@ public class PoolManager : MonoBehaviour
     if (result == null)
     {
       xpool.TotalInstances++;
-      result = Instantiate(prefab, position, rotation, parent) as GameObject;
+      result = Instantiate(prefab, position, rotation, parent);
       Instance.prefabByInstance[result] = prefab;
     }
     // Only differing transform values are written; the parent is set after the position, and

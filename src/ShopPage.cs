@@ -168,7 +168,7 @@ public class ShopPage : MonoBehaviour {
 			// Setup categories
 			int c = 0;
 			foreach (var category in Content.Categories) {
-				var button = (ShopCategoryToggle)Instantiate(CategoryButtonPrefab);
+				var button = Instantiate(CategoryButtonPrefab);
 				button.Label.GetComponent<I2.Loc.Localize>().Term = "ShopItems/" + category.Name;
 				button.transform.SetParent(CategoryContainer.transform, false);
 				var toggle = button.GetComponent<Toggle>();
@@ -248,40 +248,40 @@ public class ShopPage : MonoBehaviour {
 
 	private void addShopItem(string id) {
 		var itemData = GameData.GetItem(id);
-		var itemCard = (ShopItem)null;
+		ShopItem itemCard = null;
 		switch (itemData.Type) {
 			case ItemType.CurrencyPack:
-				itemCard = (ShopItem)Instantiate(CurrencyPackPrefab);
+				itemCard = Instantiate(CurrencyPackPrefab);
 				break;
 
 			case ItemType.Weapon:
-				itemCard = (ShopItem)Instantiate(WeaponPrefab);
+				itemCard = Instantiate(WeaponPrefab);
 				break;
 
 			case ItemType.Upgrade:
-				itemCard = (ShopItem)Instantiate(UpgradePrefab);
+				itemCard = Instantiate(UpgradePrefab);
 				break;
 
 			case ItemType.LuckyCharm:
-				itemCard = (ShopItem)Instantiate(LuckyCharmPrefab);
+				itemCard = Instantiate(LuckyCharmPrefab);
 				break;
 
 			case ItemType.Transient:
-				itemCard = (ShopItem)Instantiate(TransientPrefab);
+				itemCard = Instantiate(TransientPrefab);
 				break;
 
 			case ItemType.FeaturePack:
                 switch(itemData.Id) {
 					case "FP_PACK1":
-						itemCard = (ShopItem)Instantiate(FeaturePack1Prefab);
+						itemCard = Instantiate(FeaturePack1Prefab);
 						break;
 					
 					case "FP_PACK2":
-						itemCard = (ShopItem)Instantiate(FeaturePack2Prefab);
+						itemCard = Instantiate(FeaturePack2Prefab);
 						break;
 
 					case "FP_PACK3":
-						itemCard = (ShopItem)Instantiate(FeaturePack3Prefab);
+						itemCard = Instantiate(FeaturePack3Prefab);
 						break;
 
 					default:

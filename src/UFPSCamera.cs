@@ -4,7 +4,7 @@ public class UFPSCamera : vp_FPCamera
 {
 	protected override void UpdateMouseLook()
 	{
-		if (((vp_FPPlayerEventHandler)EventHandler).AllowGameplayInput.Get())
+		if (EventHandler.AllowGameplayInput.Get())
 		{
 			if (UFPSInputManager.Enabled)
 			{

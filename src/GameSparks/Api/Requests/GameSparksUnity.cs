@@ -93,7 +93,7 @@ namespace GameSparks.Api.Requests
 		/// </summary>
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogEventResponse((GSData)response);
+			return new LogEventResponse(response);
 		}
 
 		/// <summary>
@@ -150,7 +150,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogChallengeEventResponse((GSData)response);
+			return new LogChallengeEventResponse(response);
 		}
 		
 		/// <summary>
@@ -213,7 +213,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogEventResponse((GSData)response);
+			return new LogEventResponse(response);
 		}
 
 		public LogEventRequest_postResults Set_distance( long value )
@@ -266,7 +266,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogChallengeEventResponse((GSData)response);
+			return new LogChallengeEventResponse(response);
 		}
 		
 		public LogChallengeEventRequest_postResults SetChallengeInstanceId(string challengeInstanceId)
@@ -326,7 +326,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogEventResponse((GSData)response);
+			return new LogEventResponse(response);
 		}
 
 		public LogEventRequest_requestPlayerData Set_itemsVersion( long value )
@@ -364,7 +364,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogChallengeEventResponse((GSData)response);
+			return new LogChallengeEventResponse(response);
 		}
 		
 		public LogChallengeEventRequest_requestPlayerData SetChallengeInstanceId(string challengeInstanceId)
@@ -408,7 +408,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogEventResponse((GSData)response);
+			return new LogEventResponse(response);
 		}
 	}
 
@@ -424,7 +424,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogChallengeEventResponse((GSData)response);
+			return new LogChallengeEventResponse(response);
 		}
 		
 		public LogChallengeEventRequest_resetPlayerData SetChallengeInstanceId(string challengeInstanceId)
@@ -447,7 +447,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogEventResponse((GSData)response);
+			return new LogEventResponse(response);
 		}
 
 		/// <summary>
@@ -488,7 +488,7 @@ namespace GameSparks.Api.Requests
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new LogEventResponse((GSData)response);
+			return new LogEventResponse(response);
 		}
 
 		public LogEventRequest_updateProperties Set_paths( GSData value )
