@@ -282,14 +282,14 @@ public class GameAccount : MonoBehaviour {
 	
 	public static void UpdateProperties(List<string> paths, List<object> values, int blood, int tokens, bool durable, Action<bool, int, int> callback)
 	{
-		Dictionary<string, object> parameters = new Dictionary<string, object>();
-		parameters.Add("stringArray", paths);
+		Dictionary<string, object> pathsData = new Dictionary<string, object>();
+		pathsData.Add("stringArray", paths);
 
-		Dictionary<string, object> values2 = new Dictionary<string, object>();
-		values2.Add("intArray", values);
+		Dictionary<string, object> valuesData = new Dictionary<string, object>();
+		valuesData.Add("intArray", values);
 
-		new GameSparks.Api.Requests.LogEventRequest_updateProperties().Set_paths(new GameSparks.Core.GSData(parameters))
-		                                                              .Set_values(new GameSparks.Core.GSData(values2))
+		new GameSparks.Api.Requests.LogEventRequest_updateProperties().Set_paths(new GameSparks.Core.GSData(pathsData))
+		                                                              .Set_values(new GameSparks.Core.GSData(valuesData))
 		                                                              .Set_bloodOffset(blood)
 		                                                              .Set_tokenOffset(tokens)
 		                                                              .SetDurable(durable)
@@ -447,13 +447,13 @@ public class GameAccount : MonoBehaviour {
 	
 	private void startGameSparks()
 	{
-		GameSparksUnity game = GetComponent<GameSparksUnity>();
-		if(game==null)
+		GameSparksUnity gameSparks = GetComponent<GameSparksUnity>();
+		if(gameSparks==null)
 		{
 			GS.GameSparksAvailable += onGameSparksAvailable;
 			GameSparks.Api.Messages.ScriptMessage.Listener += onScriptMessage;
-			game = this.gameObject.AddComponent<GameSparksUnity>();
-			game.settings = Resources.Load<GameSparksSettings>("GameSparksSettings");
+			gameSparks = this.gameObject.AddComponent<GameSparksUnity>();
+			gameSparks.settings = Resources.Load<GameSparksSettings>("GameSparksSettings");
 		}
 	}
 	
@@ -1300,7 +1300,7 @@ public class GameAccount : MonoBehaviour {
 		}
 
 		// Pre-cache text
-		parsedItem.GetText();
+		parsedItem.SetText();
 
 		return parsedItem;
 	}
@@ -1379,9 +1379,7 @@ public class GameAccount : MonoBehaviour {
 		}
 
 		// Build the object which will parse the type
-		Mission mission = new Mission(set, index, type, skipCost, variable, constraints);
-
-		return mission;
+		return new Mission(set, index, type, skipCost, variable, constraints);
 	}
 	
 	private MissionType processMissionType(string missionType)
@@ -1619,8 +1617,7 @@ public class GameAccount : MonoBehaviour {
 				// Parse them each one
 				foreach(GSData content in contents)
 				{
-					Reward r = processReward(content);
-					contentArray.Add(r);
+					contentArray.Add(processReward(content));
 				}
 				
 				// Set the array onto the reward parameter
@@ -1796,52 +1793,52 @@ public class GameAccount : MonoBehaviour {
 			{
 				// Parse the mission
 				MissionSet missionSet = parsedMissions[index];
-				GSData missionState = data.GetGSData(pair.Key);
+				GSData setState = data.GetGSData(pair.Key);
 				
-				if(missionState.ContainsKey("RewardCollected"))
+				if(setState.ContainsKey("RewardCollected"))
 				{
-					missionSet.RewardCollected = missionState.GetInt("RewardCollected").Value == 1;
+					missionSet.RewardCollected = setState.GetInt("RewardCollected").Value == 1;
 				}
 
-				if(missionState.ContainsKey("totalDistance"))
+				if(setState.ContainsKey("totalDistance"))
 				{
-					missionSet.TotalDistance = missionState.GetInt("totalDistance").Value;
+					missionSet.TotalDistance = setState.GetInt("totalDistance").Value;
 				}
 				else
 				{
 					missionSet.TotalDistance = 0;
 				}
 				
-				if(missionState.ContainsKey("totalTime"))
+				if(setState.ContainsKey("totalTime"))
 				{
-					missionSet.TotalTime = missionState.GetInt("totalTime").Value;
+					missionSet.TotalTime = setState.GetInt("totalTime").Value;
 				}
 				else
 				{
 					missionSet.TotalTime = 0;
 				}
 				
-				if(missionState.ContainsKey("totalKills"))
+				if(setState.ContainsKey("totalKills"))
 				{
-					missionSet.TotalKills = missionState.GetInt("totalKills").Value;
+					missionSet.TotalKills = setState.GetInt("totalKills").Value;
 				}
 				else
 				{
 					missionSet.TotalKills = 0;
 				}
 				
-				if(missionState.ContainsKey("totalBruteKills"))
+				if(setState.ContainsKey("totalBruteKills"))
 				{
-					missionSet.TotalBruteKills = missionState.GetInt("totalBruteKills").Value;
+					missionSet.TotalBruteKills = setState.GetInt("totalBruteKills").Value;
 				}
 				else
 				{
 					missionSet.TotalBruteKills = 0;
 				}
 				
-				if(missionState.ContainsKey("totalBlood"))
+				if(setState.ContainsKey("totalBlood"))
 				{
-					missionSet.TotalBlood = missionState.GetInt("totalBlood").Value;
+					missionSet.TotalBlood = setState.GetInt("totalBlood").Value;
 				}
 				else
 				{
@@ -1849,10 +1846,10 @@ public class GameAccount : MonoBehaviour {
 				}
 				
 				// go through each mission state
-				foreach (KeyValuePair<string, object> pair2 in missionState.BaseData)
+				foreach (KeyValuePair<string, object> missionPair in setState.BaseData)
 				{
 					int missionIndex = 0;
-					if(!int.TryParse(pair2.Key, out missionIndex))
+					if(!int.TryParse(missionPair.Key, out missionIndex))
 					{
 						continue;
 					}
@@ -1861,12 +1858,12 @@ public class GameAccount : MonoBehaviour {
 					
 					if(missionIndex >= 0 && missionSet.Missions.Length > missionIndex)
 					{
-						GSData missionState2 = missionState.GetGSData(pair2.Key);
+						GSData missionState = setState.GetGSData(missionPair.Key);
 						
 						bool accomplished = false;
-						if(missionState2.ContainsKey("Accomplished"))
+						if(missionState.ContainsKey("Accomplished"))
 						{
-							accomplished = missionState2.GetInt("Accomplished").Value == 1;
+							accomplished = missionState.GetInt("Accomplished").Value == 1;
 						}
 						
 						Mission mission = missionSet.Missions[missionIndex];
@@ -2060,11 +2057,11 @@ public class GameAccount : MonoBehaviour {
 		}
 	}
 
-	private Range processRange(GSData data, String item)
+	private Range processRange(GSData data, String key)
 	{
 		Range range;
 		range = new Range();
-		GSData rangeData = data.GetGSData(item);
+		GSData rangeData = data.GetGSData(key);
 		if(rangeData.ContainsKey("Min"))
 		{
 			range.Min = rangeData.GetFloat("Min").Value;
@@ -2096,10 +2093,8 @@ public class GameAccount : MonoBehaviour {
 				continue;
 			}
 
-			string config = pair.Key;
-
 			// The set being configured
-			int set = int.Parse(config);
+			int set = int.Parse(pair.Key);
 
 			// Whats the configuration for this set
 			Dictionary<int, List<GameplayChange>> setConfigurations = null;
@@ -2116,12 +2111,11 @@ public class GameAccount : MonoBehaviour {
 			}
 
 			// Contains missions
-			GSData sets = pair.Value as GSData;
+			GSData missions = pair.Value as GSData;
 
-			foreach(KeyValuePair<string, object> pair2 in sets.BaseData)
+			foreach(KeyValuePair<string, object> missionPair in missions.BaseData)
 			{
-				string missionString = pair2.Key;
-				int mission = int.Parse(missionString);
+				int mission = int.Parse(missionPair.Key);
 				
 				List<GameplayChange> missionConfigurations = null;
 				
@@ -2136,7 +2130,7 @@ public class GameAccount : MonoBehaviour {
 				}
 
 				// Contains the actual change, could be one or multiple
-				GSData missionData = pair2.Value as GSData;
+				GSData missionData = missionPair.Value as GSData;
 
 				if(missionData.ContainsKey("EnvironmentName"))
 				{
@@ -2336,8 +2330,7 @@ public class GameAccount : MonoBehaviour {
 						if(cacheData != null)
 						{
 							// Wrap it as a GSData object
-							GSData gsData = new GSData(cacheData);
-							return gsData;
+							return new GSData(cacheData);
 						}
 						else
 						{

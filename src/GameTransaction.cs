@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class GameTransaction
 {
-    public static int transactionId = 0;
+    public static int nextTransactionId = 0;
     public int TransactionId;
     public string TransactionName;
     public int BloodAdjustment { get { return bloodAdjustment; } }
@@ -26,7 +26,7 @@ public class GameTransaction
 
     public GameTransaction(string name, Price? price = null)
     {
-        TransactionId = transactionId++;
+        TransactionId = nextTransactionId++;
         TransactionName = name;
         this.price = price;
     }

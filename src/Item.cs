@@ -57,7 +57,7 @@ public class Item
         set
         {
             upgraded = value;
-            GetText();
+            SetText();
         }
     }
 
@@ -179,7 +179,7 @@ public class Item
         return StartAmmo;
     }
     
-    public void GetText()
+    public void SetText()
     {
         string idName = "ShopItems/" + Id.Substring(3);
         

@@ -277,47 +277,47 @@ public class PoolManager : MonoBehaviour
     if (rotation.Equals(new Quaternion()))
       rotation = Quaternion.identity;
 
-    PoolPolicy xpolicy;
+    PoolPolicy policy;
     // A prefab without a policy gets a default ActivateAndDeactivate policy with no warm-up,
     // stored so the warning appears once per prefab.
     if (!Instance.policyByPrefab.ContainsKey(prefab))
     {
       Debug.LogWarning("Spawning " + prefab.name + 
                       " without setting a pooling policy");
-      xpolicy = new PoolPolicy();
-      xpolicy.Prefab = prefab;
-      xpolicy.Preallocated = 0;
-      xpolicy.Policy = PoolPolicyType.ActivateAndDeactivate;
-      xpolicy.Notify = true;
-      Instance.policyByPrefab[prefab] = xpolicy;
+      policy = new PoolPolicy();
+      policy.Prefab = prefab;
+      policy.Preallocated = 0;
+      policy.Policy = PoolPolicyType.ActivateAndDeactivate;
+      policy.Notify = true;
+      Instance.policyByPrefab[prefab] = policy;
     }
     else
     {
-      xpolicy = Instance.policyByPrefab[prefab];
+      policy = Instance.policyByPrefab[prefab];
     }
 
-    Pool xpool;
+    Pool pool;
     if (!Instance.poolByPrefab.ContainsKey(prefab))
     {
-      xpool = new Pool(xpolicy.Preallocated);
-      Instance.poolByPrefab[prefab] = xpool;
+      pool = new Pool(policy.Preallocated);
+      Instance.poolByPrefab[prefab] = pool;
     }
     else
     {
-      xpool = Instance.poolByPrefab[prefab];
+      pool = Instance.poolByPrefab[prefab];
     }
 
     GameObject result = null;
-    if (xpool.AvailableInstances.Top > 0)
+    if (pool.AvailableInstances.Top > 0)
     {
-      result = xpool.AvailableInstances.Pop();
+      result = pool.AvailableInstances.Pop();
     }
 
     // An instance popped after being destroyed elsewhere compares equal to null under Unity's
     // overloaded ==, so a new one is instantiated instead.
     if (result == null)
     {
-      xpool.TotalInstances++;
+      pool.TotalInstances++;
       result = Instantiate(prefab, position, rotation, parent);
       Instance.prefabByInstance[result] = prefab;
     }
@@ -332,7 +332,7 @@ public class PoolManager : MonoBehaviour
 
     // MoveOffscreen instances stay active while stored, so nothing is switched on here; they
     // reappear through the position set above.
-    switch (xpolicy.Policy)
+    switch (policy.Policy)
     {
     case PoolPolicyType.ActivateAndDeactivate:
       if (!result.activeSelf)
@@ -344,10 +344,10 @@ public class PoolManager : MonoBehaviour
 
     if (!Instance.preallocating)
     {
-      xpool.ActiveInstances++;
-      if (xpool.ActiveInstances > xpool.MaxActive)
+      pool.ActiveInstances++;
+      if (pool.ActiveInstances > pool.MaxActive)
       {
-        xpool.MaxActive = xpool.ActiveInstances;
+        pool.MaxActive = pool.ActiveInstances;
       }
     }
 

@@ -21,12 +21,12 @@ public class RateMe : MonoBehaviour
 			dialog.later = Translate.Text ("Rate/REMIND");
 			dialog.no = Translate.Text ("Rate/CANCEL");
 
-			string companyConfig = Resources.Load<TextAsset>("BillingMode").text;
+			string billingMode = Resources.Load<TextAsset>("BillingMode").text;
 
 			// Replace url with amazon version
-			if (companyConfig.Contains ("GooglePlay")) {
+			if (billingMode.Contains ("GooglePlay")) {
 				dialog.SetAndroidAppUrl ("market://details?id=com.example.evildead"); 
-			} else if (companyConfig.Contains ("AmazonAppStore")) {
+			} else if (billingMode.Contains ("AmazonAppStore")) {
 				dialog.SetAndroidAppUrl ("amzn://apps/android?p=com.example.evildead"); 
 			} 
 

@@ -234,13 +234,13 @@ public class RewardDialog : WindowBase
 		}
 
 		ShopItem card = null;
-		Item item2 = null;
+		Item cardItem = null;
 
 		if (!string.IsNullOrEmpty(itemName))
 		{
-			item2 = GameData.GetItem(itemName);
+			cardItem = GameData.GetItem(itemName);
 
-			switch (item2.Type)
+			switch (cardItem.Type)
 			{
 				case ItemType.CurrencyPack:
 					card = Instantiate<ShopItem>(CurrencyPackPrefab);
@@ -263,7 +263,7 @@ public class RewardDialog : WindowBase
 		if (card != null)
 		{
 			card.transform.SetParent(CardArea, false);
-			card.Populate(item2);
+			card.Populate(cardItem);
 			card.UpdateCard();
 			card.SetRewardMode(r.RewardParamInt);
 		}

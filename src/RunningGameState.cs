@@ -213,17 +213,17 @@ public class RunningGameState : UFPSBehaviour {
 	private void scheduleFacebookEnemies() {
 		List<GameFriend> orderedFriends = GameAccount.Friends;
 		if (orderedFriends != null && orderedFriends.Count > 0 && GameSettings.FacebookDeaditeLevelPlay <= (MissionManager.CurrentMissionSet+1)) {
-			int dist = GameSettings.ScheduledEnemyBucketSize;
+			int bucketSize = GameSettings.ScheduledEnemyBucketSize;
 			int spawnDistance = GameSettings.ScheduledEnemySpawnDistance;
 			int exclusion = GameSettings.ScheduledEnemyFreeZone;
 			int maxDistance = orderedFriends [orderedFriends.Count - 1].Distance;
 			int from = UnityEngine.Random.Range(0, spawnDistance);
-			int numScheduledEnemies = getNumScheduledEnemies(from, exclusion, spawnDistance, dist, maxDistance);
+			int numScheduledEnemies = getNumScheduledEnemies(from, exclusion, spawnDistance, bucketSize, maxDistance);
 			ScheduledEnemies = new List<GameFriend>(numScheduledEnemies);
 			int i = 0;
 			List<GameFriend> friendBucket = new List<GameFriend>(5);
-			int startDistance = getStartDistance (from, exclusion, spawnDistance, dist, i);
-			int endDistance = getEndDistance (from, exclusion, spawnDistance, dist, i);
+			int startDistance = getStartDistance (from, exclusion, spawnDistance, bucketSize, i);
+			int endDistance = getEndDistance (from, exclusion, spawnDistance, bucketSize, i);
 			int j = 0;
 			while (i < numScheduledEnemies && j < orderedFriends.Count) {
 				GameFriend friend = orderedFriends [j];
@@ -242,8 +242,8 @@ public class RunningGameState : UFPSBehaviour {
 						friendBucket.Clear();
 					}
 					i++;
-					startDistance = getStartDistance (from, exclusion, spawnDistance, dist, i);
-					endDistance = getEndDistance (from, exclusion, spawnDistance, dist, i);
+					startDistance = getStartDistance (from, exclusion, spawnDistance, bucketSize, i);
+					endDistance = getEndDistance (from, exclusion, spawnDistance, bucketSize, i);
 				} else {
 					j++;
 				}

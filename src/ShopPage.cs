@@ -300,15 +300,15 @@ public class ShopPage : MonoBehaviour {
 
 	}
 
-	private bool filterItem(string item) {
+	private bool filterItem(string itemId) {
 		
-		if(checkOwnedFeaturePack(item)) return false;
+		if(checkOwnedFeaturePack(itemId)) return false;
 		
-		switch(item) {
+		switch(itemId) {
 			case "FP_PACK1":
 			case "FP_PACK2":
 			case "FP_PACK3":
-				return checkRewardOwnedWeapons(item);
+				return checkRewardOwnedWeapons(itemId);
 
 			default:
 				return false;
