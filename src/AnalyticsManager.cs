@@ -105,9 +105,9 @@ public class AnalyticsManager : MonoBehaviour
 
 	public static void LogRevive(int level, bool ad, int distance)
 	{
-		string watchWatch = ad ? "free" : "paid";
+		string reviveType = ad ? "free" : "paid";
 
-		GameAnalytics.NewDesignEvent(string.Format("Revive:{0}", watchWatch), (float)distance);
+		GameAnalytics.NewDesignEvent(string.Format("Revive:{0}", reviveType), (float)distance);
 	}
 
 	public static void LogWitchStart()

@@ -382,40 +382,40 @@ public class CabinHUD : WindowBase
 
 	public void OnWitchTotemLuckyCharmClick(string id)
 	{
-		float luckyCharmRequired = 0;
-		int currentIndex = 0;
+		float scrollPosition = 0;
+		int handPosition = 0;
 		switch (id)
 		{
 			case "LC_HEALTH_PACKS":
-				luckyCharmRequired = 0.5f;
-				currentIndex = 0;
+				scrollPosition = 0.5f;
+				handPosition = 0;
 				break;
 
 			case "LC_DEADITE_OFF":
-				luckyCharmRequired = 1.0f;
-				currentIndex = 0;
+				scrollPosition = 1.0f;
+				handPosition = 0;
 				break;
 
 			case "LC_RABBITS_FOOT":
-				luckyCharmRequired = 1.0f;
-				currentIndex = 1;
+				scrollPosition = 1.0f;
+				handPosition = 1;
 				break;
 
 			case "LC_F-BOMB":
-				luckyCharmRequired = 1.0f;
-				currentIndex = 2;
+				scrollPosition = 1.0f;
+				handPosition = 2;
 				break;
 		}
 
-		bool autoSelectLuckyCharm = true;
+		bool scrollable = true;
 		if (Tutorials.BoostTutorial2())
 		{
-			BoostShopTutorial.HandPosition = currentIndex;
-			autoSelectLuckyCharm = false;
+			BoostShopTutorial.HandPosition = handPosition;
+			scrollable = false;
 		}
 
 		Tutorials.Hide();
-		ShopWindow.ShowLuckyCharms(luckyCharmRequired, autoSelectLuckyCharm);
+		ShopWindow.ShowLuckyCharms(scrollPosition, scrollable);
 
 		if (Tutorials.BoostTutorial2())
 		{

@@ -115,7 +115,7 @@ public class GameManager : UFPSBehaviour {
             game.Pause();
         }
 
-        var button = WindowBase.GetWindow("StartMenu").GetComponent<AudioSource>();
+        var buttonSound = WindowBase.GetWindow("StartMenu").GetComponent<AudioSource>();
 
         fadeOut(() => {
             if (game != null) {
@@ -135,7 +135,7 @@ public class GameManager : UFPSBehaviour {
                         game.Begin();
                     }
                 });
-        }, null, button);
+        }, null, buttonSound);
 
     }
 

@@ -64,30 +64,30 @@ public class HealthBar : UFPSBehaviour
 		{
 			currentHealth = health;
 
-			// This counts lost units, not remaining ones. With max 4 and health 3, it is 1, so
-			// slot 0 turns Empty, slots 1–2 turn Healthy and slot 3 turns Bad.
-			int filled = Mathf.RoundToInt(damageHandler.MaxHealth - damageHandler.m_CurrentHealth);
+			// With max 4 and health 3, it is 1, so slot 0 turns Empty, slots 1–2 turn Healthy and
+			// slot 3 turns Bad.
+			int lostUnits = Mathf.RoundToInt(damageHandler.MaxHealth - damageHandler.m_CurrentHealth);
 			for (int i = 0; i < HealthUnits.childCount; ++i)
 			{
-				Image item = HealthUnits.GetChild(i).GetComponent<Image>();
+				Image unit = HealthUnits.GetChild(i).GetComponent<Image>();
 
 				// Filled
-				if (i >= filled)
+				if (i >= lostUnits)
 				{
 					// Last position
 					if (i == damageHandler.MaxHealth - 1)
 					{
-						item.color = Bad;
+						unit.color = Bad;
 					}
 					else
 					{
-						item.color = Healthy;
+						unit.color = Healthy;
 					}
 				}
 				// Unfilled
 				else
 				{
-					item.color = Empty;
+					unit.color = Empty;
 				}
 			}
 		}

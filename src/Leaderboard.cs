@@ -113,11 +113,11 @@ public class LeaderboardEntry : MonoBehaviour
 		
 		if (!string.IsNullOrEmpty(facebookId)) {
 			string avatarUrl = "https://graph.facebook.com/" + facebookId + "/picture?width=320&height=320";
-			StartCoroutine(getAvatarUrl(avatarUrl, facebookId + ".png"));
+			StartCoroutine(showAvatar(avatarUrl, facebookId + ".png"));
         }
 	}
 
-	public IEnumerator getAvatarUrl(string avatarUrl, string fileName) {
+	public IEnumerator showAvatar(string avatarUrl, string fileName) {
 
 		if (!string.IsNullOrEmpty(avatarUrl)) {
 

@@ -22,16 +22,16 @@ public class LoaderAnimation : MonoBehaviour
 
 	void Update ()
 	{
-		float fps = (1 / FramesPerSecond);
+		float secondsPerStep = (1 / FramesPerSecond);
 		time += Time.unscaledDeltaTime;
 
-		if (time > fps)
+		if (time > secondsPerStep)
 		{
 			// At most one step is taken per frame, and the leftover time is kept, so a long frame
 			// delays steps but does not skip them.
 			float degrees = rectTransform.rotation.eulerAngles.z + DegreesPerFrame;
 			rectTransform.rotation = Quaternion.Euler(0, 0, degrees);
-			time -= fps;
+			time -= secondsPerStep;
 		}
 	}
 }

@@ -133,9 +133,9 @@ public class SampleDialog : Dialog
 			card.Populate(item);
 			card.UpdateCard();
 
-			Button cost = card.Cost.GetComponent<Button>();
-			Button1.targetGraphic = cost.targetGraphic;
-			Button1.colors = cost.colors;
+			Button costButton = card.Cost.GetComponent<Button>();
+			Button1.targetGraphic = costButton.targetGraphic;
+			Button1.colors = costButton.colors;
 			
 		}
 	}

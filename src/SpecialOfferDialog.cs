@@ -175,10 +175,10 @@ public class SpecialOfferDialog : WindowBase
         }
 
         Background.texture = texture;
-        Price? pp = item.OfferPrice;
-        if (pp != null)
+        Price? offerPrice = item.OfferPrice;
+        if (offerPrice != null)
         {
-            SetPrice((Price)pp);
+            SetPrice((Price)offerPrice);
         
             ShowWindow(closeAction);
         }

@@ -29,7 +29,7 @@ public class Spell : UFPSBehaviour
 		// Every Image in this object's hierarchy, inactive ones included, in order. Index n is
 		// shown when n pieces are collected, so there must be more images than the highest piece
 		// count.
-		states = base.GetComponentsInChildren<Image>(true).Select(arf => arf.gameObject).ToArray();
+		states = base.GetComponentsInChildren<Image>(true).Select(image => image.gameObject).ToArray();
 		counter = base.GetComponentInChildren<Text>();
 		updateState();
 	}

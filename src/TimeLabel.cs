@@ -34,9 +34,9 @@ public class TimeLabel : UFPSBehaviour
 		{
 			// The value is treated as whole seconds. For example, 125 gives 2 and 5, shown as
 			// "2m5s", with each unit letter drawn smaller and seconds not zero-padded.
-			int ticks = MissionManager.MissionTime();
-			int minutes = ticks / 60;
-			int seconds = ticks - (minutes * 60);
+			int totalSeconds = MissionManager.MissionTime();
+			int minutes = totalSeconds / 60;
+			int seconds = totalSeconds - (minutes * 60);
 			label.text = string.Format("{0}<size=80>m</size>{1}<size=80>s</size>", minutes, seconds);
 		}
 	}

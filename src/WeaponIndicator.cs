@@ -40,15 +40,15 @@ public class WeaponIndicator : UFPSBehaviour
 
 	void Update()
 	{
-		// Indices 6–8 give at 0–2, a ranged weapon, and the label shows "07/12"-style counts.
+		// Indices 6–8 give ammo index 0–2, a ranged weapon, and the label shows "07/12"-style counts.
 		// Indices 10–12 give 4–6 and show "00/00".
-		int at = activeWeapon - 5;
-		if (at >= 0 && at <= 2 && eventHandler.CurrentWeaponWielded.Get())
+		int ammoIndex = activeWeapon - 5;
+		if (ammoIndex >= 0 && ammoIndex <= 2 && eventHandler.CurrentWeaponWielded.Get())
 		{
 			AmmoLabel.text = eventHandler.CurrentWeaponAmmoCount.Get ().ToString("D2") + "/" + eventHandler.CurrentWeaponMaxAmmoCount.Get ().ToString("D2");
 		}
 
-		if (at >= 4 && at <= 6 && eventHandler.CurrentWeaponWielded.Get())
+		if (ammoIndex >= 4 && ammoIndex <= 6 && eventHandler.CurrentWeaponWielded.Get())
 		{
 			AmmoLabel.text = "00/00";
 		}
@@ -73,16 +73,16 @@ public class WeaponIndicator : UFPSBehaviour
 	{
 		// Indices 10–12 map down by 4 onto the same ammo images as 6–8. The label is shown only
 		// when some ammo image matches, so melee-only weapons hide it.
-		int at = activeWeapon - 5;
-		if (at > 3)
-			at -= 4;
+		int ammoIndex = activeWeapon - 5;
+		if (ammoIndex > 3)
+			ammoIndex -= 4;
 
 		AmmoLabel.gameObject.SetActive (false);
 
 		for (int i = 0; i < ammoImages.Length; ++i)
 		{
-			activateAmmo (i, i == at);
-			if (i == at)
+			activateAmmo (i, i == ammoIndex);
+			if (i == ammoIndex)
 				AmmoLabel.gameObject.SetActive(true);
 		}
 	}

@@ -291,17 +291,17 @@ public class WindowBase : MonoBehaviour
 			return false;
 		}
 
-		bool disableCamera = true;
+		bool enableCamera = true;
 
 		foreach (WindowBase window in windows)
 		{
 			if (window.DisableGameCamera)
 			{
-				disableCamera = false;
+				enableCamera = false;
 				break;
 			}
 		}
 
-		return disableCamera;
+		return enableCamera;
 	}
 }

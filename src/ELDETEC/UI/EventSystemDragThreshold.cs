@@ -22,11 +22,11 @@ namespace ELDETEC.UI
             const float fallbackDPI = 160;
 
             // convert from dots per inch to dots per centimetre
-            float dpi = Screen.dpi == 0
+            float dotsPerCm = Screen.dpi == 0
                 ? fallbackDPI / 2.54f
                 : Screen.dpi / 2.54f;
 
-            eventSystem.pixelDragThreshold = (int)(this.Distance * dpi);
+            eventSystem.pixelDragThreshold = (int)(this.Distance * dotsPerCm);
         }
     }
 }
