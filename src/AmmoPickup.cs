@@ -14,19 +14,19 @@ public class AmmoPickup : Pickup
 	public ParticleSystem particles;
 
 	/// <summary>
-	/// Starts at -2, which getCurrentAmmo never returns, so the first check always applies the
+	/// Starts at -2, which getCurrentAmmoType never returns, so the first check always applies the
 	/// visibility state.
 	/// </summary>
-	private int ammo = -2;
+	private int ammoType = -2;
 	
 	protected override bool TryGive(vp_FPPlayerEventHandler player)
 	{
 		if (player.Dead.Active)
 			return false;
 	
-		if (ammo != -1)
+		if (ammoType != -1)
 		{
-			MissionManager.NotifyAmmoPickup(ammo); // some missions require ammo pickups and not from chests etc
+			MissionManager.NotifyAmmoPickup(ammoType); // some missions require ammo pickups and not from chests etc
 			
 			// for upgraded versions, select original weapon - otherwise refill
 			int currentWeapon = player.CurrentWeaponIndex.Get.Invoke();
@@ -47,8 +47,8 @@ public class AmmoPickup : Pickup
 				player.CurrentWeaponAmmoCount.Set.Invoke(player.CurrentWeaponMaxAmmoCount.Get.Invoke());
 			}
 			
-			if (ammo >= 0 && ammo < 3)
-				GiveMessage = I2.Loc.ScriptLocalization.Get(AmmoNames[ammo]);
+			if (ammoType >= 0 && ammoType < 3)
+				GiveMessage = I2.Loc.ScriptLocalization.Get(AmmoNames[ammoType]);
 			else
 				GiveMessage = string.Empty;
 			
@@ -60,12 +60,12 @@ public class AmmoPickup : Pickup
 
 	protected void Update()
 	{
-		int ammo = getCurrentAmmo();
-		if (this.ammo != ammo)
+		int ammoType = getCurrentAmmoType();
+		if (this.ammoType != ammoType)
 		{
-			this.ammo = ammo;
+			this.ammoType = ammoType;
 			
-			if (this.ammo != -1)
+			if (this.ammoType != -1)
 			{
 				var emission = particles.emission;
 				emission.enabled = true;
@@ -84,12 +84,12 @@ public class AmmoPickup : Pickup
 
 	protected override void Process()
 	{
-		int ammo = getCurrentAmmo();
-		if (this.ammo != ammo)
+		int ammoType = getCurrentAmmoType();
+		if (this.ammoType != ammoType)
 		{
-			this.ammo = ammo;
+			this.ammoType = ammoType;
 			
-			if (this.ammo != -1)
+			if (this.ammoType != -1)
 			{
 				var emission = particles.emission;
 				emission.enabled = true;
@@ -106,9 +106,9 @@ public class AmmoPickup : Pickup
 		}
 	}
 	
-	private int getCurrentAmmo()
+	private int getCurrentAmmoType()
 	{
-		int ammo = -1;
+		int ammoType = -1;
 		if (eventHandler)
 		{
 			// Each ammo type covers a base weapon and its upgraded slot four higher. Any other
@@ -117,17 +117,17 @@ public class AmmoPickup : Pickup
 			
 			// nails
 			if (weapon == 6 || weapon == 10)
-				ammo = 0;
+				ammoType = 0;
 			
 			// pistol
 			if (weapon == 7 || weapon == 11)
-				ammo = 1;
+				ammoType = 1;
 			
 			// shotgun
 			if (weapon == 8 || weapon == 12)
-				ammo = 2;
+				ammoType = 2;
 		}
 		
-		return ammo;
+		return ammoType;
 	}
 }

@@ -94,9 +94,9 @@ public class Deadite : MonoBehaviour
         }
 
         RaycastHit hit;
-        Vector3 center = transform.position + controller.center + Vector3.up * (-controller.height * 0.5f + 1f);
-        Vector3 start = center + Vector3.up * (controller.height - 1f);
-        if (Physics.CapsuleCast(center, start, 1f, transform.forward, out hit, 10f, this.AllLayers))
+        Vector3 bottom = transform.position + controller.center + Vector3.up * (-controller.height * 0.5f + 1f);
+        Vector3 top = bottom + Vector3.up * (controller.height - 1f);
+        if (Physics.CapsuleCast(bottom, top, 1f, transform.forward, out hit, 10f, this.AllLayers))
         {
             if (((1 << hit.collider.gameObject.layer) & AvoidLayers) > 0)
             {
@@ -117,9 +117,7 @@ public class Deadite : MonoBehaviour
 
             if (((1 << hit.collider.gameObject.layer) & PlayerLayers) > 0)
             {
-                var value = UnityEngine.Random.value;
-
-                if (value <= 1f)
+                if (UnityEngine.Random.value <= 1f)
                 {
                     this.animator.SetTrigger(this.startAttackRight);
                 }

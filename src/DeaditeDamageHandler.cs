@@ -72,9 +72,9 @@ public class DeaditeDamageHandler : vp_DamageHandler
             }
         }
 
-        int type = RunningGame.EventHandler.CurrentWeaponIndex.Get();
+        int weaponIndex = RunningGame.EventHandler.CurrentWeaponIndex.Get();
         bool isBrute = (Type == 3) || (Type == 4);
-        string weaponId = GameData.WeaponIdFromInt(type);
+        string weaponId = GameData.WeaponIdFromInt(weaponIndex);
 
         if (DeathDamageType == DamageType.FBombBlast)
         {
@@ -82,7 +82,7 @@ public class DeaditeDamageHandler : vp_DamageHandler
         }
         MissionManager.NotifyKill(weaponId, isBrute, DeathDamageType);
 
-        if (type > 9 && DeathDamageType != DamageType.FBombBlast)
+        if (weaponIndex > 9 && DeathDamageType != DamageType.FBombBlast)
         {
             weaponId = GameData.WeaponIdFromInt(1);
         }
@@ -111,8 +111,8 @@ public class DeaditeDamageHandler : vp_DamageHandler
                 killTypeStr = "F-Bomb";
                 break;
             default:
-                type = RunningGame.EventHandler.CurrentWeaponIndex.Get();
-                killTypeStr = GameData.WeaponIdFromInt(type);
+                weaponIndex = RunningGame.EventHandler.CurrentWeaponIndex.Get();
+                killTypeStr = GameData.WeaponIdFromInt(weaponIndex);
                 break;
         }
 

@@ -69,10 +69,10 @@ public class EnabledBasedOnCameraDistance : MonoBehaviour
         // exactly 100 squared away and is switched off, because the test is strict.
         pos.y = tpos.y = 0f;
         var sqr = (pos - tpos).sqrMagnitude;
-        var enabled = (sqr < sqrDistance);
-        if (g.activeSelf != enabled)
+        var inRange = (sqr < sqrDistance);
+        if (g.activeSelf != inRange)
         {
-            g.SetActive(enabled);
+            g.SetActive(inRange);
         }
     }
 
@@ -82,10 +82,10 @@ public class EnabledBasedOnCameraDistance : MonoBehaviour
         var cpos = c.transform.position;
         pos.y = cpos.y = 0f;
         var sqr = (pos - cpos).sqrMagnitude;
-        var enabled = (sqr < sqrDistance);
-        if (c.enabled != enabled)
+        var inRange = (sqr < sqrDistance);
+        if (c.enabled != inRange)
         {
-            c.enabled = enabled;
+            c.enabled = inRange;
         }
     }
 }

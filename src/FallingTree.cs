@@ -57,14 +57,14 @@ public class FallingTree : MonoBehaviour
                 if(Random.value < Frequency)
                 {
                     float impactTime = this.ImpactTimeLeft;
-                    int triggerIndex = leftTrigger;
+                    int trigger = leftTrigger;
                     if(Random.value > 0.5f)
                     {
                         impactTime = this.ImpactTimeRight;
-                        triggerIndex = rightTrigger;
+                        trigger = rightTrigger;
                     }
                     StartCoroutine(this.impact(impactTime));
-                    this.treeAnimator.SetTrigger(triggerIndex);
+                    this.treeAnimator.SetTrigger(trigger);
                     transform.GetComponent<AudioSource>().time = AudioImpactTime - impactTime;
                     transform.GetComponent<AudioSource>().Play();
                 }

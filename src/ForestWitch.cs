@@ -32,7 +32,7 @@ public class ForestWitch : MonoBehaviour
     public bool Attacking = false;
     public bool CanAttack = true;
     bool triggered = false;
-    Transform cam;
+    Transform player;
 
     // Use this for initialization
     void Start()
@@ -40,7 +40,7 @@ public class ForestWitch : MonoBehaviour
         Witch = GetComponent<Animator>();
         audioSource = GetComponent<AudioSource>();
 
-        cam = GameManager.PlayerLocator;
+        player = GameManager.PlayerLocator;
 
         Witch.Play(climb);
         audioSource.PlayOneShot(SndEnter, AmpScale);
@@ -57,7 +57,7 @@ public class ForestWitch : MonoBehaviour
         {
             triggered = true;
             Attacking = false;
-            Vector3 playerDirection = transform.position - cam.position;
+            Vector3 playerDirection = transform.position - player.position;
             playerDirection.y = 0f;
             playerDirection.Normalize();
             Vector3 witchForward = transform.forward;
@@ -72,8 +72,7 @@ public class ForestWitch : MonoBehaviour
                 if (CanAttack)
                 {
                     Attacking = true;
-                    float newAttack = Random.value;
-                    if (newAttack > 0.5)
+                    if (Random.value > 0.5)
                     {
                         Witch.SetTrigger(attack01);
                         audioSource.PlayOneShot(SndAttack01, AmpScale);

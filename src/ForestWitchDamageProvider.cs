@@ -15,9 +15,9 @@ public class ForestWitchDamageProvider : MonoBehaviour
     }
 
     void OnTriggerEnter(Collider collider) {
-        int player = LayerMask.NameToLayer("Player");
+        int playerLayer = LayerMask.NameToLayer("Player");
 
-        if (collider.gameObject.layer == player && witch.CanAttack)
+        if (collider.gameObject.layer == playerLayer && witch.CanAttack)
         {
             vp_DamageHandler damageHandler = collider.gameObject.GetComponent<vp_DamageHandler>();
             if (damageHandler != null)
@@ -26,9 +26,9 @@ public class ForestWitchDamageProvider : MonoBehaviour
             }
         }
 
-        int breakableTarget = LayerMask.NameToLayer("BreakableTarget");
+        int breakableTargetLayer = LayerMask.NameToLayer("BreakableTarget");
 
-        if(collider.gameObject.layer == breakableTarget)
+        if(collider.gameObject.layer == breakableTargetLayer)
         {
             collider.gameObject.SendMessage("Break", SendMessageOptions.DontRequireReceiver);
             collider.attachedRigidbody.AddExplosionForce(10.0f, transform.position, 5f);

@@ -54,8 +54,7 @@ public class InfiniteTile : MonoBehaviour
 		}
 		for(int i=0; i<lods.Count; ++i)
 		{
-			LOD l = lods[i];
-			l.SetLOD(lod);
+			lods[i].SetLOD(lod);
 		}
 	}
 

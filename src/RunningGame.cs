@@ -172,9 +172,9 @@ public class RunningGame : GameImplementation, GameInterface
     {
         StopAllCoroutines();
         MusicPlayer[] players = FindObjectsOfType<MusicPlayer>();
-        foreach (MusicPlayer player in players)
+        foreach (MusicPlayer musicPlayer in players)
         {
-            player.StopMusic();
+            musicPlayer.StopMusic();
         }
 
         Deadite[] existingDeadites = FindObjectsOfType<Deadite>();

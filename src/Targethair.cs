@@ -86,9 +86,9 @@ public class Targethair : UFPSBehaviour
 			Vector3 eyeLevel = cam.ViewportToScreenPoint(targetScreenPos);
 			eyeLevel.z = 0;
 			Vector3 eyeLevelWorld = cam.ScreenToWorldPoint(eyeLevel);
-			Vector3 fromEyeToTarget = eyeLevelWorld - targetPosition;
-			float eyeToTargetDistance = fromEyeToTarget.magnitude;
-			Ray eyeRay = new Ray(targetPosition, fromEyeToTarget);
+			Vector3 fromTargetToEye = eyeLevelWorld - targetPosition;
+			float eyeToTargetDistance = fromTargetToEye.magnitude;
+			Ray eyeRay = new Ray(targetPosition, fromTargetToEye);
 			Debug.DrawRay(eyeRay.origin, eyeRay.direction * eyeToTargetDistance, Color.cyan);
 
 			targetScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -101,7 +101,7 @@ public class Targethair : UFPSBehaviour
 			}
 
 			RaycastHit hit;
-			if (Physics.Raycast(eyeRay, out hit, fromEyeToTarget.magnitude * 10, layerMask))
+			if (Physics.Raycast(eyeRay, out hit, fromTargetToEye.magnitude * 10, layerMask))
 			{
 				if (hit.collider.gameObject.layer == LayerMask.NameToLayer("BlockTarget"))
 				{

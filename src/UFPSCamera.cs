@@ -10,11 +10,11 @@ public class UFPSCamera : vp_FPCamera
 			{
 				UFPSInputManager.Process();
 				
-				float pitchSign = (UFPSInputManager.Pitch > 0) ? -RotationPitchLimit.y : RotationPitchLimit.x;
-				float yawSign = (UFPSInputManager.Yaw > 0) ? RotationYawLimit.y : -RotationYawLimit.x;
+				float pitchLimit = (UFPSInputManager.Pitch > 0) ? -RotationPitchLimit.y : RotationPitchLimit.x;
+				float yawLimit = (UFPSInputManager.Yaw > 0) ? RotationYawLimit.y : -RotationYawLimit.x;
 				
-				m_Pitch = UFPSInputManager.Pitch*pitchSign;
-				m_Yaw = UFPSInputManager.Yaw*yawSign;
+				m_Pitch = UFPSInputManager.Pitch*pitchLimit;
+				m_Yaw = UFPSInputManager.Yaw*yawLimit;
 			}
 			else
 			{

@@ -50,8 +50,8 @@ public class VineDamageHandler : vp_DamageHandler
                 killType = "F-Bomb";
                 break;
             default:
-                var type = RunningGame.EventHandler.CurrentWeaponIndex.Get();
-                killType = GameData.WeaponIdFromInt(type);
+                var weaponIndex = RunningGame.EventHandler.CurrentWeaponIndex.Get();
+                killType = GameData.WeaponIdFromInt(weaponIndex);
                 break;
         }
 

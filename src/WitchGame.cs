@@ -110,11 +110,11 @@ public class WitchGame : GameImplementation, GameInterface
 
         playerController.enabled = true;
 
-        var camerager = player.GetComponentInChildren<UFPSCamera>();
-        playerCamera = camerager.GetComponent<WitchGameCamera>();
+        var ufpsCamera = player.GetComponentInChildren<UFPSCamera>();
+        playerCamera = ufpsCamera.GetComponent<WitchGameCamera>();
         if (playerCamera == null)
         {
-            playerCamera = camerager.gameObject.AddComponent<WitchGameCamera>();
+            playerCamera = ufpsCamera.gameObject.AddComponent<WitchGameCamera>();
         }
         playerCamera.enabled = true;
 
@@ -398,8 +398,7 @@ public class WitchGame : GameImplementation, GameInterface
         eventHandler.AllowGameplayInput.Set(false);            
         MissionManager.NotifyWitchKill();
         
-        var r = RunningGame.state;        
-        r.WitchKills += 1;
+        RunningGame.state.WitchKills += 1;
 
         AnalyticsManager.LogWitchWon();
 
