@@ -30,7 +30,7 @@ public class AmmoPickup : Pickup
 			
 			// for upgraded versions, select original weapon - otherwise refill
 			int currentWeapon = player.CurrentWeaponIndex.Get.Invoke();
-			if (currentWeapon >= 10 && currentWeapon <= 12)
+			if (currentWeapon >= (int) HeroWeapon.WEAPON_NAILGUN_THROWABLE && currentWeapon <= (int) HeroWeapon.WEAPON_BOOMSTICK_THROWABLE)
 			{
 				// Example: weapon 11 becomes 7. If the switch cannot start, the running one is
 				// stopped and restarted with the new argument.
@@ -47,7 +47,7 @@ public class AmmoPickup : Pickup
 				player.CurrentWeaponAmmoCount.Set.Invoke(player.CurrentWeaponMaxAmmoCount.Get.Invoke());
 			}
 			
-			if (ammoType >= 0 && ammoType < 3)
+			if (ammoType >= 0 && ammoType < AmmoNames.Length)
 				GiveMessage = I2.Loc.ScriptLocalization.Get(AmmoNames[ammoType]);
 			else
 				GiveMessage = string.Empty;
@@ -116,15 +116,15 @@ public class AmmoPickup : Pickup
 			int weapon = eventHandler.CurrentWeaponIndex.Get.Invoke();
 			
 			// nails
-			if (weapon == 6 || weapon == 10)
+			if (weapon == (int) HeroWeapon.WEAPON_NAILGUN || weapon == (int) HeroWeapon.WEAPON_NAILGUN_THROWABLE)
 				ammoType = 0;
 			
 			// pistol
-			if (weapon == 7 || weapon == 11)
+			if (weapon == (int) HeroWeapon.WEAPON_REVOLVER || weapon == (int) HeroWeapon.WEAPON_REVOLVER_THROWABLE)
 				ammoType = 1;
 			
 			// shotgun
-			if (weapon == 8 || weapon == 12)
+			if (weapon == (int) HeroWeapon.WEAPON_BOOMSTICK || weapon == (int) HeroWeapon.WEAPON_BOOMSTICK_THROWABLE)
 				ammoType = 2;
 		}
 		

@@ -82,9 +82,9 @@ public class DeaditeDamageHandler : vp_DamageHandler
         }
         MissionManager.NotifyKill(weaponId, isBrute, DeathDamageType);
 
-        if (weaponIndex > 9 && DeathDamageType != DamageType.FBombBlast)
+        if (weaponIndex >= (int) HeroWeapon.WEAPON_NAILGUN_THROWABLE && DeathDamageType != DamageType.FBombBlast)
         {
-            weaponId = GameData.WeaponIdFromInt(1);
+            weaponId = GameData.WeaponIdFromInt((int) HeroWeapon.WEAPON_FISTS);
         }
 
         Item currentWeapon = GameData.GetItem(weaponId);

@@ -102,9 +102,9 @@ public class GameHUD : WindowBase
 	{
 		base.Start();
 
-		// Reads the saved control scheme, using 1 when none has been stored, and applies it once
-		// when the HUD starts.
-		InputType inputType = (InputType) PlayerPrefs.GetInt("InputType", 1);
+		// Reads the saved control scheme, using the touch pad when none has been stored, and applies
+		// it once when the HUD starts.
+		InputType inputType = (InputType) PlayerPrefs.GetInt("InputType", (int) InputType.TouchPad);
 		UFPSInputManager.SetControlType(inputType);
 	}
 

@@ -85,7 +85,7 @@ public class RunningGame : GameImplementation, GameInterface
 
         if (revive)
         {
-            if (state.LastUsedWeapon >= 10 && state.LastUsedWeapon < 13)
+            if (state.LastUsedWeapon >= (int) HeroWeapon.WEAPON_NAILGUN_THROWABLE && state.LastUsedWeapon <= (int) HeroWeapon.WEAPON_BOOMSTICK_THROWABLE)
                 eventHandler.SetWeapon.TryStart(state.LastUsedWeapon - 4);
             else
                 eventHandler.SetWeapon.TryStart(state.LastUsedWeapon);
@@ -93,7 +93,7 @@ public class RunningGame : GameImplementation, GameInterface
         }
         else
         {
-            eventHandler.SetWeapon.TryStart(1);
+            eventHandler.SetWeapon.TryStart((int) HeroWeapon.WEAPON_FISTS);
             eventHandler.SpellPieces.Set(0);
             Gameplay.Reset(level.VisibleSize.y);
             state.Reset();

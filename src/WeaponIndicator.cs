@@ -119,7 +119,7 @@ public class WeaponIndicator : UFPSBehaviour
 		// A ranged weapon (6–8) with no ammo is switched to index plus 4 (10–12), unless pickups
 		// are ranged-only.
 		int curWeaponIndex = 	eventHandler.CurrentWeaponIndex.Get();
-		if (curWeaponIndex >= 6 && curWeaponIndex <= 8)
+		if (curWeaponIndex >= (int) HeroWeapon.WEAPON_NAILGUN && curWeaponIndex <= (int) HeroWeapon.WEAPON_BOOMSTICK)
 		{
 			int ammo = eventHandler.CurrentWeaponAmmoCount.Get();
 

@@ -55,11 +55,11 @@ public static class Rig
 		GameObject weapon = Make.Go(name, camera, false);
 		weapon.AddComponent<vp_FPWeapon>();
 		var model = Make.Add<Animation>("Model", weapon.transform);
-		if (index >= 6 && index <= 8)
+		if (index >= (int)HeroWeapon.WEAPON_NAILGUN && index <= (int)HeroWeapon.WEAPON_BOOMSTICK)
 		{
 			weapon.AddComponent<vp_FPWeaponShooter>();
 		}
-		else if (index == 9)
+		else if (index == (int)HeroWeapon.WEAPON_KANDARIAN_BLADE)
 		{
 			var blade = weapon.AddComponent<KandarianDaggerWeapon>();
 			blade.ShockWavePrefab = Make.Prefab("Rig/KandarianShockWave", () => shockWave("KandarianShockWave", DamageType.KandarianBlast));
