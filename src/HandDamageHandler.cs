@@ -49,8 +49,8 @@ public class HandDamageHandler : vp_DamageHandler
                 killType = "F-Bomb";
                 break;
             default:
-                var type = RunningGame.EventHandler.CurrentWeaponIndex.Get();
-                killType = GameData.WeaponIdFromInt(type);
+                var weaponIndex = RunningGame.EventHandler.CurrentWeaponIndex.Get();
+                killType = GameData.WeaponIdFromInt(weaponIndex);
                 break;
         }
 

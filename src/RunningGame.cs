@@ -26,7 +26,6 @@ public class RunningGame : GameImplementation, GameInterface
     private UFPSCamera playerCamera;
 
     public static RunningGameState state;
-    private static Dictionary<string, int> it;
 
     public bool ShowPickups() { return true; }
 

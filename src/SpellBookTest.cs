@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public class SpellBookTest : MonoBehaviour {
-	static System.Action lv;
 
 	void Start() {
 		GameAccount.OnReady += () => {

@@ -21,6 +21,4 @@ public class TestDialog : MonoBehaviour
 		}
 	}
 
-    private static System.Action kg;
-
 }

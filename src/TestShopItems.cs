@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class TestShopItems : MonoBehaviour
@@ -15,8 +14,6 @@ public class TestShopItems : MonoBehaviour
 
 	public string[] Identifiers;
 
-	static Dictionary<string, int> lm;
-	
 	void Awake()
 	{
 		GameAccount.OnReady += OnReady;
