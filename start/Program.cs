@@ -22,11 +22,11 @@ public static class Program
 			return 1;
 		}
 		UnityEngine.SceneManagement.SceneManager.LoadScene(first);
-		// boot: until the title screen (or the test scene) has had a second of frames
+		// boot: until the title screen has had two seconds of frames (a test scene: one frame)
 		for (int i = 0; i < 3000 && !Engine.QuitRequested; i++)
 		{
 			Engine.Frame();
-			if (args.Length > 0 || (GameLoop.CurrentState == GameState.TitleScreen && UnityEngine.Object.FindObjectOfType<GameLoop>() != null && ++booted > 100))
+			if (args.Length > 0 || (GameLoop.CurrentState == GameState.TitleScreen && UnityEngine.Object.FindObjectOfType<GameLoop>() != null && ++titleScreenFrames > 100))
 			{
 				break;
 			}
@@ -42,7 +42,7 @@ public static class Program
 		return 0;
 	}
 
-	static int booted;
+	static int titleScreenFrames;
 
 	static void Frames(float seconds)
 	{

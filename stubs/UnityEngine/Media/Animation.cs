@@ -25,12 +25,12 @@ namespace UnityEngine
 		internal string name;
 		internal float start;
 		internal float speed;
-		internal float clip;
+		internal float clipLength;
 
 		public int shortNameHash { get { return Animator.StringToHash(shortName); } }
 		public int fullPathHash { get { return Animator.StringToHash(name); } }
 		public float normalizedTime { get { return (Time.time - start) * speed / length; } }
-		public float length { get { return clip == 0f ? 1f : clip; } }
+		public float length { get { return clipLength == 0f ? 1f : clipLength; } }
 		internal string shortName { get { return name.Substring(name.LastIndexOf('.') + 1); } }
 	}
 
@@ -115,7 +115,7 @@ namespace UnityEngine
 		{
 			AnimatorStateInfo info = new AnimatorStateInfo { name = state, start = stateStart, speed = animSpeed };
 			if (runtimeAnimatorController != null)
-				runtimeAnimatorController.Lengths.TryGetValue(info.shortName, out info.clip);
+				runtimeAnimatorController.Lengths.TryGetValue(info.shortName, out info.clipLength);
 			return info;
 		}
 
